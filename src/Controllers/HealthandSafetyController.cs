@@ -1,0 +1,255 @@
+using System;
+using WelteLin.Models;
+using WelteLin.ViewModels;
+using AutoMapper;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+using System.Threading.Tasks;
+using Syncfusion.XlsIO;
+using System.IO;
+using Syncfusion.Drawing;
+using Syncfusion.XlsIO.Implementation;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.AspNetCore.Authorization;
+
+
+namespace WelteLin.Controllers
+{
+    [Route("api/[controller]")]
+    [ApiController]
+    public class HealthandSafetyController : Controller
+    {
+        private readonly AppDBContext _appDbContext;
+        private readonly IMapper _mapper;
+        private readonly IRepository _repository;
+
+        public HealthandSafetyController( AppDBContext appDbContext, IMapper mapper, IRepository repository)
+        {
+            _appDbContext = appDbContext;
+            _repository = repository;
+            _mapper = mapper;
+        }
+
+        [HttpPost]
+        [DisableRequestSizeLimit]
+        [Route("UploadHS")]
+        public async Task<ActionResult<string>> Upload()
+        {
+            try
+            {
+                int fileID = 0;
+                string fileType = "";
+                var file = Request.Form.Files[0];
+                var folderName = Path.Combine("Resources", "HSFiles");
+                var pathToSave = Path.Combine(Directory.GetCurrentDirectory(), folderName);
+                var hsTypeID = int.Parse(file.FileName);
+                var testname = Request.Form["hsName"].ToString();
+                DateTime today = DateTime.Today;
+                var testdesc = Request.Form["hsDesc"].ToString();
+                var lastFileRecord = _appDbContext.HealthAndSafety.OrderByDescending(a => a.HealthAndSafetyId).FirstOrDefault();
+
+                if (lastFileRecord == null)
+                {
+                    fileID = 1;
+                }
+                else fileID = int.Parse(lastFileRecord.HealthAndSafetyId.ToString()) + 1;
+
+                if (file.ContentType == "application/pdf")
+                    {
+                    fileType = ".pdf";
+                }
+                else
+                    if(file.ContentType == "application/zip")
+                    {
+                    fileType = ".zip";
+                }
+                else
+                {
+                    fileType = ".png";
+                }
+
+
+                string temp = hsTypeID + fileID.ToString() + fileType;
+
+                var hsfile =  Path.Combine(pathToSave, temp);
+
+                HealthAndSafetyViewModel HS = new HealthAndSafetyViewModel()
+                {
+                    Name = testname,
+                    CreatedDate = today,
+                    HealthAndSafetyDescription = testdesc,
+                    HsFile = Path.Combine(pathToSave, temp),
+                    HstypeId = hsTypeID
+                };
+
+                var HsFile = _mapper.Map<HealthAndSafety>(HS);
+
+                _repository.Add(HsFile);
+
+                if (await _repository.SaveChangesAsync())
+                {
+                    if (file.Length > 0)
+                    {
+                        string fileName = hsfile;
+
+                        var fullPath = Path.Combine(pathToSave, fileName);
+                        var dbPath = Path.Combine(folderName, fileName);
+
+                        using (var stream = new FileStream(fullPath, FileMode.Create))
+                        {
+                            file.CopyTo(stream);
+                        }
+
+                        var returnFile = _appDbContext.HealthAndSafety.OrderByDescending(a => a.HealthAndSafetyId).FirstOrDefault().HealthAndSafetyId.ToString();
+
+                        return returnFile;
+                    }
+                    else
+                    {
+                        return BadRequest();
+                    }
+
+                }
+                else
+                {
+                    return BadRequest();
+                }
+            }
+            catch (Exception ex)
+            {
+                return StatusCode(StatusCodes.Status500InternalServerError, $"Internal server error: {ex}");
+            }
+        }
+
+
+        [Authorize(Roles = "Administrator,Director, Health and Safety Officer")]
+        [HttpGet]
+        public async Task<ActionResult<HealthandSafetyDetailsViewModel[]>> Get()
+        {
+            try
+            {
+                var results = await _repository.GetAllHealthAndSafetyAsync();
+                return _mapper.Map<HealthandSafetyDetailsViewModel[]>(results);
+                
+            }
+            catch (Exception e)
+            {
+                string error = e.Message;
+                return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
+            }
+
+        }
+
+
+        [HttpGet("{HealthandSafteyId}")]
+        [Authorize(Roles = "Administrator,Director, Health and Safety Officer")]
+        public async Task<ActionResult<string>> Get(int HealthandSafteyId)
+        {
+            try
+            {
+                var result = await _repository.GetlHealthAndSafetyFilesAsync(HealthandSafteyId);
+                if (result == null) return NotFound();
+                string location = result.HsFile;
+                byte[] b = System.IO.File.ReadAllBytes(location);
+                return File(b, "application/pdf");
+            }
+            catch (System.Exception )
+            {
+                return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
+            }
+        }
+
+        [HttpGet("GetHS/{HealthAndSafetyId}")]
+        public async Task<ActionResult<HealthandSafetyDetailsViewModel>> Getb(int HealthAndSafetyId)
+        {
+            try
+            {
+                var result = await _repository.GetAllHealthAndSafetyDetails(HealthAndSafetyId);
+                if (result == null) return NotFound();
+                return _mapper.Map<HealthandSafetyDetailsViewModel>(result);
+
+            }
+            catch (Exception e)
+            {
+                string error = e.Message;
+                return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
+            }
+
+        }
+
+        [HttpDelete("{ID}")]
+        public async Task<IActionResult> Delete(int ID)
+        {
+            try
+            {
+                var existingHS = await _repository.GetlHealthAndSafetyFilesAsync(ID);
+                if (existingHS == null) { return NotFound(); }
+
+                _repository.Delete(existingHS);
+
+                if (await _repository.SaveChangesAsync())
+                {
+                    return Ok();
+                }
+            }
+            catch (Exception e)
+            {
+                string error = e.Message;
+                return StatusCode(StatusCodes.Status500InternalServerError, "DataBase Failure");
+            }
+            return BadRequest();
+        }
+
+
+        [HttpGet("GetHSfile/{HealthAndSafetyId}")]
+        [Authorize(Roles = "Administrator,Director, Health and Safety Officer")]
+        public async Task<ActionResult<byte[]>> get(int HealthAndSafetyId)
+        {
+            try
+            {
+                var result = await _repository.getHSFile(HealthAndSafetyId);
+                if (result == null) return NotFound();
+                string location = result.HsFile;
+                byte[] b = System.IO.File.ReadAllBytes(location);
+                return File(b, "file/zip");
+            }
+            catch (System.Exception)
+            {
+                return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
+            }
+        }
+
+        [HttpPut("{HealthAndSafetyId}")]
+        public async Task<ActionResult<HealthAndSafetyViewModel>> Put(int HealthAndSafetyId, HealthAndSafetyViewModel model)
+        {
+            try
+            {
+
+                var existingEmp = await _repository.GetlHealthAndSafetyFilesAsync(HealthAndSafetyId);
+                if (existingEmp == null) return NotFound("Could not find skill");
+
+
+
+                model.HealthAndSafetyId = HealthAndSafetyId;
+                model.HsFile = existingEmp.HsFile;
+
+                _mapper.Map(model, existingEmp);
+                if (await _repository.SaveChangesAsync())
+
+                {
+                    return _mapper.Map<HealthAndSafetyViewModel>(existingEmp);
+                }
+            }
+            catch (Exception e)
+            {
+                string temp = e.Message;
+                return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
+            }
+            return BadRequest();
+        }
+
+
+
+    }
+}

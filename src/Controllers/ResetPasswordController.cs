@@ -1,0 +1,162 @@
+using System;
+using System.Text;
+using System.Text.Json;
+using System.Threading.Tasks;
+using AutoMapper;
+using WelteLin.Models;
+using WelteLin.ViewModels;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Identity;
+using Microsoft.AspNetCore.Mvc;
+using Twilio;
+using Twilio.Clients;
+using Twilio.Rest.Verify.V2.Service;
+
+namespace WelteLin.Controllers
+{
+    [Route("api/[controller]")]
+    [ApiController]
+    public class ResetPasswordController : Controller
+    {
+        private readonly AppDBContext _appDbContext;
+        readonly IRepository _repository;
+        private readonly IMapper _mapper;
+        public ResetPasswordController(IRepository repository, IMapper mapper, AppDBContext appDbContext)
+        {
+            _repository = repository;
+            _mapper = mapper;
+            _appDbContext = appDbContext;
+        }
+
+        [Route("sendCode/{email}")]
+        [HttpPost("{email}")]
+        public async Task<IActionResult> verifymyEmailAsync(string email)
+        {
+            try
+            {
+                UserLogin results = await _repository.GetUserDetails(email);
+                loginEmployeeViewModel employee = _mapper.Map<loginEmployeeViewModel>(results);
+
+                if (results != null)
+                {
+                    sendmyCode(employee);
+                    return this.Ok(new { UserId = employee.UserId, StatusCode = this.StatusCode(201) });
+                }
+            }
+            catch (Exception e)
+            {
+                return this.StatusCode(StatusCodes.Status500InternalServerError, $"Database Failure {e.Message}");
+            }
+
+
+            return this.StatusCode(StatusCodes.Status500InternalServerError, $"Database Failure ");
+        }
+
+        private static void sendmyCode(loginEmployeeViewModel user)
+        {
+
+            string accountSid = "YOUR_TWILIO_ACCOUNT_SID";
+            string authToken = "YOUR_TWILIO_AUTH_TOKEN";
+
+            TwilioClient.Init(accountSid, authToken);
+
+            //change to 27 for country code and remove starting 0 from cell with #
+            string cell = "+27" + user.PhoneNumber.Remove(0, 1);
+
+            // Get the Verification via serviceSid and sid
+            var verification = VerificationResource.Create(
+                serviceSid: "YOUR_TWILIO_VERIFY_SERVICE_SID",
+                to: cell,
+                channel: "sms"
+            );
+
+        }
+        [Route("verifyCode")]
+        [HttpPost]
+        public async Task<IActionResult> verifyCode(VerifyCode verifyCode)
+        {
+
+            string accountSid = "YOUR_TWILIO_ACCOUNT_SID";
+            string authToken = "YOUR_TWILIO_AUTH_TOKEN";
+
+            UserLogin results = await _repository.GetUserDetailsVerify(verifyCode.ID);
+            loginEmployeeViewModel user = _mapper.Map<loginEmployeeViewModel>(results);
+
+            string newNumber = "+27" + user.PhoneNumber.Remove(0, 1);
+
+            TwilioClient.Init(accountSid, authToken);
+
+            // Get the Verification via serviceSid and sid
+            var verificationCheck = VerificationCheckResource.Create(
+                serviceSid: "YOUR_TWILIO_VERIFY_SERVICE_SID",
+                code: verifyCode.code,
+                to: newNumber
+            );
+
+            if (verificationCheck.Status == "approved")
+            {
+                return this.Ok(new { UserId = user.UserId, StatusCode = this.StatusCode(201) });
+            }
+
+            return this.Ok(new { StatusCode = this.StatusCode(405) });
+
+
+        }
+
+        private string ComputeSha256Hash(string tPassword)
+        {
+            using (var sha256Hash = System.Security.Cryptography.SHA256.Create())
+            {
+                byte[] bytes = sha256Hash.ComputeHash(Encoding.UTF8.GetBytes(tPassword));
+
+                // Convert byte array to a string   
+                StringBuilder builder = new StringBuilder();
+                for (int i = 0; i < bytes.Length; i++)
+                {
+                    builder.Append(bytes[i].ToString("x2"));
+                }
+                return builder.ToString();
+            }
+        }
+
+        [Route("updatePassword")]
+        [HttpPut]
+        public async Task<IActionResult> ChangePasswordUser(updatePasswordViewModel model)
+        {
+            try
+            {
+
+                var result = await _repository.GetUserDetailsAsync(model.userID);
+                if (result == null)
+                    return this.NotFound();
+
+                CreateUserViewModel user = new CreateUserViewModel()
+                {
+                    UserId = result.UserId,
+                    EmployeeId = result.EmployeeId,
+                    UserEmail = result.UserEmail,
+                    Username = result.Username,
+                    UserPassword = ComputeSha256Hash(model.newPassword),
+                    SecurityQuestion = result.SecurityQuestion,
+                    SecurityAnswer = result.SecurityAnswer
+                };
+                user.UserId = model.userID;
+
+                _mapper.Map(user, result);
+
+                if (await _repository.SaveChangesAsync())
+                {
+                    return this.Ok(new { StatusCode = this.StatusCode(201) });
+                }
+            }
+            catch (Exception e)
+            {
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure" + e.InnerException);
+            }
+            return this.Ok(new { StatusCode = this.StatusCode(405) });
+        }
+
+
+
+    }
+}

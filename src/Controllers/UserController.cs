@@ -1,0 +1,265 @@
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+using AutoMapper;
+using System;
+using System.IdentityModel.Tokens.Jwt;
+using System.Linq;
+using System.Security.Claims;
+using System.Text;
+using System.Threading.Tasks;
+using WelteLin.Models;
+using WelteLin.ViewModels;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.IdentityModel.Tokens;
+using System.Security.Cryptography;
+using System.ComponentModel.DataAnnotations;
+
+namespace WelteLin.Controllers
+{
+    [Route("api/[controller]")]
+    [ApiController]
+    public class UserController : ControllerBase
+    {
+        private readonly IRepository _repository;
+        private readonly IMapper _mapper;
+
+        public UserController(IRepository repository, IMapper mapper)
+        {
+            _repository = repository;
+            _mapper = mapper;
+        }
+
+        [HttpGet]
+        [Authorize(Roles = "Administrator,Director,Human Resource Manager")]
+        public async Task<ActionResult<UserLoginViewModel[]>> Get()
+        {
+            try
+            {
+                var results = await _repository.GetAllUserloginDetailsAsync();
+                    return _mapper.Map<UserLoginViewModel[]>(results);
+                }
+
+
+            catch (Exception e)
+            {
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure " + e.Message);
+            }
+
+        }
+
+        [HttpGet("{userID}")]
+        public async Task<ActionResult<UserLoginViewModel>> Get(int userID)
+        {
+            try
+            {
+                var result = await _repository.GetUserDetailsAsync(userID);
+                if (result == null) return NotFound();
+
+                return _mapper.Map<UserLoginViewModel>(result);
+
+
+            }
+            catch (Exception e)
+            {
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure " + e.Message);
+            }
+
+        }
+
+        
+
+        [HttpPost, Route("Login")]
+        public async Task<IActionResult> Login(UserLoginViewModel user)
+        {
+            if (user == null)
+            {
+                return BadRequest("invalid client request");
+            }
+            try
+            {
+                AppDBContext UserLogin = new AppDBContext();
+                string hashedPassword = ComputeSha256Hash(user.UserPassword);
+
+                var tempUser = UserLogin.UserLogin.Where(zz => (zz.Username == user.Username || zz.UserEmail == user.UserEmail) && zz.UserPassword == hashedPassword).FirstOrDefault();
+                if (tempUser != null)
+                {
+                    var EmployeeDetails = await _repository.GetAllEmployeeDetails((int)tempUser.EmployeeId);
+                    string UserType = EmployeeDetails.EmpType.EmpTypeDescription;
+
+
+                    var claims = new[]
+                    {
+                        new Claim(JwtRegisteredClaimNames.Sub, "ServiceAccessToken"),
+                        new Claim(JwtRegisteredClaimNames.Jti, Guid.NewGuid().ToString()),
+                        new Claim(JwtRegisteredClaimNames.Iat, DateTime.UtcNow.ToString()),
+                        new Claim("Id", tempUser.UserId.ToString()),
+                        new Claim("Username", tempUser.Username),
+                        new Claim("UserEmail", tempUser.UserEmail),
+                        new Claim(ClaimTypes.Role,UserType)
+                        
+                    };
+                    foreach (var c in await _repository.GetAllEmployeeTypesAsync())
+                    {
+                        claims.Append(new Claim(ClaimTypes.Role, c.EmpTypeDescription));
+                        
+                    }
+
+                    var key = new SymmetricSecurityKey(Encoding.UTF8.GetBytes("YOUR_JWT_SIGNING_KEY_PLACEHOLDER"));
+                    var signIn = new SigningCredentials(key, SecurityAlgorithms.HmacSha256);
+                    var token = new JwtSecurityToken(
+                       issuer: "http://localhost:11763",
+                       audience: "http://localhost:4200",
+                       claims, expires: DateTime.UtcNow.AddDays(1),
+                       signingCredentials: signIn);
+                    string ValidToken = new JwtSecurityTokenHandler().WriteToken(token);
+
+                    return Ok(new { UsrToken = ValidToken, employeeID = tempUser.EmployeeId }); 
+                    
+                }
+                return StatusCode(StatusCodes.Status401Unauthorized);
+
+            }
+            catch (Exception e)
+            {
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure " + e.Message);
+            }
+        }
+
+
+        [HttpPut("{userID}"), Route("EditUser")]
+        [Authorize(Roles = "Administrator,Director,Human Resource Manager")]
+        public async Task<ActionResult<CreateUserViewModel>> Put(int userID, CreateUserViewModel model)
+        {
+            try
+            {
+                var existingUser = await _repository.GetUserDetailsAsync(userID);
+                if (existingUser == null) return this.NotFound("Could not find skill");
+                model.UserId = userID;
+                if (model.UserPassword == "")
+                {
+                    model.UserPassword = existingUser.UserPassword;
+                }
+                else
+                {
+                    model.UserPassword = ComputeSha256Hash(model.UserPassword);
+                }
+
+                _mapper.Map(model, existingUser);
+
+                if (await _repository.SaveChangesAsync())
+                {
+                    _mapper.Map<CreateUserViewModel>(existingUser);
+
+                    return StatusCode(StatusCodes.Status200OK);
+                }
+
+            }
+            catch (Exception e)
+            {
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure " + e.Message);
+            }
+
+            return BadRequest();
+        }
+
+
+        [HttpPost]
+        [Route("Register")]
+        [Authorize(Roles = "Administrator,Director,Human Resource Manager")]
+        public async Task<ActionResult<string>> Post(CreateUserViewModel model)
+        {
+            try
+            {
+                var user = _mapper.Map<UserLogin>(model);
+                user.EmployeeId = model.EmployeeId;
+                if (UserExists(user.EmployeeId.Value))
+                {
+                    return Forbid("User alreadt exists");
+                }
+                else
+                {
+                    user.UserPassword = ComputeSha256Hash(user.UserPassword);
+
+                    _repository.Add(user);
+
+                    if (await _repository.SaveChangesAsync())
+                    {
+                        return "Success";
+
+                    }
+                }
+
+
+            }
+            catch (Exception e)
+            {
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure" + e.Message);
+            }
+
+            return BadRequest();
+        }
+
+        private bool UserExists(int employeeID)
+        {
+            using (AppDBContext db = new AppDBContext())
+            {
+                var r = db.UserLogin.Where(zz => zz.EmployeeId == employeeID).FirstOrDefault();
+
+                return r != null;
+
+            }
+
+        }
+
+
+        string ComputeSha256Hash(string tPassword)
+        {
+            using (var sha256Hash = SHA256.Create())
+            {
+                // Computes the has of input bytes
+                byte[] bytes = sha256Hash.ComputeHash(Encoding.UTF8.GetBytes(tPassword));
+
+                // String builder to sotre the hexadecimal characters
+                StringBuilder builder = new StringBuilder();
+                for (int i = 0; i < bytes.Length; i++)
+                {
+                    builder.Append(bytes[i].ToString("x2"));
+                }
+                return builder.ToString();
+
+            } 
+
+        }
+
+
+        [HttpDelete("{userID}")]
+        [Authorize(Roles = "Administrator,Director,Human Resource Manager")]
+        public async Task<IActionResult> Delete(int userID)
+        {
+            try
+            {
+
+                var existingUser = await _repository.GetUserDetailsAsync(userID);
+                if (existingUser == null)
+                {
+                    return NotFound();
+                }
+
+                _repository.Delete(existingUser);
+
+
+                if (await _repository.SaveChangesAsync())
+                {
+                    return this.StatusCode(StatusCodes.Status202Accepted);
+                }
+            }
+            catch (Exception e)
+            {
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure " + e.Message);
+            }
+
+            return BadRequest();
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace WelteLin.ViewModels.ReportingViewModels
+{
+    public class EmployeeExpiredResult
+    {
+        public string employeeName { get; set; }
+
+        public string EmployeeComplianceDocName { get; set; }
+
+        public string EmployeeComplianceDocDescription { get; set; }
+
+        public DateTime EmployeeComplianceDocExpiryDate { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System.ComponentModel.DataAnnotations;
+
+
+namespace WelteLin.ViewModels
+{
+    public class SkillViewModel
+    {
+
+        public int SkillId { get; set; }
+
+
+        public string SkillDescription { get; set; }
+
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace WelteLin.ViewModels
+{
+    public class updatePasswordViewModel
+    {
+        public int userID { get; set; }
+        public string newPassword { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+/*
+ * Dated Celsius reading with summary; TemperatureF converts Celsius, truncating the division to an
+ * int.
+ */
+using System;
+
+namespace WelteLin
+{
+    public class WeatherForecast
+    {
+        public DateTime Date { get; set; }
+
+        public int TemperatureC { get; set; }
+
+        public int TemperatureF => 32 + (int)(TemperatureC / 0.5556);
+
+        public string Summary { get; set; }
+    }
+}

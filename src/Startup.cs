@@ -1,13 +1,16 @@
 /*
  * Registers services and orders the request pipeline. ConfigureServices, called first, adds e-mail
- * settings, an open CORS policy, JWT bearer sign-in, raised form limits, the SQL Server context,
- * the repository and AutoMapper. Configure then places routing before CORS, authentication and
+ * settings, an open CORS policy, JWT bearer sign-in, raised form limits, the database context (SQL Server,
+ * or SQLite when the DatabaseProvider setting says so),
+ * the repository and AutoMapper. Configure creates a new database, then places routing before CORS, authentication and
  * authorization, and maps controllers last.
  */
+using System.IO;
 using System.Reflection;
 using AutoMapper;
 using EmailService;
 using WelteLin.Models;
+using SqlServerStandIn;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
@@ -72,7 +75,7 @@ namespace WelteLin
 
                     ValidAudience = "http://localhost:4200",
                     ValidIssuer = "http://localhost:11763",
-                    IssuerSigningKey = new SymmetricSecurityKey(System.Text.Encoding.UTF8.GetBytes("YOUR_JWT_SIGNING_KEY"))
+                    IssuerSigningKey = new SymmetricSecurityKey(System.Text.Encoding.UTF8.GetBytes("YOUR_JWT_SIGNING_KEY_PLACEHOLDER"))
                 };
             });
 
@@ -89,7 +92,17 @@ namespace WelteLin
             #region Database Connection.
             services.AddControllers();
             services.AddDbContext<AppDBContext>(options =>
-             options.UseSqlServer(Configuration.GetConnectionString("Connectionstring")));
+            {
+                if (Configuration["DatabaseProvider"] == "Sqlite")
+                {
+                    options.UseSqlite(Configuration.GetConnectionString("Connectionstring"))
+                        .AddInterceptors(new CreateProjectInterceptor());
+                }
+                else
+                {
+                    options.UseSqlServer(Configuration.GetConnectionString("Connectionstring"));
+                }
+            });
             #endregion
 
             #region repository
@@ -104,6 +117,17 @@ namespace WelteLin
             if (env.IsDevelopment())
             {
                 app.UseDeveloperExceptionPage();
+            }
+
+            // A new database gets its tables from the model, then its views and seed rows.
+            using (var scope = app.ApplicationServices.CreateScope())
+            {
+                var db = scope.ServiceProvider.GetRequiredService<AppDBContext>();
+                if (db.Database.EnsureCreated())
+                {
+                    db.Database.ExecuteSqlRaw(File.ReadAllText(Path.Combine(env.ContentRootPath, "Database", "Views.sql")));
+                    db.Database.ExecuteSqlRaw(File.ReadAllText(Path.Combine(env.ContentRootPath, "Database", "Seed.sql")));
+                }
             }
 
             app.UseHttpsRedirection();

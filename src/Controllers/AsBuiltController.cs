@@ -1,7 +1,6 @@
 using AutoMapper;
 using WelteLin.Models;
 using WelteLin.ViewModels;
-using WelteLin.ViewModels.Pages;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;

@@ -65,7 +65,7 @@ namespace WelteLin.Controllers
 
             // Get the Verification via serviceSid and sid
             var verification = VerificationResource.Create(
-                serviceSid: "YOUR_TWILIO_VERIFY_SERVICE_SID",
+                pathServiceSid: "YOUR_TWILIO_VERIFY_SERVICE_SID",
                 to: cell,
                 channel: "sms"
             );
@@ -88,7 +88,7 @@ namespace WelteLin.Controllers
 
             // Get the Verification via serviceSid and sid
             var verificationCheck = VerificationCheckResource.Create(
-                serviceSid: "YOUR_TWILIO_VERIFY_SERVICE_SID",
+                pathServiceSid: "YOUR_TWILIO_VERIFY_SERVICE_SID",
                 code: verifyCode.code,
                 to: newNumber
             );

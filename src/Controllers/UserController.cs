@@ -23,11 +23,13 @@ namespace WelteLin.Controllers
     {
         private readonly IRepository _repository;
         private readonly IMapper _mapper;
+        private readonly DbContextOptions<AppDBContext> _dbOptions;
 
-        public UserController(IRepository repository, IMapper mapper)
+        public UserController(IRepository repository, IMapper mapper, DbContextOptions<AppDBContext> dbOptions)
         {
             _repository = repository;
             _mapper = mapper;
+            _dbOptions = dbOptions;
         }
 
         [HttpGet]
@@ -78,7 +80,7 @@ namespace WelteLin.Controllers
             }
             try
             {
-                AppDBContext UserLogin = new AppDBContext();
+                AppDBContext UserLogin = new AppDBContext(_dbOptions);
                 string hashedPassword = ComputeSha256Hash(user.UserPassword);
 
                 var tempUser = UserLogin.UserLogin.Where(zz => (zz.Username == user.Username || zz.UserEmail == user.UserEmail) && zz.UserPassword == hashedPassword).FirstOrDefault();
@@ -92,7 +94,7 @@ namespace WelteLin.Controllers
                     {
                         new Claim(JwtRegisteredClaimNames.Sub, "ServiceAccessToken"),
                         new Claim(JwtRegisteredClaimNames.Jti, Guid.NewGuid().ToString()),
-                        new Claim(JwtRegisteredClaimNames.Iat, DateTime.UtcNow.ToString()),
+                        new Claim(JwtRegisteredClaimNames.Iat, DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString(), ClaimValueTypes.Integer64),
                         new Claim("Id", tempUser.UserId.ToString()),
                         new Claim("Username", tempUser.Username),
                         new Claim("UserEmail", tempUser.UserEmail),
@@ -202,7 +204,7 @@ namespace WelteLin.Controllers
 
         private bool UserExists(int employeeID)
         {
-            using (AppDBContext db = new AppDBContext())
+            using (AppDBContext db = new AppDBContext(_dbOptions))
             {
                 var r = db.UserLogin.Where(zz => zz.EmployeeId == employeeID).FirstOrDefault();
 

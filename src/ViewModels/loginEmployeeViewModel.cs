@@ -4,7 +4,6 @@
  * the account and the linked employee.
  */
 using WelteLin.Models;
-using WelteLin.Models.Account;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc;

@@ -1,6 +1,5 @@
 using AutoMapper;
 using EmailService;
-using WelteLin.Extensions;
 using WelteLin.Models;
 using WelteLin.ViewModels.EmployeeDoc;
 using WelteLin.ViewModels.Quoting;

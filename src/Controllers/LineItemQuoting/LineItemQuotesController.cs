@@ -1,5 +1,6 @@
 using AutoMapper;
 using WelteLin.Models;
+using WelteLin.ViewModels;
 using WelteLin.ViewModels.Quoting;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;

@@ -1,0 +1,7 @@
+namespace EmailService
+{
+    public interface IEmailSender
+    {
+        void SendEmail(Message message);
+    }
+}

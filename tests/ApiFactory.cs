@@ -1,0 +1,72 @@
+// Starts the real program (its Startup, controllers and repository) in-process on a fresh SQLite file,
+// with src/ as the current directory, and signs in as the seeded administrator.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Net.Http.Json;
+using System.Text.Json;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.Configuration;
+using WelteLin;
+using WelteLin.Models;
+using Xunit;
+
+[CollectionDefinition("api")]
+public class ApiCollection : ICollectionFixture<ApiFactory> { }
+
+public class ApiFactory : WebApplicationFactory<Startup>
+{
+    public static readonly string SrcDir = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../src"));
+    public static string SmtpLog => Environment.GetEnvironmentVariable("SMTP_LOG") ?? "/tmp/welte-smtp.log";
+    public static string TwilioLog => Environment.GetEnvironmentVariable("TWILIO_LOG") ?? "/tmp/welte-twilio.log";
+    private string _token;
+
+    protected override void ConfigureWebHost(IWebHostBuilder builder)
+    {
+        Directory.SetCurrentDirectory(SrcDir);
+        var db = Path.Combine(Path.GetTempPath(), "welte-test-" + Guid.NewGuid().ToString("N") + ".db");
+        builder.ConfigureAppConfiguration((context, config) => config.AddInMemoryCollection(
+            new Dictionary<string, string> { ["ConnectionStrings:Connectionstring"] = "Data Source=" + db }));
+    }
+
+    public async Task<string> TokenAsync(string username, string password)
+    {
+        var response = await CreateClient().PostAsJsonAsync("api/User/Login", new { username, userPassword = password });
+        response.EnsureSuccessStatusCode();
+        return (await response.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("usrToken").GetString();
+    }
+
+    public HttpClient As(string token)
+    {
+        var client = CreateClient();
+        client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
+        return client;
+    }
+
+    public async Task<HttpClient> AdminAsync() => As(_token ??= await TokenAsync("admin", "Admin@2026"));
+
+    public static async Task<JsonElement> Json(HttpResponseMessage response)
+    {
+        Assert.True(response.IsSuccessStatusCode, response.StatusCode + " " + await response.Content.ReadAsStringAsync());
+        return await response.Content.ReadFromJsonAsync<JsonElement>();
+    }
+
+    // Every required text of a project is "Yes" unless given; createProject returns the new row.
+    public async Task<int> CreateProjectAsync(string name, int? clientId = null, int? statusId = null, int? siteTypeId = null)
+    {
+        var project = new Project { ProjectName = name, ClientId = clientId, ProjectStatusId = statusId, SiteTypeId = siteTypeId, GpsCoordinates = "-25.74, 28.19" };
+        foreach (var property in typeof(Project).GetProperties())
+        {
+            if (property.PropertyType == typeof(string) && property.GetValue(project) == null)
+            {
+                property.SetValue(project, "Yes");
+            }
+        }
+        var rows = await Json(await (await AdminAsync()).PostAsJsonAsync("api/Project", project));
+        return rows[0].GetProperty("projectId").GetInt32();
+    }
+}

@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
@@ -55,10 +57,49 @@ public class ApiFactory : WebApplicationFactory<Startup>
         return await response.Content.ReadFromJsonAsync<JsonElement>();
     }
 
+    // Posts a new row, then finds its id in the list by the given property's value.
+    public async Task<int> CreateAsync(string path, object body, string listPath, string property, string value, string idProperty)
+    {
+        var admin = await AdminAsync();
+        var response = await admin.PostAsJsonAsync(path, body);
+        Assert.True(response.IsSuccessStatusCode, response.StatusCode + " " + await response.Content.ReadAsStringAsync());
+        var list = await Json(await admin.GetAsync(listPath));
+        return list.EnumerateArray().Last(x => x.GetProperty(property).GetString() == value).GetProperty(idProperty).GetInt32();
+    }
+
+    public Task<int> CreateClientAsync(string name) => CreateAsync("api/Client", new
+    {
+        clientName = name, email = "office@client.example", telNo = "0110000000", faxNo = "0110000001", vatNo = "4111111111",
+        poBox = "PO Box 1", streetAddress = "2 Client Street", city = "Johannesburg", province = "Gauteng", zipCode = "2000", companyRegNo = "2019/1/07"
+    }, "api/Client/GetClients", "clientName", name, "clientId");
+
+    public Task<int> CreateSiteTypeAsync(string name) =>
+        CreateAsync("api/SiteType", new { siteTypeName = name, siteTypeDescription = name + " site" }, "api/SiteType", "siteTypeName", name, "siteTypeId");
+
+    // A line item with one price; its material numbers are made from its name.
+    public async Task<int> CreateLineItemAsync(string name, double price, object types = null)
+    {
+        var admin = await AdminAsync();
+        var created = await Json(await admin.PostAsJsonAsync("api/LineItem", types ?? new { sapMaterialId = "SAP " + name, vendorMaterialNumber = "VM " + name, lineItemName = name }));
+        var id = int.Parse(created.GetProperty("value").GetString());
+        var priced = await admin.PostAsJsonAsync("api/Price", new { price1 = price, priceSetDate = DateTime.Now, lineItemId = id });
+        Assert.Equal(HttpStatusCode.Created, priced.StatusCode);
+        return id;
+    }
+
+    // The invoice types that split a quote into a 30% initial and a 70% final claim.
+    public async Task EnsureInvoiceTypesAsync()
+    {
+        var admin = await AdminAsync();
+        await admin.PostAsJsonAsync("api/InvoiceType", new { invoiceTypeDescription = "30" });
+        await admin.PostAsJsonAsync("api/InvoiceType", new { invoiceTypeDescription = "70" });
+    }
+
     // Every required text of a project is "Yes" unless given; createProject returns the new row.
-    public async Task<int> CreateProjectAsync(string name, int? clientId = null, int? statusId = null, int? siteTypeId = null)
+    public async Task<int> CreateProjectAsync(string name, int? clientId = null, int? statusId = null, int? siteTypeId = null, Action<Project> with = null)
     {
         var project = new Project { ProjectName = name, ClientId = clientId, ProjectStatusId = statusId, SiteTypeId = siteTypeId, GpsCoordinates = "-25.74, 28.19" };
+        with?.Invoke(project);
         foreach (var property in typeof(Project).GetProperties())
         {
             if (property.PropertyType == typeof(string) && property.GetValue(project) == null)

@@ -1,0 +1,162 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Json;
+using System.Threading.Tasks;
+using ClosedXML.Excel;
+using Xunit;
+
+[Collection("api")]
+public class ExcelTests
+{
+    private readonly ApiFactory _api;
+    public ExcelTests(ApiFactory api) => _api = api;
+
+    private static async Task<XLWorkbook> Workbook(HttpResponseMessage response)
+    {
+        Assert.True(response.IsSuccessStatusCode, response.StatusCode + " " + await response.Content.ReadAsStringAsync());
+        return new XLWorkbook(new MemoryStream(await response.Content.ReadAsByteArrayAsync()));
+    }
+
+    // A project with a client and site type, and a quote on it for 3 of a line item at 1000 and 2 at 250.
+    private async Task<(int projectId, int quoteId, HttpResponseMessage quote)> QuotedProjectAsync(string name)
+    {
+        var admin = await _api.AdminAsync();
+        var clientId = await _api.CreateClientAsync(name + " Client");
+        var siteTypeId = await _api.CreateSiteTypeAsync(name + " Type");
+        var projectId = await _api.CreateProjectAsync(name, clientId, null, siteTypeId, p =>
+        {
+            p.SiteName = name + " Site";
+            p.BsNumber = 4711;
+            p.SignsInstalled = true;
+            p.ManholeInstalled = false;
+            p.CableLength = 35;
+        });
+        var items = new object[2];
+        foreach (var (i, item, price, quantity) in new[] { (0, name + " Mast", 1000.0, 3), (1, name + " Fence", 250.0, 2) })
+        {
+            var id = await _api.CreateLineItemAsync(item, price);
+            items[i] = new { lineItemId = id, lineItemName = item, price, quantity, sapMaterialId = "SAP " + item, unitName = "each" };
+        }
+        var quote = await admin.PostAsJsonAsync("api/QuoteLineItem/CreateQuote", new
+        {
+            projectId, clientQuoteNumber = 7, programManagent = items.Take(1), designPackages = items.Skip(1), buildPackages = new object[0], packageTypeLineItems = new object[0]
+        });
+        Assert.True(quote.IsSuccessStatusCode, await quote.Content.ReadAsStringAsync());
+        var quotes = await ApiFactory.Json(await admin.GetAsync("api/Quotes/" + projectId));
+        return (projectId, quotes[quotes.GetArrayLength() - 1].GetProperty("clientQuoteId").GetInt32(), quote);
+    }
+
+    [Fact]
+    public async Task CreateQuoteWorkbook()
+    {
+        var (projectId, quoteId, response) = await QuotedProjectAsync("Quote Ridge");
+        using var workbook = await Workbook(response);
+        Assert.Equal("Quote Ridge Site", workbook.Worksheet("Cover").Cell("D8").GetString());
+        Assert.Equal(4711, workbook.Worksheet("Cover").Cell("D6").GetDouble());
+        Assert.Equal(0, workbook.Worksheet("Cover").Cell("D30").GetDouble());
+        var pricing = workbook.Worksheet("PackagePricing");
+        Assert.Equal("Quote Ridge Mast", pricing.Cell("C6").GetString());
+        Assert.Equal(3, pricing.Cell("F6").GetDouble());
+        Assert.Equal("F6*E6", pricing.Cell("G6").FormulaA1);
+        Assert.Equal("Quote Ridge Fence", pricing.Cell("C14").GetString());
+
+        var lines = await ApiFactory.Json(await _api.CreateClient().GetAsync("api/LineItemQuotes/" + quoteId));
+        Assert.Equal(2, lines.GetArrayLength());
+        Assert.Contains(lines.EnumerateArray(), l => l.GetProperty("lineItemName").GetString() == "Quote Ridge Fence" && l.GetProperty("lineItemQuantity").GetInt32() == 2);
+
+        using var again = await Workbook(await _api.CreateClient().GetAsync("api/QuoteFileDownload/" + quoteId));
+        Assert.Equal("Quote Ridge Mast", again.Worksheet("PackagePricing").Cell("C6").GetString());
+        Assert.True(File.Exists(Path.Combine(ApiFactory.SrcDir, "Resources", "Quotes", projectId + "_Quote Ridge_0.xlsx")));
+    }
+
+    [Fact]
+    public async Task CreateQuoteForUnknownProjectFails()
+    {
+        var response = await (await _api.AdminAsync()).PostAsJsonAsync("api/QuoteLineItem/CreateQuote", new
+        {
+            projectId = 999999, programManagent = new object[0], designPackages = new object[0], buildPackages = new object[0], packageTypeLineItems = new object[0]
+        });
+        Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+    }
+
+    [Fact]
+    public async Task GenerateInitialThenFinalInvoice()
+    {
+        var admin = await _api.AdminAsync();
+        await _api.EnsureInvoiceTypesAsync();
+        var (projectId, quoteId, _) = await QuotedProjectAsync("Invoice Hill");
+        var invoice = new { projectId, invoiceAmount = "30" };
+        Assert.Equal(409, (int)(await admin.PostAsJsonAsync("api/ClientInvoice/GenerateInitial", invoice)).StatusCode);
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("api/Quotes/ConfirmQuote/" + quoteId)).StatusCode);
+        Assert.Equal(402, (int)(await admin.PostAsJsonAsync("api/ClientInvoice/GenerateFinal", invoice)).StatusCode);
+
+        using (var initial = await Workbook(await admin.PostAsJsonAsync("api/ClientInvoice/GenerateInitial", invoice)))
+        {
+            var sheet = initial.Worksheet("Invoice");
+            Assert.Equal(3500, sheet.Cell("E24").GetDouble());
+            Assert.Equal(1050, sheet.Cell("E27").GetDouble());
+            Assert.Equal(2450, sheet.Cell("E28").GetDouble());
+            Assert.Equal("Invoice Hill Client", sheet.Cell("C17").GetString());
+            Assert.Equal("Example Constructio", sheet.Cell("C12").GetString());
+        }
+        Assert.Equal(423, (int)(await admin.PostAsJsonAsync("api/ClientInvoice/GenerateInitial", invoice)).StatusCode);
+
+        var invoiceId = (await ApiFactory.Json(await admin.GetAsync("api/Invoicing/GetInitialInvoice/" + quoteId))).GetProperty("invoiceId").GetInt32();
+        using (var saved = await Workbook(await admin.GetAsync("api/QuoteFileDownload/GetInvoiceFile/" + invoiceId)))
+        {
+            Assert.Equal(1050, saved.Worksheet("Invoice").Cell("G27").GetDouble());
+        }
+
+        using (var final = await Workbook(await admin.PostAsJsonAsync("api/ClientInvoice/GenerateFinal", invoice)))
+        {
+            Assert.Equal(2450, final.Worksheet("Invoice").Cell("G28").GetDouble());
+            Assert.Equal("30% Claim", final.Worksheet("Invoice").Cell("A27").GetString());
+        }
+        Assert.True(File.Exists(Path.Combine(ApiFactory.SrcDir, "Resources", "Invoices", "FinalInvoice", projectId + "_Invoice Hill_Final_1.xlsx")));
+        Assert.Equal(423, (int)(await admin.PostAsJsonAsync("api/ClientInvoice/GenerateFinal", invoice)).StatusCode);
+    }
+
+    [Fact]
+    public async Task CreateAcceptanceDocument()
+    {
+        var (projectId, _, _) = await QuotedProjectAsync("Accept Vale");
+        var client = _api.CreateClient();
+        var body = new
+        {
+            acceptanceInfo = new[] { new { projectId, acceptanceDocumentName = "Accept Vale AD", acceptedDate = new DateTime(2026, 11, 2), notes = "ok" } },
+            snagInfo = new[] { new { snagItem = "Gate", snagDescription = "Hinge loose", note = "fix" }, new { snagItem = "Paint", snagDescription = "Scratch", note = "touch up" } }
+        };
+        using (var workbook = await Workbook(await client.PostAsJsonAsync("api/AcceptanceDocument/CreateAcceptancDocument", body)))
+        {
+            var sheet = workbook.Worksheet("AcceptanceDocument");
+            Assert.Equal("Accept Vale", sheet.Cell("A3").GetString());
+            Assert.Equal("Accept Vale Type", sheet.Cell("D4").GetString());
+            Assert.Equal(35, sheet.Cell("D7").GetDouble());
+            Assert.True(sheet.Cell("D10").GetBoolean());
+            Assert.Equal("Paint", sheet.Cell("A17").GetString());
+        }
+
+        var documents = await ApiFactory.Json(await client.GetAsync("api/AcceptanceDocument"));
+        var id = documents.EnumerateArray().Single(d => d.GetProperty("acceptanceDocumentName").GetString() == "Accept Vale AD").GetProperty("acceptanceDocumentId").GetInt32();
+        var snags = await ApiFactory.Json(await client.GetAsync("api/Snag/" + id));
+        Assert.Equal(new[] { "Gate", "Paint" }, snags.EnumerateArray().Select(s => s.GetProperty("snagItem").GetString()).OrderBy(s => s));
+        using var saved = await Workbook(await client.GetAsync("api/FileDownload/" + id));
+        Assert.Equal("Hinge loose", saved.Worksheet("AcceptanceDocument").Cell("B16").GetString());
+    }
+
+    [Fact]
+    public async Task AcceptanceDocumentNameOutsideItsFolderIsRefused()
+    {
+        var projectId = await _api.CreateProjectAsync("Accept Escape", null, null, await _api.CreateSiteTypeAsync("Escape Type"), p => { p.SignsInstalled = true; p.ManholeInstalled = true; });
+        var response = await _api.CreateClient().PostAsJsonAsync("api/AcceptanceDocument/CreateAcceptancDocument", new
+        {
+            acceptanceInfo = new[] { new { projectId, acceptanceDocumentName = "/../../../escape", acceptedDate = DateTime.Today, notes = "" } },
+            snagInfo = new object[0]
+        });
+        Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
+        Assert.Contains("Invalid acceptance document name.", await response.Content.ReadAsStringAsync());
+    }
+}

@@ -9,6 +9,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text.Json;
+using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
@@ -25,6 +26,7 @@ public class ApiFactory : WebApplicationFactory<Startup>
     public static readonly string SrcDir = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../src"));
     public static string SmtpLog => Environment.GetEnvironmentVariable("SMTP_LOG") ?? "/tmp/welte-smtp.log";
     public static string TwilioLog => Environment.GetEnvironmentVariable("TWILIO_LOG") ?? "/tmp/welte-twilio.log";
+    private static long _idNumbers;
     private string _token;
 
     protected override void ConfigureWebHost(IWebHostBuilder builder)
@@ -93,6 +95,42 @@ public class ApiFactory : WebApplicationFactory<Startup>
         var admin = await AdminAsync();
         await admin.PostAsJsonAsync("api/InvoiceType", new { invoiceTypeDescription = "30" });
         await admin.PostAsJsonAsync("api/InvoiceType", new { invoiceTypeDescription = "70" });
+    }
+
+    // An employee of the given type (role); the ID number is made unique.
+    public async Task<int> CreateEmployeeAsync(string type, string name, string phone, string email)
+    {
+        var admin = await AdminAsync();
+        var types = await Json(await admin.GetAsync("api/EmployeeType"));
+        var typeId = types.EnumerateArray().First(t => t.GetProperty("empTypeDescription").GetString() == type).GetProperty("empTypeId").GetInt32();
+        var response = await admin.PostAsJsonAsync("api/Employee", new
+        {
+            empTypeId = typeId, empName = name, empSurname = "Tester", empInitials = "T", empHomeAddress = "3 Home Road", empEmailAddress = email,
+            empIdnumber = (9000000000000 + Interlocked.Increment(ref _idNumbers)).ToString(), empStatus = "Active", empJob = type, phoneNumber = phone
+        });
+        Assert.True(response.IsSuccessStatusCode, response.StatusCode + " " + await response.Content.ReadAsStringAsync());
+        return int.Parse(await response.Content.ReadAsStringAsync());
+    }
+
+    // An employee of the given type with a sign-in; returns the employee id and the user id.
+    public async Task<(int employeeId, int userId)> CreateUserAsync(string type, string username, string password, string phone = "0710000000")
+    {
+        var employeeId = await CreateEmployeeAsync(type, username, phone, username + "@staff.example");
+        var admin = await AdminAsync();
+        var response = await admin.PostAsJsonAsync("api/User/Register", new
+        {
+            employeeId, userEmail = username + "@staff.example", username, userPassword = password, securityQuestion = "Pet?", securityAnswer = "Rex"
+        });
+        Assert.Equal("Success", await response.Content.ReadAsStringAsync());
+        var users = await Json(await admin.GetAsync("api/User"));
+        return (employeeId, users.EnumerateArray().Single(u => u.GetProperty("username").GetString() == username).GetProperty("userId").GetInt32());
+    }
+
+    // What a stand-in has printed so far.
+    public static string Log(string path)
+    {
+        using var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+        return reader.ReadToEnd();
     }
 
     // Every required text of a project is "Yes" unless given; createProject returns the new row.

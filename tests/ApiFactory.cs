@@ -126,6 +126,35 @@ public class ApiFactory : WebApplicationFactory<Startup>
         return (employeeId, users.EnumerateArray().Single(u => u.GetProperty("username").GetString() == username).GetProperty("userId").GetInt32());
     }
 
+    // Creates a row named name, finds it in the list, reads it, renames it to editedName, then deletes it.
+    public async Task<int> CrudAsync(string path, string listPath, string idProperty, string nameProperty, Func<string, object> body,
+        string name, string editedName, string editPath = null)
+    {
+        var admin = await AdminAsync();
+        var id = await CreateAsync(path, body(name), listPath, nameProperty, name, idProperty);
+        Assert.Equal(name, (await Json(await admin.GetAsync($"{path}/{id}"))).GetProperty(nameProperty).GetString());
+        var edited = await admin.PutAsJsonAsync($"{editPath ?? path}/{id}", body(editedName));
+        Assert.True(edited.IsSuccessStatusCode, edited.StatusCode + " " + await edited.Content.ReadAsStringAsync());
+        Assert.Equal(editedName, (await Json(await admin.GetAsync($"{path}/{id}"))).GetProperty(nameProperty).GetString());
+        Assert.True((await admin.DeleteAsync($"{path}/{id}")).IsSuccessStatusCode);
+        Assert.Equal(HttpStatusCode.NotFound, (await admin.GetAsync($"{path}/{id}")).StatusCode);
+        return id;
+    }
+
+    // A form with one file part named as the front end names it (with an id), and text fields.
+    public static MultipartFormDataContent FileForm(string fileName, string content, string contentType = "application/pdf", params (string, string)[] fields)
+    {
+        var form = new MultipartFormDataContent();
+        var file = new ByteArrayContent(System.Text.Encoding.UTF8.GetBytes(content));
+        file.Headers.ContentType = new MediaTypeHeaderValue(contentType);
+        form.Add(file, "file", fileName);
+        foreach (var (key, value) in fields)
+        {
+            form.Add(new StringContent(value), key);
+        }
+        return form;
+    }
+
     // What a stand-in has printed so far.
     public static string Log(string path)
     {

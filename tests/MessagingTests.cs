@@ -1,7 +1,6 @@
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Json;
-using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
@@ -70,11 +69,7 @@ public class MessagingTests
         var admin = await _api.AdminAsync();
         foreach (var (route, text) in new[] { ("UploadRF", "first report"), ("ReUploadRadioF", "second report") })
         {
-            var form = new MultipartFormDataContent();
-            var file = new ByteArrayContent(Encoding.UTF8.GetBytes(text));
-            file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/pdf");
-            form.Add(file, "file", projectId.ToString());
-            await ApiFactory.Json(await admin.PostAsync("api/RadioFrequency/" + route, form));
+            await ApiFactory.Json(await admin.PostAsync("api/RadioFrequency/" + route, ApiFactory.FileForm(projectId.ToString(), text)));
             Assert.Equal(text, await (await admin.GetAsync("api/RadioFrequency/" + projectId)).Content.ReadAsStringAsync());
         }
         var reports = await ApiFactory.Json(await admin.GetAsync("api/RadioFrequency"));

@@ -67,11 +67,11 @@ namespace WelteLin.Controllers
         }
 
         [HttpGet("{HealthAndSafetyId}")]
-        public async Task<ActionResult<EmployeeHealthandSafetyDetailsViewModel[]>> Get(int EmpId)
+        public async Task<ActionResult<EmployeeHealthandSafetyDetailsViewModel[]>> Get(int HealthAndSafetyId)
         {
             try
             {
-                var result = await _repository.GetEmployeeSkills(EmpId);
+                var result = await _repository.GetEmployeeHS(HealthAndSafetyId);
                if (result == null)
                     return NotFound();
 
@@ -90,13 +90,16 @@ namespace WelteLin.Controllers
         {
             try
             {
-                var empSKills = _repository.GetEmployeeHS(ID);
+                var empSKills = await _repository.GetEmployeeHS(ID);
 
                 if (empSKills == null) return NotFound();
 
                 var count = empSKills;
 
-                _repository.Delete(empSKills);
+                foreach (var empSKill in empSKills)
+                {
+                    _repository.Delete(empSKill);
+                }
 
                 if (await _repository.SaveChangesAsync())
                 {

@@ -182,7 +182,7 @@ namespace WelteLin.Controllers
         {
             try
             {
-                EmployeeComplianceDoc[] results = await _repository.GetEmplopyeeDocsExpinMonth();
+                EmployeeComplianceDoc[] results = await _repository.GetEmplopyeeDocsNotExp();
                 return _mapper.Map<EmployeeComplianceExpClass[]>(results);
             }
             catch (System.Exception)

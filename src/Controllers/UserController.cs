@@ -177,7 +177,7 @@ namespace WelteLin.Controllers
                 user.EmployeeId = model.EmployeeId;
                 if (UserExists(user.EmployeeId.Value))
                 {
-                    return Forbid("User alreadt exists");
+                    return StatusCode(StatusCodes.Status403Forbidden, "User alreadt exists");
                 }
                 else
                 {

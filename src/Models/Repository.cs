@@ -617,13 +617,13 @@ namespace WelteLin.Models
 
         public async Task<Team[]> GetAllTeamsAsync()
         {    
-                IQueryable<Team> query = _appDbContext.Team;
+                IQueryable<Team> query = _appDbContext.Team.Include(x => x.SiteManagerEmployee);
                 return await query.ToArrayAsync();        
         }
 
         public async Task<Team> GetTeamAsync(int teamId)
         {
-            IQueryable<Team> query = _appDbContext.Team;
+            IQueryable<Team> query = _appDbContext.Team.Include(x => x.SiteManagerEmployee);
             query = query.Where(x => x.TeamId == teamId);
             return await query.FirstOrDefaultAsync();
         }

@@ -67,6 +67,8 @@ namespace WelteLin.Models
             CreateMap<AsBuilt, AsBuiltViewModel>().ReverseMap();
             CreateMap<AsBuilt, AsBuiltDetailsViewModel>().ForMember(x => x.Project, c => c.MapFrom(v => v.Project.ProjectName)).ReverseMap();
             CreateMap<EmployeeHealthAndSafety, EmployeeHealthAndSafetyViewModel>().ReverseMap();
+            CreateMap<EmployeeHealthAndSafety, EmployeeHealthandSafetyDetailsViewModel>().ForMember(x => x.EmployeeHSName,
+                c => c.MapFrom(v => v.Employee.EmpName + " " + v.Employee.EmpSurname));
             CreateMap<HealthAndSafety, HealthAndSafetyViewModel>().ReverseMap();
             CreateMap<HealthAndSafety, HealthandSafetyDetailsViewModel>().ForMember(x => x.Hstype, c => c.MapFrom(v => v.Hstype.HsType)).ReverseMap();
             CreateMap<Team, TeamViewModel>().ReverseMap();

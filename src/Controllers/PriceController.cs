@@ -26,7 +26,7 @@ namespace WelteLin.Controllers
         {
             try
             {
-                var results = await _repository.GetAllDrawingTypesAsync();
+                var results = await _repository.GetAllPricesAsync();
                 return _mapper.Map<PriceViewModel[]>(results);
             }
             catch (Exception)

@@ -162,6 +162,35 @@ public class ApiFactory : WebApplicationFactory<Startup>
         return reader.ReadToEnd();
     }
 
+    // A project with a client and site type, and a quote on it for 3 of a line item at 1000 and 2 at 250.
+    public async Task<(int projectId, int quoteId, HttpResponseMessage quote)> CreateQuotedProjectAsync(string name)
+    {
+        var admin = await AdminAsync();
+        var clientId = await CreateClientAsync(name + " Client");
+        var siteTypeId = await CreateSiteTypeAsync(name + " Type");
+        var projectId = await CreateProjectAsync(name, clientId, null, siteTypeId, p =>
+        {
+            p.SiteName = name + " Site";
+            p.BsNumber = 4711;
+            p.SignsInstalled = true;
+            p.ManholeInstalled = false;
+            p.CableLength = 35;
+        });
+        var items = new object[2];
+        foreach (var (i, item, price, quantity) in new[] { (0, name + " Mast", 1000.0, 3), (1, name + " Fence", 250.0, 2) })
+        {
+            var id = await CreateLineItemAsync(item, price);
+            items[i] = new { lineItemId = id, lineItemName = item, price, quantity, sapMaterialId = "SAP " + item, unitName = "each" };
+        }
+        var quote = await admin.PostAsJsonAsync("api/QuoteLineItem/CreateQuote", new
+        {
+            projectId, clientQuoteNumber = 7, programManagent = items.Take(1), designPackages = items.Skip(1), buildPackages = new object[0], packageTypeLineItems = new object[0]
+        });
+        Assert.True(quote.IsSuccessStatusCode, await quote.Content.ReadAsStringAsync());
+        var quotes = await Json(await admin.GetAsync("api/Quotes/" + projectId));
+        return (projectId, quotes[quotes.GetArrayLength() - 1].GetProperty("clientQuoteId").GetInt32(), quote);
+    }
+
     // Every required text of a project is "Yes" unless given; createProject returns the new row.
     public async Task<int> CreateProjectAsync(string name, int? clientId = null, int? statusId = null, int? siteTypeId = null, Action<Project> with = null)
     {

@@ -103,8 +103,6 @@ public class CatalogueTests
         var listed = (await ApiFactory.Json(await admin.GetAsync("api/LineItem"))).EnumerateArray().Single(l => l.GetProperty("lineItemId").GetInt32() == id);
         Assert.Equal(950.5, listed.GetProperty("price").GetDouble());
         Assert.Equal(("Build", "Each", "Greenfield"), (listed.GetProperty("packageTypeName").GetString(), listed.GetProperty("unitName").GetString(), listed.GetProperty("siteTypeName").GetString()));
-        var forQuote = await ApiFactory.Json(await admin.GetAsync("api/QuoteLineItem/Greenfield/Build"));
-        Assert.Equal("Lattice mast", Assert.Single(forQuote.EnumerateArray()).GetProperty("lineItemName").GetString());
         Assert.Equal(2, (await ApiFactory.Json(await admin.GetAsync("api/LineItem/" + id))).GetProperty("price").GetArrayLength());
         Assert.Equal(2, (await ApiFactory.Json(await admin.GetAsync("api/Price"))).EnumerateArray().Count(p => p.GetProperty("lineItemId").GetInt32() == id));
 

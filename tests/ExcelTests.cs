@@ -20,39 +20,10 @@ public class ExcelTests
         return new XLWorkbook(new MemoryStream(await response.Content.ReadAsByteArrayAsync()));
     }
 
-    // A project with a client and site type, and a quote on it for 3 of a line item at 1000 and 2 at 250.
-    private async Task<(int projectId, int quoteId, HttpResponseMessage quote)> QuotedProjectAsync(string name)
-    {
-        var admin = await _api.AdminAsync();
-        var clientId = await _api.CreateClientAsync(name + " Client");
-        var siteTypeId = await _api.CreateSiteTypeAsync(name + " Type");
-        var projectId = await _api.CreateProjectAsync(name, clientId, null, siteTypeId, p =>
-        {
-            p.SiteName = name + " Site";
-            p.BsNumber = 4711;
-            p.SignsInstalled = true;
-            p.ManholeInstalled = false;
-            p.CableLength = 35;
-        });
-        var items = new object[2];
-        foreach (var (i, item, price, quantity) in new[] { (0, name + " Mast", 1000.0, 3), (1, name + " Fence", 250.0, 2) })
-        {
-            var id = await _api.CreateLineItemAsync(item, price);
-            items[i] = new { lineItemId = id, lineItemName = item, price, quantity, sapMaterialId = "SAP " + item, unitName = "each" };
-        }
-        var quote = await admin.PostAsJsonAsync("api/QuoteLineItem/CreateQuote", new
-        {
-            projectId, clientQuoteNumber = 7, programManagent = items.Take(1), designPackages = items.Skip(1), buildPackages = new object[0], packageTypeLineItems = new object[0]
-        });
-        Assert.True(quote.IsSuccessStatusCode, await quote.Content.ReadAsStringAsync());
-        var quotes = await ApiFactory.Json(await admin.GetAsync("api/Quotes/" + projectId));
-        return (projectId, quotes[quotes.GetArrayLength() - 1].GetProperty("clientQuoteId").GetInt32(), quote);
-    }
-
     [Fact]
     public async Task CreateQuoteWorkbook()
     {
-        var (projectId, quoteId, response) = await QuotedProjectAsync("Quote Ridge");
+        var (projectId, quoteId, response) = await _api.CreateQuotedProjectAsync("Quote Ridge");
         using var workbook = await Workbook(response);
         Assert.Equal("Quote Ridge Site", workbook.Worksheet("Cover").Cell("D8").GetString());
         Assert.Equal(4711, workbook.Worksheet("Cover").Cell("D6").GetDouble());
@@ -87,7 +58,7 @@ public class ExcelTests
     {
         var admin = await _api.AdminAsync();
         await _api.EnsureInvoiceTypesAsync();
-        var (projectId, quoteId, _) = await QuotedProjectAsync("Invoice Hill");
+        var (projectId, quoteId, _) = await _api.CreateQuotedProjectAsync("Invoice Hill");
         var invoice = new { projectId, invoiceAmount = "30" };
         Assert.Equal(409, (int)(await admin.PostAsJsonAsync("api/ClientInvoice/GenerateInitial", invoice)).StatusCode);
         Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("api/Quotes/ConfirmQuote/" + quoteId)).StatusCode);
@@ -122,7 +93,7 @@ public class ExcelTests
     [Fact]
     public async Task CreateAcceptanceDocument()
     {
-        var (projectId, _, _) = await QuotedProjectAsync("Accept Vale");
+        var (projectId, _, _) = await _api.CreateQuotedProjectAsync("Accept Vale");
         var client = _api.CreateClient();
         var body = new
         {

@@ -1,8 +1,8 @@
 /*
  * Registers services and orders the request pipeline. ConfigureServices, called first, adds e-mail
- * settings, an open CORS policy, JWT bearer sign-in, raised form limits, the database context (SQL Server,
- * or SQLite when the DatabaseProvider setting says so),
- * the repository and AutoMapper. Configure creates a new database, then places routing before CORS, authentication and
+ * settings, an open CORS policy, JWT bearer sign-in, raised form limits, the database context (SQL
+ * Server, or SQLite when the DatabaseProvider setting says so), the repository and AutoMapper.
+ * Configure creates a new database, then places routing before CORS, authentication and
  * authorization, and maps controllers last.
  */
 using System.IO;

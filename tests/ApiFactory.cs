@@ -53,9 +53,13 @@ public class ApiFactory : WebApplicationFactory<Startup>
 
     public async Task<HttpClient> AdminAsync() => As(_token ??= await TokenAsync("admin", "Admin@2026"));
 
+    // Fails with the status and body unless the call succeeded.
+    public static async Task Ok(HttpResponseMessage response) =>
+        Assert.True(response.IsSuccessStatusCode, response.StatusCode + " " + await response.Content.ReadAsStringAsync());
+
     public static async Task<JsonElement> Json(HttpResponseMessage response)
     {
-        Assert.True(response.IsSuccessStatusCode, response.StatusCode + " " + await response.Content.ReadAsStringAsync());
+        await Ok(response);
         return await response.Content.ReadFromJsonAsync<JsonElement>();
     }
 
@@ -64,7 +68,7 @@ public class ApiFactory : WebApplicationFactory<Startup>
     {
         var admin = await AdminAsync();
         var response = await admin.PostAsJsonAsync(path, body);
-        Assert.True(response.IsSuccessStatusCode, response.StatusCode + " " + await response.Content.ReadAsStringAsync());
+        await Ok(response);
         var list = await Json(await admin.GetAsync(listPath));
         return list.EnumerateArray().Last(x => x.GetProperty(property).GetString() == value).GetProperty(idProperty).GetInt32();
     }
@@ -108,7 +112,7 @@ public class ApiFactory : WebApplicationFactory<Startup>
             empTypeId = typeId, empName = name, empSurname = "Tester", empInitials = "T", empHomeAddress = "3 Home Road", empEmailAddress = email,
             empIdnumber = (9000000000000 + Interlocked.Increment(ref _idNumbers)).ToString(), empStatus = "Active", empJob = type, phoneNumber = phone
         });
-        Assert.True(response.IsSuccessStatusCode, response.StatusCode + " " + await response.Content.ReadAsStringAsync());
+        await Ok(response);
         return int.Parse(await response.Content.ReadAsStringAsync());
     }
 
@@ -134,7 +138,7 @@ public class ApiFactory : WebApplicationFactory<Startup>
         var id = await CreateAsync(path, body(name), listPath, nameProperty, name, idProperty);
         Assert.Equal(name, (await Json(await admin.GetAsync($"{path}/{id}"))).GetProperty(nameProperty).GetString());
         var edited = await admin.PutAsJsonAsync($"{editPath ?? path}/{id}", body(editedName));
-        Assert.True(edited.IsSuccessStatusCode, edited.StatusCode + " " + await edited.Content.ReadAsStringAsync());
+        await Ok(edited);
         Assert.Equal(editedName, (await Json(await admin.GetAsync($"{path}/{id}"))).GetProperty(nameProperty).GetString());
         Assert.True((await admin.DeleteAsync($"{path}/{id}")).IsSuccessStatusCode);
         Assert.Equal(HttpStatusCode.NotFound, (await admin.GetAsync($"{path}/{id}")).StatusCode);
@@ -186,7 +190,7 @@ public class ApiFactory : WebApplicationFactory<Startup>
         {
             projectId, clientQuoteNumber = 7, programManagent = items.Take(1), designPackages = items.Skip(1), buildPackages = new object[0], packageTypeLineItems = new object[0]
         });
-        Assert.True(quote.IsSuccessStatusCode, await quote.Content.ReadAsStringAsync());
+        await Ok(quote);
         var quotes = await Json(await admin.GetAsync("api/Quotes/" + projectId));
         return (projectId, quotes[quotes.GetArrayLength() - 1].GetProperty("clientQuoteId").GetInt32(), quote);
     }

@@ -16,7 +16,7 @@ public class ExcelTests
 
     private static async Task<XLWorkbook> Workbook(HttpResponseMessage response)
     {
-        Assert.True(response.IsSuccessStatusCode, response.StatusCode + " " + await response.Content.ReadAsStringAsync());
+        await ApiFactory.Ok(response);
         return new XLWorkbook(new MemoryStream(await response.Content.ReadAsByteArrayAsync()));
     }
 

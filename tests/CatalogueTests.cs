@@ -267,6 +267,8 @@ public class CatalogueTests
         var listed = (await ApiFactory.Json(await admin.GetAsync("api/AcceptanceDocument"))).EnumerateArray().Single(a => a.GetProperty("acceptanceDocumentName").GetString() == "Glen acceptance");
         Assert.Equal("Accepted Glen", listed.GetProperty("projectName").GetString());
         var id = listed.GetProperty("acceptanceDocumentId").GetInt32();
-        Assert.Equal("all good", (await ApiFactory.Json(await admin.GetAsync("api/AcceptanceDocument/" + id))).GetProperty("notes").GetString());
+        var read = await ApiFactory.Json(await admin.GetAsync("api/AcceptanceDocument/" + id));
+        Assert.Equal("all good", read.GetProperty("notes").GetString());
+        Assert.Equal("Accepted Glen", read.GetProperty("projectName").GetString());
     }
 }

@@ -70,6 +70,7 @@ public class ExcelTests
             Assert.Equal(3500, sheet.Cell("E24").GetDouble());
             Assert.Equal(1050, sheet.Cell("E27").GetDouble());
             Assert.Equal(2450, sheet.Cell("E28").GetDouble());
+            Assert.Equal("E27*0.15", sheet.Cell("F27").FormulaA1);
             Assert.Equal("Invoice Hill Client", sheet.Cell("C17").GetString());
             Assert.Equal("Example Constructio", sheet.Cell("C12").GetString());
         }
@@ -84,6 +85,7 @@ public class ExcelTests
         using (var final = await Workbook(await admin.PostAsJsonAsync("api/ClientInvoice/GenerateFinal", invoice)))
         {
             Assert.Equal(2450, final.Worksheet("Invoice").Cell("G28").GetDouble());
+            Assert.Equal("E28*0.15", final.Worksheet("Invoice").Cell("F28").FormulaA1);
             Assert.Equal("30% Claim", final.Worksheet("Invoice").Cell("A27").GetString());
         }
         Assert.True(File.Exists(Path.Combine(ApiFactory.SrcDir, "Resources", "Invoices", "FinalInvoice", projectId + "_Invoice Hill_Final_1.xlsx")));

@@ -66,11 +66,12 @@ public class MessagingTests
     {
         await _api.CreateEmployeeAsync("Quality Control Officer", "Rita", "0864445555", "rita@staff.example");
         var projectId = await _api.CreateProjectAsync("Radio Bay");
+        var otherId = await _api.CreateProjectAsync("Radio Cove");
         var admin = await _api.AdminAsync();
-        foreach (var (route, text) in new[] { ("UploadRF", "first report"), ("ReUploadRadioF", "second report") })
+        foreach (var (route, id, text) in new[] { ("UploadRF", projectId, "first report"), ("UploadRF", otherId, "other report"), ("ReUploadRadioF", projectId, "second report") })
         {
-            await ApiFactory.Json(await admin.PostAsync("api/RadioFrequency/" + route, ApiFactory.FileForm(projectId.ToString(), text)));
-            Assert.Equal(text, await (await admin.GetAsync("api/RadioFrequency/" + projectId)).Content.ReadAsStringAsync());
+            await ApiFactory.Json(await admin.PostAsync("api/RadioFrequency/" + route, ApiFactory.FileForm(id.ToString(), text)));
+            Assert.Equal(text, await (await admin.GetAsync("api/RadioFrequency/" + id)).Content.ReadAsStringAsync());
         }
         var reports = await ApiFactory.Json(await admin.GetAsync("api/RadioFrequency"));
         Assert.Contains(reports.EnumerateArray(), r => r.GetProperty("projectId").GetInt32() == projectId);

@@ -62,7 +62,9 @@ public class QuoteTests
         var finance = _api.As(await _api.TokenAsync("finance", "Fin@12345"));
         Assert.Equal(HttpStatusCode.Created, (await finance.PostAsync("api/PurchaseOrder/uploadPurchaseOrder/" + quoteId, ApiFactory.FileForm("po", "purchase order 77"))).StatusCode);
         Assert.Equal((HttpStatusCode)406, (await finance.PostAsync("api/PurchaseOrder/uploadPurchaseOrder/" + quoteId, ApiFactory.FileForm("po", "again"))).StatusCode);
-        Assert.Equal("purchase order 77", await (await finance.GetAsync("api/PurchaseOrder/" + quoteId)).Content.ReadAsStringAsync());
+        var order = await finance.GetAsync("api/PurchaseOrder/" + quoteId);
+        Assert.Equal("application/pdf", order.Content.Headers.ContentType.MediaType);
+        Assert.Equal("purchase order 77", await order.Content.ReadAsStringAsync());
     }
 
     [Fact]

@@ -172,7 +172,7 @@ namespace WelteLin.Models
         public async Task<RadioFrequencyReport> GetRadioFrequencyReportAsync(int RadioFrequencyID)
         {
             IQueryable<RadioFrequencyReport> query = _appDbContext.RadioFrequencyReport;
-            query = query.Where(x => x.ProjectId == RadioFrequencyID);
+            query = query.Where(x => x.ProjectId == RadioFrequencyID).OrderByDescending(x => x.RadioFrequencyReportId);
             return await query.FirstOrDefaultAsync();
         }
 
@@ -596,7 +596,7 @@ namespace WelteLin.Models
 
         public async Task<AcceptanceDocument> GetAcceptanceDocumentInfoAsyc(int AcceptanceDocID)
         {
-            IQueryable<AcceptanceDocument> query = _appDbContext.AcceptanceDocument;
+            IQueryable<AcceptanceDocument> query = _appDbContext.AcceptanceDocument.Include(c => c.Project);
             query = query.Where(x => x.AcceptanceDocumentId == AcceptanceDocID);
             return await query.FirstOrDefaultAsync();        
         }

@@ -370,7 +370,7 @@ namespace WelteLin.Controllers.Invoicing
 
                     InvoiceSheet.Range["E51"].Formula = "SUM(E26:E50)";
 
-                    InvoiceSheet.Range["F27"].Formula = "=E27*0,15";                   
+                    InvoiceSheet.Range["F27"].Formula = "=E27*0.15";                   
 
                     InvoiceSheet.Range["G27"].Number = InitialClaimAmount;
 
@@ -809,7 +809,7 @@ namespace WelteLin.Controllers.Invoicing
                     InvoiceSheet.Range["E51"].Formula = "SUM(E26:E50)";
 
 
-                    InvoiceSheet.Range["F28"].Formula = "=E28*0,15";
+                    InvoiceSheet.Range["F28"].Formula = "=E28*0.15";
 
                     InvoiceSheet.Range["G28"].Number = FinalClaimAmount;
 

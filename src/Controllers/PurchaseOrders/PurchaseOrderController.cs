@@ -34,7 +34,7 @@ namespace WelteLin.Controllers.PurchaseOrders
                 if (result == null) return NotFound();
                 var location = result.ClientPoDoc;
                 var b = System.IO.File.ReadAllBytes(location);
-                return File(b, "appliciation/pdf");
+                return File(b, "application/pdf");
             }
             catch (Exception)
             {

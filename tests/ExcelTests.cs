@@ -61,7 +61,7 @@ public class ExcelTests
         var (projectId, quoteId, _) = await _api.CreateQuotedProjectAsync("Invoice Hill");
         var invoice = new { projectId, invoiceAmount = "30" };
         Assert.Equal(409, (int)(await admin.PostAsJsonAsync("api/ClientInvoice/GenerateInitial", invoice)).StatusCode);
-        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("api/Quotes/ConfirmQuote/" + quoteId)).StatusCode);
+        Assert.Equal(HttpStatusCode.OK, (await admin.PutAsync("api/Quotes/ConfirmQuote/" + quoteId, null)).StatusCode);
         Assert.Equal(402, (int)(await admin.PostAsJsonAsync("api/ClientInvoice/GenerateFinal", invoice)).StatusCode);
 
         using (var initial = await Workbook(await admin.PostAsJsonAsync("api/ClientInvoice/GenerateInitial", invoice)))

@@ -27,8 +27,13 @@ public class MessagingTests
         var right = await ApiFactory.Json(await client.PostAsJsonAsync("api/ResetPassword/verifyCode", new { id = userId, code }));
         Assert.Equal(userId, right.GetProperty("userId").GetInt32());
 
-        await ApiFactory.Json(await client.PutAsJsonAsync("api/ResetPassword/updatePassword", new { userID = userId, newPassword = "New@Pass2" }));
+        // The update needs the token that the verified code gave, and only for that user.
+        Assert.Equal(HttpStatusCode.Unauthorized, (await client.PutAsJsonAsync("api/ResetPassword/updatePassword", new { userID = userId, newPassword = "Bad@Pass3" })).StatusCode);
+        var verified = _api.As(right.GetProperty("usrToken").GetString());
+        Assert.Equal(HttpStatusCode.Forbidden, (await verified.PutAsJsonAsync("api/ResetPassword/updatePassword", new { userID = 1, newPassword = "Bad@Pass3" })).StatusCode);
+        await ApiFactory.Json(await verified.PutAsJsonAsync("api/ResetPassword/updatePassword", new { userID = userId, newPassword = "New@Pass2" }));
         Assert.NotEmpty(await _api.TokenAsync("forgetful", "New@Pass2"));
+
     }
 
     [Fact]

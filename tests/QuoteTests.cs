@@ -35,7 +35,7 @@ public class QuoteTests
         var (projectId, quoteId, _) = await _api.CreateQuotedProjectAsync("Confirm Kop");
         Assert.Contains((await ApiFactory.Json(await client.GetAsync("api/Quotes"))).EnumerateArray(),
             q => q.GetProperty("clientQuoteId").GetInt32() == quoteId && q.GetProperty("projectName").GetString() == "Confirm Kop");
-        Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("api/Quotes/ConfirmQuote/" + quoteId)).StatusCode);
+        Assert.Equal(HttpStatusCode.OK, (await client.PutAsync("api/Quotes/ConfirmQuote/" + quoteId, null)).StatusCode);
         Assert.True((await ApiFactory.Json(await client.GetAsync("api/LineItemQuotes/GetQuoteDetails/" + quoteId))).GetProperty("quoteAccepted").GetBoolean());
         var lines = await ApiFactory.Json(await client.GetAsync("api/LineItemQuotes/" + quoteId));
         Assert.Equal(3500, lines.EnumerateArray().Sum(l => l.GetProperty("price").GetDouble() * l.GetProperty("lineItemQuantity").GetInt32()));
@@ -47,7 +47,7 @@ public class QuoteTests
         });
         var quotes = await ApiFactory.Json(await client.GetAsync("api/Quotes/" + projectId));
         Assert.Equal(2, quotes.GetArrayLength());
-        Assert.Equal(HttpStatusCode.MethodNotAllowed, (await client.GetAsync("api/Quotes/ConfirmQuote/" + quotes[1].GetProperty("clientQuoteId").GetInt32())).StatusCode);
+        Assert.Equal(HttpStatusCode.MethodNotAllowed, (await client.PutAsync("api/Quotes/ConfirmQuote/" + quotes[1].GetProperty("clientQuoteId").GetInt32(), null)).StatusCode);
         Assert.Equal(quoteId, (await ApiFactory.Json(await client.GetAsync("api/Quotes/GetConfirmed/" + projectId))).GetProperty("clientQuoteId").GetInt32());
     }
 
@@ -73,7 +73,7 @@ public class QuoteTests
         var admin = await _api.AdminAsync();
         await _api.EnsureInvoiceTypesAsync();
         var (projectId, quoteId, _) = await _api.CreateQuotedProjectAsync("Paid Veld");
-        await admin.GetAsync("api/Quotes/ConfirmQuote/" + quoteId);
+        await admin.PutAsync("api/Quotes/ConfirmQuote/" + quoteId, null);
         Assert.True((await admin.PostAsJsonAsync("api/ClientInvoice/GenerateInitial", new { projectId, invoiceAmount = "30" })).IsSuccessStatusCode);
         var initial = await ApiFactory.Json(await admin.GetAsync("api/Invoicing/GetInitialInvoice/" + quoteId));
         Assert.Equal("30", initial.GetProperty("invoicePercentage").GetString());

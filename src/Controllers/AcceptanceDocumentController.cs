@@ -112,7 +112,7 @@ namespace WelteLin.Controllers
                     IWorksheet worksheet = workbook.Worksheets[0];
                     IWorksheet AcceptanceDocumentSheet = workbook.Worksheets.Create("AcceptanceDocument");
                     #region "Acceptance Document"
-                    FileStream LogoIMG = new FileStream(".//Resources/MinedorConstructionLogo.png", FileMode.Open, FileAccess.Read);
+                    using FileStream LogoIMG = new FileStream(".//Resources/MinedorConstructionLogo.png", FileMode.Open, FileAccess.Read);
                     IPictureShape lShape = AcceptanceDocumentSheet.Pictures.AddPicture(1, 1, LogoIMG);
 
 
@@ -127,7 +127,7 @@ namespace WelteLin.Controllers
 
 
                     //Contractor Signature
-                    FileStream csSignature = new FileStream(".//Resources/ContractorSignature.png", FileMode.Open, FileAccess.Read);
+                    using FileStream csSignature = new FileStream(".//Resources/ContractorSignature.png", FileMode.Open, FileAccess.Read);
                     IPictureShape csShape = AcceptanceDocumentSheet.Pictures.AddPicture(1, 1, csSignature);
 
 
@@ -401,7 +401,8 @@ namespace WelteLin.Controllers
 
         private static bool IsInsideFolder(string path, string folder)
         {
-            if (path == null) return true;
+            if (path == null) return false;
+
             var root = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
             return Path.GetFullPath(Path.Combine(folder, path)).StartsWith(root, StringComparison.Ordinal);
         }

@@ -66,6 +66,7 @@ namespace WelteLin.Controllers
 
 
         [HttpPost]
+        [Authorize(Roles = "Administrator,Director, Health and Safety Officer, Operations Manager")]
         public async Task<ActionResult<string>> Post(AsBuiltViewModel model)
         {
             try
@@ -100,6 +101,7 @@ namespace WelteLin.Controllers
 
 
         [HttpDelete("{ID}")]
+        [Authorize(Roles = "Administrator,Director, Health and Safety Officer, Operations Manager")]
         public async Task<IActionResult> Delete(int ID)
         {
             try
@@ -143,6 +145,7 @@ namespace WelteLin.Controllers
 
 
         [HttpPut("{AsBuiltId}")]
+        [Authorize(Roles = "Administrator,Director, Health and Safety Officer, Operations Manager")]
 
         public async Task<ActionResult<AsBuiltViewModel>> Put(int AsBuiltID, AsBuiltViewModel model)
         {

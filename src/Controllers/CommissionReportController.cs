@@ -85,7 +85,7 @@ namespace WelteLin.Controllers
                 Project existingProject = await _repository.GetProjectDetailsAsync(projectID);
                 string name = (projectID).ToString()
                                + "_"
-                               + existingProject.ProjectName
+                               + string.Join("_", existingProject.ProjectName.Split(Path.GetInvalidFileNameChars()))
                                + "_Commission_Report"
                                + fileType;
                 CommissionReportViewModel report = new CommissionReportViewModel()
@@ -96,7 +96,12 @@ namespace WelteLin.Controllers
                     CommissionDocument1 = Path.Combine(pathToSave, name)
                 };
                 CommissionDocument filerf = _mapper.Map<CommissionDocument>(report);
+                if (file.Length == 0)
+                {
+                    return BadRequest();
+                }
                 _repository.Add(filerf);
+
                 Project ProjectDetail = await _repository.GetProjectDetailsAsync((int)report.ProjectId);
 
                 if (await _repository.SaveChangesAsync())
@@ -129,10 +134,11 @@ namespace WelteLin.Controllers
                 }
                 return BadRequest();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return StatusCode(StatusCodes.Status500InternalServerError,
-                    $"Internal server error: {ex}");
+                    "Internal server error");
+
             }
         }
 
@@ -156,7 +162,7 @@ namespace WelteLin.Controllers
                 Project existingProject = await _repository.GetProjectDetailsAsync(projectID);
                 string name = (projectID).ToString()
                                + "_"
-                               + existingProject.ProjectName
+                               + string.Join("_", existingProject.ProjectName.Split(Path.GetInvalidFileNameChars()))
                                + "_Commission_Report"
                                + fileType;
                 CommissionReportViewModel report = new CommissionReportViewModel()
@@ -194,10 +200,11 @@ namespace WelteLin.Controllers
                 return BadRequest();
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return StatusCode(StatusCodes.Status500InternalServerError,
-                    $"Internal server error: {ex}");
+                    "Internal server error");
+
             }
         }
     }

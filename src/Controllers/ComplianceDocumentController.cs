@@ -69,6 +69,7 @@ namespace WelteLin.Controllers
             }
         }
         [HttpPut("{compID}")]
+        [Authorize(Roles = "Administrator,Director,Operations Manager")]
         public async Task<ActionResult<string>> editComp(int compID, ComplianceDocumentViewModel model)
         {
             try
@@ -76,6 +77,7 @@ namespace WelteLin.Controllers
                 var existingComp = await _repository.GetComplianceDocumentAsync(compID);
                 model.ComplianceDocumentId = compID;
                 if (existingComp == null) return NotFound("Could not find skill");
+                model.ComplianceDocument1 = existingComp.ComplianceDocument1;
                 _mapper.Map(model, existingComp);
                 if (await _repository.SaveChangesAsync())
                 {
@@ -116,7 +118,7 @@ namespace WelteLin.Controllers
                 {
                     fileType = ".pdf";
                 }
-                var temp = projectID.ToString() + fileID.ToString() + fileType;
+                var temp = projectID.ToString() + "_" + fileID.ToString() + fileType;
                 var compdoc = new ComplianceDocumentViewModel()
                 {
                     Name = Convert.ToString(DocName),
@@ -172,7 +174,8 @@ namespace WelteLin.Controllers
                 {
                     fileType = ".pdf";
                 }
-                var temp = lastPhotoRecord.ProjectId.ToString() + id.ToString() + fileType;
+                var temp = lastPhotoRecord.ProjectId.ToString() + "_" + id.ToString() + fileType;
+
                 var compdoc = new ComplianceDocumentViewModel()
                 {
                     Name = lastPhotoRecord.Name,

@@ -31,6 +31,7 @@ namespace WelteLin.Controllers
 
         [HttpPost, DisableRequestSizeLimit]
         [Route("Uploaddrawing")]
+        [Authorize(Roles = "Administrator,Director,Draftsperson")]
         public async Task<ActionResult<string>> Upload()
         {
             try
@@ -59,7 +60,7 @@ namespace WelteLin.Controllers
                 }
                 else fileID = int.Parse(lastFileRecord.DrawingId.ToString()) +1;
 
-                //Order files under the given format (Drawing Type ID)(File ID)
+                //Order files under the given format (Drawing Type ID)_(File ID)
                 if(file.ContentType == "application/pdf")
                 {
                     fileType = ".pdf";
@@ -72,7 +73,7 @@ namespace WelteLin.Controllers
                 {
                     fileType  = ".png";
                 }
-                string temp = drawingTypeID.ToString() + fileID.ToString() + fileType;
+                string temp = drawingTypeID.ToString() + "_" + fileID.ToString() + fileType;
                 string drawingfile = Path.Combine(pathToSave, temp );
 
                 DrawingViewModel D = new DrawingViewModel()
@@ -86,6 +87,10 @@ namespace WelteLin.Controllers
                 };
 
                 Drawing DFile = _mapper.Map<Drawing>(D);
+                if (file.Length == 0)
+                {
+                    return BadRequest();
+                }
                 _repository.Add(DFile);
 
 
@@ -108,7 +113,7 @@ namespace WelteLin.Controllers
                             file.CopyTo(stream);
                         }
 
-                        string lastFileRecord1 = _appDbContext.Drawing.OrderByDescending(a => a.DrawingId).FirstOrDefault().DrawingId.ToString();
+                        string lastFileRecord1 = DFile.DrawingId.ToString();
 
                         return lastFileRecord1;
                     }
@@ -122,9 +127,9 @@ namespace WelteLin.Controllers
                     return BadRequest();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, string.Format("Internal server error: {0}", ex));
+                return StatusCode(StatusCodes.Status500InternalServerError, "Internal server error");
             }
         }
 
@@ -170,6 +175,7 @@ namespace WelteLin.Controllers
         }
 
         [HttpDelete("{ID}")]
+        [Authorize(Roles = "Administrator,Director,Draftsperson")]
         public async Task<IActionResult> Delete(int ID)
         {
             try
@@ -219,15 +225,16 @@ namespace WelteLin.Controllers
 
 
         [HttpPut("{drawingId}")]
+        [Authorize(Roles = "Administrator,Director,Draftsperson")]
         public async Task<ActionResult<DrawingViewModel>> Put(int drawingId, DrawingViewModel model)
         {
-            DateTime today = DateTime.Today;
-            model.CreatedDate = today;
             try
             {
                 var existingEmp = await _repository.GetDrawingAsync(drawingId);
 
                 if (existingEmp == null) return this.NotFound("Could not find skill");
+
+                model.CreatedDate = existingEmp.CreatedDate;
 
                 model.DrawingId = drawingId;
 

@@ -100,13 +100,14 @@ namespace WelteLin.Controllers
 
                 foreach (var item in TestDataType)
                 {
-                    if (model.DrawingType1 == item.DrawingType1)
+                    if (model.DrawingType1 == item.DrawingType1 && item.DrawingTypeId != DrawingTypeID)
                     {
                         return StatusCode(StatusCodes.Status405MethodNotAllowed);
                     }
                 }
 
                 model.DrawingTypeId = DrawingTypeID;
+
 
                 _mapper.Map(model, existingDrwaingType);
 

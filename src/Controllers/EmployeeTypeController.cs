@@ -112,13 +112,14 @@ namespace WelteLin.Controllers
                 var emp = await _repository.GetAllEmployeeTypesAsync();
                 foreach (var item in emp)
                 {
-                    if (model.EmpTypeDescription == item.EmpTypeDescription)
+                    if (model.EmpTypeDescription == item.EmpTypeDescription && item.EmpTypeId != ID)
                     {
                         return StatusCode(StatusCodes.Status405MethodNotAllowed);
                     }
                 }
                 
                 model.EmpTypeId = ID;
+
 
                 _mapper.Map(model, existingEmpType);
 

@@ -1,6 +1,7 @@
 using System;
 using WelteLin.Models;
 using AutoMapper;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using System.Threading.Tasks;
@@ -55,6 +56,7 @@ namespace WelteLin.Controllers
         }
 
         [HttpPost]
+        [Authorize(Roles = "Administrator,Director, Health and Safety Officer")]
         public async Task<ActionResult<string>> Post(HealthAndSafetyTypeViewModel model)
         {
             try
@@ -86,6 +88,7 @@ namespace WelteLin.Controllers
         }
 
         [HttpPut("{HSTypeID}")]
+        [Authorize(Roles = "Administrator,Director, Health and Safety Officer")]
         public async Task<ActionResult<HealthAndSafetyTypeViewModel>> Put(int HSTypeID, HealthAndSafetyTypeViewModel model)
         {
             try
@@ -96,7 +99,8 @@ namespace WelteLin.Controllers
                 var exist = await _repository.GetAllHealthAndSafetyTypesAsync();
                 foreach (HealthAndSafetyType item in exist)
                 {
-                    if (model.HsType == item.HsType)
+                    if (model.HsType == item.HsType && item.HstypeId != HSTypeID)
+
                     {
                         return StatusCode(StatusCodes.Status405MethodNotAllowed);
                     }
@@ -119,6 +123,7 @@ namespace WelteLin.Controllers
         }
 
         [HttpDelete("{HSTypeID}")]
+        [Authorize(Roles = "Administrator,Director, Health and Safety Officer")]
         public async Task<IActionResult> Delete(int HSTypeID)
         {
             try

@@ -34,6 +34,7 @@ namespace WelteLin.Controllers
         [HttpPost]
         [DisableRequestSizeLimit]
         [Route("UploadHS")]
+        [Authorize(Roles = "Administrator,Director, Health and Safety Officer")]
         public async Task<ActionResult<string>> Upload()
         {
             try
@@ -70,7 +71,7 @@ namespace WelteLin.Controllers
                 }
 
 
-                string temp = hsTypeID + fileID.ToString() + fileType;
+                string temp = hsTypeID + "_" + fileID.ToString() + fileType;
 
                 var hsfile =  Path.Combine(pathToSave, temp);
 
@@ -101,7 +102,7 @@ namespace WelteLin.Controllers
                             file.CopyTo(stream);
                         }
 
-                        var returnFile = _appDbContext.HealthAndSafety.OrderByDescending(a => a.HealthAndSafetyId).FirstOrDefault().HealthAndSafetyId.ToString();
+                        var returnFile = HsFile.HealthAndSafetyId.ToString();
 
                         return returnFile;
                     }
@@ -116,9 +117,9 @@ namespace WelteLin.Controllers
                     return BadRequest();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, $"Internal server error: {ex}");
+                return StatusCode(StatusCodes.Status500InternalServerError, "Internal server error");
             }
         }
 
@@ -179,6 +180,7 @@ namespace WelteLin.Controllers
         }
 
         [HttpDelete("{ID}")]
+        [Authorize(Roles = "Administrator,Director, Health and Safety Officer")]
         public async Task<IActionResult> Delete(int ID)
         {
             try
@@ -221,7 +223,9 @@ namespace WelteLin.Controllers
         }
 
         [HttpPut("{HealthAndSafetyId}")]
-        public async Task<ActionResult<HealthAndSafetyViewModel>> Put(int HealthAndSafetyId, HealthAndSafetyViewModel model)
+        [Authorize(Roles = "Administrator,Director, Health and Safety Officer")]
+        public async Task<ActionResult<HealthAndSafetyViewModel>> Put(
+int HealthAndSafetyId, HealthAndSafetyViewModel model)
         {
             try
             {

@@ -95,13 +95,14 @@ namespace WelteLin.Controllers
                 var exist = await _repository.GetAllInvoiceTypesAsync();
                 foreach (InvoiceType item in exist)
                 {
-                    if (model.InvoiceTypeDescription == item.InvoiceTypeDescription)
+                    if (model.InvoiceTypeDescription == item.InvoiceTypeDescription && item.InvoiceTypeId != InvoiceTypeID)
                     {
                         return StatusCode(StatusCodes.Status405MethodNotAllowed);
                     }
                 }
 
                 model.InvoiceTypeId = InvoiceTypeID;
+
                 _mapper.Map(model, existingInvoiceType);
 
                 if (await _repository.SaveChangesAsync())

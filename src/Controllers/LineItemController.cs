@@ -114,7 +114,8 @@ namespace WelteLin.Controllers
                         {
                             if (model.VendorMaterialNumber == oLineItem.VendorMaterialNumber)
                             {
-                                break;
+                                continue;
+
                             }
                             else
                             {
@@ -126,7 +127,8 @@ namespace WelteLin.Controllers
                         {
                             if(model.SapMaterialId == oLineItem.SapMaterialId)
                             {
-                                break;
+                                continue;
+
                             }
                             else
                             {
@@ -137,7 +139,8 @@ namespace WelteLin.Controllers
                         {
                             if (model.LineItemName == oLineItem.LineItemName)
                             {
-                                break;
+                                continue;
+
                             }
                             else
                             {

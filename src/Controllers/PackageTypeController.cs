@@ -98,13 +98,14 @@ namespace WelteLin.Controllers
 
                 foreach (PackageType item in exist)
                 {
-                    if(model.PackageTypeName == item.PackageTypeName)
+                    if(model.PackageTypeName == item.PackageTypeName && item.PackageTypeId != PackTypeID)
                     {
                         return StatusCode(StatusCodes.Status405MethodNotAllowed);
                     }
                 }
 
                 _mapper.Map(model, existingPackage);
+
 
                 if (await _repository.SaveChangesAsync())
                 {

@@ -147,7 +147,7 @@ namespace WelteLin.Controllers
                 if (result == null) return NotFound();
                 var location = result.TssPhoto1;
                 byte[] b = System.IO.File.ReadAllBytes(location);
-                return File(b, "image/jpg");
+                return File(b, location.EndsWith(".pdf") ? "application/pdf" : "image/png");
 
 
             }
@@ -321,7 +321,7 @@ namespace WelteLin.Controllers
                 else { fileType = ".png"; }
 
 
-                string temp = projectID.ToString() + photoID.ToString() + fileType;
+                string temp = projectID.ToString() + "_" + photoID.ToString() + fileType;
 
                 //Create a record of the new photo.
                 TSSphotoViewModel tss = new TSSphotoViewModel()
@@ -331,7 +331,12 @@ namespace WelteLin.Controllers
 
                 };
                 var tssPhoto = _mapper.Map<TssPhoto>(tss);
+                if (file.Length == 0)
+                {
+                    return BadRequest();
+                }
                 _repository.Add(tssPhoto);
+
 
                 //Save the newly created record.
                 if (await _repository.SaveChangesAsync())
@@ -363,9 +368,10 @@ namespace WelteLin.Controllers
                     return BadRequest();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, $"Internal server error: {ex}");
+                return StatusCode(StatusCodes.Status500InternalServerError, "Internal server error");
+
             }
         }
 

@@ -146,6 +146,7 @@ namespace WelteLin.Controllers
             try
             {
                 Project currentProject = await _repository.GetProjectDetailsAsync(ProjectId);
+                if (currentProject == null) return NotFound();
 
                 DateTime localDate = DateTime.Now;
 
@@ -164,7 +165,8 @@ namespace WelteLin.Controllers
                 
                 
 
-                return Ok();
+                return BadRequest();
+
             }
             catch (Exception e)
             {  

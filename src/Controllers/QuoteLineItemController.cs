@@ -50,7 +50,13 @@ namespace WelteLin.Controllers
         {
             try
             {
+                // The pricing sheet has rows 6 to 12 for program management and rows 14 and 15 for design packages.
+                if (model.ProgramManagent.Count > 7 || model.DesignPackages.Count > 2)
+                {
+                    return BadRequest("Too many program management or design package items for the quotation.");
+                }
                 var ProjectDetails = await _repository.GetProjectDetailsAsync(model.projectId);
+
                 DateTime localDate = DateTime.Now;
                 using (ExcelEngine excelEngine = new ExcelEngine())
                 {
@@ -65,7 +71,7 @@ namespace WelteLin.Controllers
                     IWorksheet CoverWorksheet = workbook.Worksheets.Create("Cover");
                     
                     //Add Cover Image        
-                    FileStream mirirexImg = new FileStream(".//Resources/Quotation.png", FileMode.Open, FileAccess.Read);
+                    using FileStream mirirexImg = new FileStream(".//Resources/Quotation.png", FileMode.Open, FileAccess.Read);
                     IPictureShape vShape = CoverWorksheet.Pictures.AddPicture(2, 1, mirirexImg);
 
                     //Determine the quote number
@@ -502,7 +508,8 @@ namespace WelteLin.Controllers
                     /////////////
                     //Add Signature
                     ////////////
-                    FileStream ContractorSignatureIMG = new FileStream(".//Resources/ContractorSignature.png", FileMode.Open, FileAccess.Read);
+                    using FileStream ContractorSignatureIMG = new FileStream(
+".//Resources/ContractorSignature.png", FileMode.Open, FileAccess.Read);
                     IPictureShape csShape = CivilWorksheet.Pictures.AddPicture(1, 1, ContractorSignatureIMG);
                     csShape.Height = 65;
                     csShape.Width = 100;
@@ -661,7 +668,7 @@ namespace WelteLin.Controllers
                     stream.Position = 0;
                     //Return excel file
                     FileStreamResult fileStreamResult = new FileStreamResult(stream, "application/excel");
-                    string FileName = ProjectDetails.ProjectId +"_"+ProjectDetails.ProjectName+"_"+quoteCounter;
+                    string FileName = ProjectDetails.ProjectId +"_"+string.Join("_", ProjectDetails.ProjectName.Split(Path.GetInvalidFileNameChars()))+"_"+quoteCounter;
                     fileStreamResult.FileDownloadName = FileName + ".xlsx";
 
                     string FileType = ".xlsx";

@@ -86,19 +86,22 @@ namespace WelteLin.Controllers
             }
         }
 
-        [HttpGet]
+        [HttpPut]
         [Route("ConfirmQuote/{ClientQuoteId}")]
         public async Task<ActionResult<ClientQuoteViewModel>> Put(int ClientQuoteId)
         {
             try
             {  
                 var quoteResult = await _repository.GetQUoteDocumentAsync(ClientQuoteId);                                        
+                if (quoteResult == null) return NotFound();
 
                 var updatedModel = new ClientQuoteViewModel() ;
 
                 updatedModel.ClientQuoteId = ClientQuoteId;
                 updatedModel.ProjectId = quoteResult.ProjectId;
                 updatedModel.ClientQuoteNumber = 0;
+
+
                 updatedModel.ClientQuoteDate = quoteResult.ClientQuoteDate;
                 updatedModel.QuoteAccepted = true;
                 updatedModel.ClientQuote1 = quoteResult.ClientQuote1;

@@ -82,10 +82,11 @@ namespace WelteLin.Controllers
 
                 return base.File(b, "application/pdf");
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return base.StatusCode(StatusCodes.Status500InternalServerError, e.Message);
+                return base.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
+
 
            
         }
@@ -127,7 +128,7 @@ namespace WelteLin.Controllers
                     fileType = ".pdf"; // sets file extention string as new file type (e.i. .jpg, .png)
                 }
 
-                var temp = projectID.ToString() + fileID.ToString() + fileType; // sets new file name
+                var temp = projectID.ToString() + "_" + fileID.ToString() + fileType; // sets new file name
 
                 var report = new RadioFrequencyReportViewModel()
                 {
@@ -259,7 +260,7 @@ namespace WelteLin.Controllers
 
 
 
-                var temp = projectID.ToString() + fileID.ToString() + fileType; // sets new file name
+                var temp = projectID.ToString() + "_" + fileID.ToString() + fileType; // sets new file name
 
                 var report = new RadioFrequencyReportViewModel()
                 {

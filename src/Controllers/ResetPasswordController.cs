@@ -1,13 +1,17 @@
 using System;
+using System.IdentityModel.Tokens.Jwt;
+using System.Security.Claims;
 using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
 using AutoMapper;
 using WelteLin.Models;
 using WelteLin.ViewModels;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc;
+using Microsoft.IdentityModel.Tokens;
 using Twilio;
 using Twilio.Clients;
 using Twilio.Rest.Verify.V2.Service;
@@ -95,7 +99,14 @@ namespace WelteLin.Controllers
 
             if (verificationCheck.Status == "approved")
             {
-                return this.Ok(new { UserId = user.UserId, StatusCode = this.StatusCode(201) });
+                // The verified user gets a short-lived token that updatePassword asks for.
+                var key = new SymmetricSecurityKey(Encoding.UTF8.GetBytes("YOUR_JWT_SIGNING_KEY_PLACEHOLDER"));
+                var token = new JwtSecurityToken(
+                   issuer: "http://localhost:11763",
+                   audience: "http://localhost:4200",
+                   new[] { new Claim("Id", user.UserId.ToString()) }, expires: DateTime.UtcNow.AddMinutes(10),
+                   signingCredentials: new SigningCredentials(key, SecurityAlgorithms.HmacSha256));
+                return this.Ok(new { UserId = user.UserId, UsrToken = new JwtSecurityTokenHandler().WriteToken(token), StatusCode = this.StatusCode(201) });
             }
 
             return this.Ok(new { StatusCode = this.StatusCode(405) });
@@ -121,10 +132,14 @@ namespace WelteLin.Controllers
 
         [Route("updatePassword")]
         [HttpPut]
+        [Authorize]
         public async Task<IActionResult> ChangePasswordUser(updatePasswordViewModel model)
         {
             try
             {
+                // Only the user named in the token: one verified by code, or signed in.
+                if (User.FindFirst("Id")?.Value != model.userID.ToString())
+                    return this.Forbid();
 
                 var result = await _repository.GetUserDetailsAsync(model.userID);
                 if (result == null)
@@ -136,7 +151,8 @@ namespace WelteLin.Controllers
                     EmployeeId = result.EmployeeId,
                     UserEmail = result.UserEmail,
                     Username = result.Username,
-                    UserPassword = ComputeSha256Hash(model.newPassword),
+                    UserPassword = UserController.HashPassword(model.newPassword),
+
                     SecurityQuestion = result.SecurityQuestion,
                     SecurityAnswer = result.SecurityAnswer
                 };

@@ -89,7 +89,7 @@ namespace WelteLin.Controllers
                     fileType = ".pdf";
                 }
                 Project existingProject = await _repository.GetProjectDetailsAsync(projectID);
-                string temp = projectID.ToString() + "_" + existingProject.ProjectName + "_Site_Sign_Off" + fileType;
+                string temp = projectID.ToString() + "_" + string.Join("_", existingProject.ProjectName.Split(Path.GetInvalidFileNameChars())) + "_Site_Sign_Off" + fileType;
                 SiteSignOffViewModel report = new SiteSignOffViewModel()
                 {
                     Name = temp,
@@ -134,9 +134,10 @@ namespace WelteLin.Controllers
                 }
                 return BadRequest();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, $"Internal server error: {ex}");
+                return StatusCode(StatusCodes.Status500InternalServerError, "Internal server error");
+
             }
         }
 
@@ -160,7 +161,7 @@ namespace WelteLin.Controllers
                     fileType = ".pdf";
                 }
                 Project existingProject = await _repository.GetProjectDetailsAsync(projectID);
-                string temp = projectID.ToString() + "_" + existingProject.ProjectName + "_Site_Sign_Off" + fileType;
+                string temp = projectID.ToString() + "_" + string.Join("_", existingProject.ProjectName.Split(Path.GetInvalidFileNameChars())) + "_Site_Sign_Off" + fileType;
                 SiteSignOffViewModel report = new SiteSignOffViewModel()
                 {
                     Name = temp,
@@ -198,9 +199,10 @@ namespace WelteLin.Controllers
                     return BadRequest();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, $"Internal server error: {ex}");
+                return StatusCode(StatusCodes.Status500InternalServerError, "Internal server error");
+
             }
         }
 

@@ -93,9 +93,9 @@ namespace WelteLin.Controllers
                 {
                     if (model.SiteTypeName == siteType.SiteTypeName)
                     {
-                        if (model.SiteTypeDescription != siteType.SiteTypeDescription)
+                        if (siteType.SiteTypeId == SiteTypeID)
                         {
-                            break;
+                            continue;
                         }
                         return StatusCode(405);
                     }
@@ -137,8 +137,10 @@ namespace WelteLin.Controllers
             }
             catch (Exception e)
             {
-                return StatusCode(500, e);
+                string temp = e.Message;
+                return StatusCode(500, "Database Failure");
             }
+
             return BadRequest();
         }
     }

@@ -140,8 +140,7 @@ namespace WelteLin.Controllers
                    
                   
 
-                    var lastPhotoRecord = _appDbContext.Team.OrderByDescending(a => a.TeamId).FirstOrDefault();
-                    int TeamID = int.Parse(lastPhotoRecord.TeamId.ToString());
+                    int TeamID = team.TeamId;
                     TeamViewModel newTeam = new TeamViewModel { 
                     TeamId = TeamID,
                     TeamName = team.TeamName,
@@ -190,7 +189,8 @@ namespace WelteLin.Controllers
             catch (Exception e)
             {
                 string message = e.Message;
-                return this.StatusCode(500, e.InnerException);
+                return this.StatusCode(500, "DataBase failure");
+
             }
             return this.BadRequest();
         }

@@ -51,6 +51,7 @@ namespace WelteLin.Controllers
         }
 
         [HttpGet("{userID}")]
+        [Authorize(Roles = "Administrator,Director,Human Resource Manager")]
         public async Task<ActionResult<UserLoginViewModel>> Get(int userID)
         {
             try
@@ -83,9 +84,16 @@ namespace WelteLin.Controllers
                 AppDBContext UserLogin = new AppDBContext(_dbOptions);
                 string hashedPassword = ComputeSha256Hash(user.UserPassword);
 
-                var tempUser = UserLogin.UserLogin.Where(zz => (zz.Username == user.Username || zz.UserEmail == user.UserEmail) && zz.UserPassword == hashedPassword).FirstOrDefault();
+                var tempUser = UserLogin.UserLogin.Where(zz => zz.Username == user.Username || zz.UserEmail == user.UserEmail).AsEnumerable()
+                    .FirstOrDefault(zz => zz.UserPassword == hashedPassword || PasswordMatches(zz.UserPassword, user.UserPassword));
                 if (tempUser != null)
                 {
+                    // An account still kept under the old unsalted hash is moved to the salted one.
+                    if (tempUser.UserPassword == hashedPassword)
+                    {
+                        tempUser.UserPassword = HashPassword(user.UserPassword);
+                        UserLogin.SaveChanges();
+                    }
                     var EmployeeDetails = await _repository.GetAllEmployeeDetails((int)tempUser.EmployeeId);
                     string UserType = EmployeeDetails.EmpType.EmpTypeDescription;
 
@@ -144,7 +152,7 @@ namespace WelteLin.Controllers
                 }
                 else
                 {
-                    model.UserPassword = ComputeSha256Hash(model.UserPassword);
+                    model.UserPassword = HashPassword(model.UserPassword);
                 }
 
                 _mapper.Map(model, existingUser);
@@ -181,7 +189,7 @@ namespace WelteLin.Controllers
                 }
                 else
                 {
-                    user.UserPassword = ComputeSha256Hash(user.UserPassword);
+                    user.UserPassword = HashPassword(user.UserPassword);
 
                     _repository.Add(user);
 
@@ -233,6 +241,22 @@ namespace WelteLin.Controllers
             } 
 
         }
+
+        // A password is stored as a random 16-byte salt followed by its 32-byte PBKDF2-SHA256 key, in Base64.
+        internal static string HashPassword(string tPassword)
+        {
+            byte[] salt = RandomNumberGenerator.GetBytes(16);
+            byte[] key = Rfc2898DeriveBytes.Pbkdf2(tPassword, salt, 100000, HashAlgorithmName.SHA256, 32);
+            return Convert.ToBase64String(salt.Concat(key).ToArray());
+        }
+
+        static bool PasswordMatches(string storedPassword, string tPassword)
+        {
+            byte[] stored = Convert.FromBase64String(storedPassword);
+            return stored.Length == 48 && CryptographicOperations.FixedTimeEquals(stored.AsSpan(16),
+                Rfc2898DeriveBytes.Pbkdf2(tPassword, stored[..16], 100000, HashAlgorithmName.SHA256, 32));
+        }
+
 
 
         [HttpDelete("{userID}")]

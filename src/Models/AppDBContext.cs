@@ -824,7 +824,8 @@ namespace WelteLin.Models
 
             modelBuilder.Entity<SupplierQuoteLineItem>(entity =>
             {
-                entity.HasNoKey();
+                entity.HasKey(e => new { e.SupplierQuoteId, e.LineItemId });
+
 
                 entity.HasOne(d => d.LineItem)
                     .WithMany()

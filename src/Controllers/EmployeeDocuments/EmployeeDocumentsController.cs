@@ -165,7 +165,7 @@ namespace WelteLin.Controllers.EmployeeDocuments
                 if (existingCompDoc == null)
                     return NotFound("Could not find skill");
 
-               string temp = (existingCompDoc.EmployeeComplianceDocId + 95 + existingCompDoc.EmployeeId).ToString() + "_Compliance_Document" + fileType;
+               string temp = (existingCompDoc.EmployeeComplianceDocId + "_" + existingCompDoc.EmployeeId).ToString() + "_Compliance_Document" + fileType;
 
                 string ComplianceDocumentFile = Path.Combine(pathToSave, temp);
                 existingCompDoc.EmployeeComplianceDoc1 = ComplianceDocumentFile;
@@ -253,7 +253,7 @@ namespace WelteLin.Controllers.EmployeeDocuments
                 if (existingCompDoc == null)
                     return NotFound("Could not find skill");
 
-                string temp = (existingCompDoc.EmployeeComplianceDocId + 95 + existingCompDoc.EmployeeId).ToString() + "_Compliance_Document" + fileType;
+                string temp = (existingCompDoc.EmployeeComplianceDocId + "_" + existingCompDoc.EmployeeId).ToString() + "_Compliance_Document" + fileType;
                 if (files.Length > 0)
                 {
 
@@ -269,9 +269,10 @@ namespace WelteLin.Controllers.EmployeeDocuments
                 }
                 return BadRequest();
             }
-            catch(Exception ex)
+            catch(Exception)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, $"Internal server error: {ex}");
+                return StatusCode(StatusCodes.Status500InternalServerError, "Internal server error");
+
             }
            
         }

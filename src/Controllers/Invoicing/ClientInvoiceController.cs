@@ -102,7 +102,7 @@ namespace WelteLin.Controllers.Invoicing
                     IWorksheet InvoiceSheet = workbook.Worksheets.Create("Invoice");
 
                     //--------------Logo---------------------
-                    FileStream gcLogo = new FileStream(@".//Resources/MinedorConstructionLogo.png", FileMode.Open, FileAccess.Read);
+                    using FileStream gcLogo = new FileStream(@".//Resources/MinedorConstructionLogo.png", FileMode.Open, FileAccess.Read);
 
                     IPictureShape gcShape = InvoiceSheet.Pictures.AddPicture(1, 1, gcLogo);
 
@@ -115,7 +115,8 @@ namespace WelteLin.Controllers.Invoicing
 
                     //-----------Signature----------------
 
-                    FileStream SignatureFile = new FileStream(@".//Resources/JohnSmithSignature.png", FileMode.Open, FileAccess.Read);
+                    using FileStream SignatureFile = new FileStream(
+@".//Resources/JohnSmithSignature.png", FileMode.Open, FileAccess.Read);
 
                     IPictureShape SignatureShape = InvoiceSheet.Pictures.AddPicture(1, 1, SignatureFile);
 
@@ -297,7 +298,7 @@ namespace WelteLin.Controllers.Invoicing
                     InvoiceSheet.Range["C9"].Text = CompanyInfo.TelNumber;
                     InvoiceSheet.Range["C10"].Text = CompanyInfo.Fax;
                     InvoiceSheet.Range["C11"].Text = CompanyInfo.VendorNumber;
-                    InvoiceSheet.Range["C12"].Text = CompanyInfo.CompanyName.Substring(0, 19);
+                    InvoiceSheet.Range["C12"].Text = CompanyInfo.CompanyName.Substring(0, Math.Min(19, CompanyInfo.CompanyName.Length));
                     InvoiceSheet.Range["C13"].Text = CompanyInfo.BankName;
                     InvoiceSheet.Range["C14"].Text = CompanyInfo.AccountNumber;
                     InvoiceSheet.Range["C15"].Text = CompanyInfo.BranchCode;
@@ -398,7 +399,7 @@ namespace WelteLin.Controllers.Invoicing
                     stream.Position = 0;
                     FileStreamResult fileStreamResult = new FileStreamResult(stream, "application/excel");
 
-                    string FileName = ProjectInfo.ProjectId + "_" + ProjectInfo.ProjectName + "_" + invoiceCounter;
+                    string FileName = ProjectInfo.ProjectId + "_" + string.Join("_", ProjectInfo.ProjectName.Split(Path.GetInvalidFileNameChars())) + "_" + invoiceCounter;
 
                     fileStreamResult.FileDownloadName = FileName + ".xlsx";
 
@@ -548,7 +549,7 @@ namespace WelteLin.Controllers.Invoicing
 
 
                     //--------------Logo---------------------
-                    FileStream gcLogo = new FileStream(@".//Resources/MinedorConstructionLogo.png", FileMode.Open, FileAccess.Read);
+                    using FileStream gcLogo = new FileStream(@".//Resources/MinedorConstructionLogo.png", FileMode.Open, FileAccess.Read);
 
                     IPictureShape gcShape = InvoiceSheet.Pictures.AddPicture(1, 1, gcLogo);
 
@@ -561,7 +562,8 @@ namespace WelteLin.Controllers.Invoicing
 
                     //-----------Signature----------------
 
-                    FileStream SignatureFile = new FileStream(@".//Resources/JohnSmithSignature.png", FileMode.Open, FileAccess.Read);
+                    using FileStream SignatureFile = new FileStream(
+@".//Resources/JohnSmithSignature.png", FileMode.Open, FileAccess.Read);
 
                     IPictureShape SignatureShape = InvoiceSheet.Pictures.AddPicture(1, 1, SignatureFile);
 
@@ -742,7 +744,7 @@ namespace WelteLin.Controllers.Invoicing
                     InvoiceSheet.Range["C9"].Text = CompanyInfo.TelNumber;
                     InvoiceSheet.Range["C10"].Text = CompanyInfo.Fax;
                     InvoiceSheet.Range["C11"].Text = CompanyInfo.VendorNumber;
-                    InvoiceSheet.Range["C12"].Text = CompanyInfo.CompanyName.Substring(0, 19);
+                    InvoiceSheet.Range["C12"].Text = CompanyInfo.CompanyName.Substring(0, Math.Min(19, CompanyInfo.CompanyName.Length));
                     InvoiceSheet.Range["C13"].Text = CompanyInfo.BankName;
                     InvoiceSheet.Range["C14"].Text = CompanyInfo.AccountNumber;
                     InvoiceSheet.Range["C15"].Text = CompanyInfo.BranchCode;
@@ -835,7 +837,7 @@ namespace WelteLin.Controllers.Invoicing
                     stream.Position = 0;
                     FileStreamResult fileStreamResult = new FileStreamResult(stream, "application/excel");
 
-                    string FileName = ProjectInfo.ProjectId + "_" + ProjectInfo.ProjectName + "_Final_" + invoiceCounter;
+                    string FileName = ProjectInfo.ProjectId + "_" + string.Join("_", ProjectInfo.ProjectName.Split(Path.GetInvalidFileNameChars())) + "_Final_" + invoiceCounter;
 
                     fileStreamResult.FileDownloadName = FileName + ".xlsx";
 

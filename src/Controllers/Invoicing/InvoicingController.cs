@@ -24,7 +24,7 @@ namespace WelteLin.Controllers.Invoicing
             _mapper = mapper;
         }
         //Get Invoice based on Id
-        [HttpGet("{QuoteId}")]
+        [HttpGet]
         [Route("GetInitialInvoice/{QuoteId}")]
         public async Task<ActionResult<ProjectInvoiceViewModel>> GetIntialInvoice(int QuoteId)
         {
@@ -40,7 +40,7 @@ namespace WelteLin.Controllers.Invoicing
             }
         }
         //Get Invoice based on Id
-        [HttpGet("{QuoteId}")]
+        [HttpGet]
         [Route("GetFinalInvoice/{QuoteId}")]
         public async Task<ActionResult<ProjectInvoiceViewModel>> GetFinalInvoice(int QuoteId)
         {
@@ -71,7 +71,7 @@ namespace WelteLin.Controllers.Invoicing
                 var allInvoice = await _repository.GetAllInvoice();
                 foreach (Invoice inv in allInvoice)
                 {
-                    if (inv.InvoiceReceiptNumber == model.InvoiceReceiptNumber)
+                    if (inv.InvoiceReceiptNumber == model.InvoiceReceiptNumber && inv.InvoiceId != invoiceId)
                     {
                         return StatusCode(405);
                      
@@ -148,7 +148,12 @@ namespace WelteLin.Controllers.Invoicing
 
 
                 var CreateProofOfPayment = _mapper.Map<ProofOfPayment>(nModel);
+                if (files.Length == 0)
+                {
+                    return BadRequest();
+                }
                 _repository.Add(CreateProofOfPayment);
+
 
                 //Save the Proof of Payment change in the database
                 if (await _repository.SaveChangesAsync())

@@ -70,7 +70,7 @@ namespace WelteLin.Controllers.PurchaseOrders
                     fileType = ".pdf";
                 }
                 var existingProject = await _repository.GetProjectDetailsAsync((int)projectID);
-                string temp = projectID.ToString() + "_" + existingProject.ProjectName + "_Purchase_Order" + fileType;
+                string temp = projectID.ToString() + "_" + string.Join("_", existingProject.ProjectName.Split(Path.GetInvalidFileNameChars())) + "_Purchase_Order" + fileType;
 
                 var existingPurcahseOrder = await _repository.GetConfirmedQuotePurcahaseOrderAsync(ClientQuoteId); // get the purchase order details based on the client quote Id being selected.
                 if (existingPurcahseOrder != null) //if a purchase order is already linked to that project
@@ -86,31 +86,28 @@ namespace WelteLin.Controllers.PurchaseOrders
                 _repository.Add<ClientPurchaseOrder>(newPurchaseOrder); // add the new purchase order to the database
                 var results = await _repository.GetProjectDetailsAsync(projectID.Value);
 
-                if (await _repository.SaveChangesAsync()) //save the changes in the database.
+                if (file.Length > 0) // the file is written first, so that no saved purchase order points to a missing file.
                 {
-                    if (file.Length > 0)
+
+
+                    string fileName = temp; // the file name being saved to the database.
+
+                    var fullPath = Path.Combine(pathToSave, fileName);
+                    var dbPath = Path.Combine(folderName, fileName);
+
+                    using (var stream = new FileStream(fullPath, FileMode.Create))
                     {
-
-
-                        string fileName = temp; // the file name being saved to the database.
-
-                        var fullPath = Path.Combine(pathToSave, fileName);
-                        var dbPath = Path.Combine(folderName, fileName);
-
-                        using (var stream = new FileStream(fullPath, FileMode.Create))
-                        {
-                            file.CopyTo(stream);
-                        }
-
-                        return StatusCode(201);
+                        file.CopyTo(stream);
                     }
-                    else
+
+                    if (await _repository.SaveChangesAsync()) //save the changes in the database.
                     {
-                        return BadRequest();
+                        return StatusCode(201);
                     }
                 }
 
-                return StatusCode(201);
+                return BadRequest();
+
 
 
 

@@ -96,7 +96,7 @@ namespace WelteLin.Controllers.SupplierControllers
                 {
                     foreach (var item in await _supplierRepository.GetAllSuppliersAsync())
                     {
-                        if (model.SupplierName == item.SupplierName || model.SupplierVatNo == item.SupplierVatNo)
+                        if (item.SupplierId != SupplierId && (model.SupplierName == item.SupplierName || model.SupplierVatNo == item.SupplierVatNo))
                         {
                             return StatusCode(StatusCodes.Status405MethodNotAllowed);
                         }
@@ -110,7 +110,7 @@ namespace WelteLin.Controllers.SupplierControllers
                         {
                             if (model.SupplierName == oSupplier.SupplierName)
                             {
-                                break;
+                                continue;
                             }
                             else
                             {
@@ -121,7 +121,7 @@ namespace WelteLin.Controllers.SupplierControllers
                         {
                             if (model.SupplierVatNo == oSupplier.SupplierVatNo)
                             {
-                                break;
+                                continue;
                             }
                             else
                             {
@@ -170,8 +170,10 @@ namespace WelteLin.Controllers.SupplierControllers
             }
             catch (Exception r)
             {
-                return this.StatusCode(StatusCodes.Status500InternalServerError, r);
+                string error = r.Message;
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Database failure");
             }
+
 
             return BadRequest();
         }

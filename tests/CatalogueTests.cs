@@ -39,6 +39,17 @@ public class CatalogueTests
         var id = await _api.CreateAsync("api/Suppliers", Supplier("Steel Co"), "api/Suppliers/getSuppliers", "supplierName", "Steel Co", "supplierId");
         Assert.Equal(HttpStatusCode.MethodNotAllowed, (await admin.PostAsJsonAsync("api/Suppliers", Supplier("Steel Co"))).StatusCode);
         Assert.Equal("sales@supplier.example", (await ApiFactory.Json(await admin.GetAsync("api/Suppliers/" + id))).GetProperty("email").GetString());
+        var newEmail = JsonSerializer.SerializeToNode(Supplier("Steel Co"));
+        newEmail["email"] = "orders@supplier.example";
+        Assert.Equal(HttpStatusCode.OK, (await admin.PutAsJsonAsync("api/Suppliers/" + id, newEmail)).StatusCode);
+
+        var otherId = await _api.CreateAsync("api/Suppliers", Supplier("Iron Co"), "api/Suppliers/getSuppliers", "supplierName", "Iron Co", "supplierId");
+        var changedVat = JsonSerializer.SerializeToNode(Supplier("Steel Co"));
+        changedVat["supplierVatNo"] = "VAT Iron Co";
+        Assert.Equal(HttpStatusCode.MethodNotAllowed, (await admin.PutAsJsonAsync("api/Suppliers/" + id, changedVat)).StatusCode);
+        var changedName = JsonSerializer.SerializeToNode(Supplier("Iron Co"));
+        changedName["supplierVatNo"] = "VAT Steel Co";
+        Assert.Equal(HttpStatusCode.MethodNotAllowed, (await admin.PutAsJsonAsync("api/Suppliers/" + id, changedName)).StatusCode);
         Assert.Equal(HttpStatusCode.OK, (await admin.PutAsJsonAsync("api/Suppliers/" + id, Supplier("Steel Works"))).StatusCode);
         Assert.Equal("Steel Works", (await ApiFactory.Json(await admin.GetAsync("api/Suppliers/" + id))).GetProperty("supplierName").GetString());
         Assert.Equal(HttpStatusCode.Accepted, (await admin.DeleteAsync("api/Suppliers/" + id)).StatusCode);
@@ -49,6 +60,15 @@ public class CatalogueTests
     public async Task ManageSiteTypes()
     {
         await _api.CrudAsync("api/SiteType", "api/SiteType", "siteTypeId", "siteTypeName", n => new { siteTypeName = n, siteTypeDescription = "d" }, "Rooftop", "Rooftop mast");
+        var admin = await _api.AdminAsync();
+        var usedId = await _api.CreateSiteTypeAsync("Tower");
+        var otherId = await _api.CreateSiteTypeAsync("Monopole");
+        Assert.Equal(HttpStatusCode.MethodNotAllowed, (await admin.PutAsJsonAsync("api/SiteType/" + otherId, new { siteTypeName = "Tower", siteTypeDescription = "other" })).StatusCode);
+        await _api.CreateProjectAsync("Tower Hill", null, null, usedId);
+        var inUse = await admin.DeleteAsync("api/SiteType/" + usedId);
+        Assert.Equal(HttpStatusCode.InternalServerError, inUse.StatusCode);
+        Assert.Equal("Database Failure", await inUse.Content.ReadAsStringAsync());
+
     }
 
     [Fact]
@@ -106,6 +126,8 @@ public class CatalogueTests
         Assert.Equal(2, (await ApiFactory.Json(await admin.GetAsync("api/LineItem/" + id))).GetProperty("price").GetArrayLength());
         Assert.Equal(2, (await ApiFactory.Json(await admin.GetAsync("api/Price"))).EnumerateArray().Count(p => p.GetProperty("lineItemId").GetInt32() == id));
 
+        await _api.CreateLineItemAsync("Guy wire", 40, new { sapMaterialId = "SAP-101", vendorMaterialNumber = "VM-101", lineItemName = "Guy wire", packageTypeId, unitTypeId, siteTypeId });
+        Assert.Equal(HttpStatusCode.MethodNotAllowed, (await admin.PutAsJsonAsync("api/LineItem/" + id, new { lineItemId = id, sapMaterialId = "SAP-101", item.vendorMaterialNumber, item.lineItemName, packageTypeId, unitTypeId, siteTypeId })).StatusCode);
         Assert.Equal(HttpStatusCode.OK, (await admin.PutAsJsonAsync("api/LineItem/" + id, new { lineItemId = id, item.sapMaterialId, item.vendorMaterialNumber, lineItemName = "Monopole", packageTypeId, unitTypeId, siteTypeId })).StatusCode);
         Assert.Equal("Monopole", (await ApiFactory.Json(await admin.GetAsync("api/LineItem/" + id))).GetProperty("lineItemName").GetString());
         Assert.Equal(HttpStatusCode.Accepted, (await admin.DeleteAsync("api/LineItem/" + id)).StatusCode);
@@ -162,7 +184,15 @@ public class CatalogueTests
         var project = await ApiFactory.Json(await admin.GetAsync("api/Project/" + projectId));
         Assert.Equal(HttpStatusCode.OK, (await admin.PutAsJsonAsync("api/ConstructionDetails/" + projectId, project)).StatusCode);
         Assert.Equal("housing", await (await admin.GetAsync("api/ConstructionDetails/GetEquipmentHousingDoc/" + projectId)).Content.ReadAsStringAsync());
-        Assert.Equal("cooling", await (await admin.GetAsync("api/ConstructionDetails/GetCoolingSystemDoc/" + projectId)).Content.ReadAsStringAsync());
+        var cooling = await admin.GetAsync("api/ConstructionDetails/GetCoolingSystemDoc/" + projectId);
+        Assert.Equal(("cooling", "application/pdf"), (await cooling.Content.ReadAsStringAsync(), cooling.Content.Headers.ContentType.MediaType));
+        Assert.Equal("application/pdf", (await admin.GetAsync("api/ConstructionDetails/GetEquipmentHousingDoc/" + projectId)).Content.Headers.ContentType.MediaType);
+
+        // A project name with a slash still names one file in the folder.
+        var slashId = await _api.CreateProjectAsync("Plain 2/B");
+        Assert.Equal(HttpStatusCode.OK, (await admin.PostAsync("api/ConstructionDetails/CaptureEquipmentHousing", ApiFactory.FileForm(slashId.ToString(), "housing 2/B"))).StatusCode);
+        Assert.Equal(HttpStatusCode.OK, (await admin.PutAsJsonAsync("api/ConstructionDetails/" + slashId, await ApiFactory.Json(await admin.GetAsync("api/Project/" + slashId)))).StatusCode);
+        Assert.Equal("housing 2/B", await (await admin.GetAsync("api/ConstructionDetails/GetEquipmentHousingDoc/" + slashId)).Content.ReadAsStringAsync());
     }
 
     [Fact]
@@ -176,6 +206,10 @@ public class CatalogueTests
         var id = int.Parse(await response.Content.ReadAsStringAsync());
         Assert.Equal("elevation drawing", await (await admin.GetAsync("api/Drawing/" + id)).Content.ReadAsStringAsync());
         var details = await ApiFactory.Json(await admin.GetAsync("api/Drawing/GetDrawing/" + id));
+        Assert.EndsWith($"/{typeId}_{id}.pdf", details.GetProperty("drawingFile").GetString());
+        var malformed = await admin.PostAsync("api/Drawing/Uploaddrawing", ApiFactory.FileForm("not a type", "x"));
+        Assert.Equal((HttpStatusCode.InternalServerError, "Internal server error"), (malformed.StatusCode, await malformed.Content.ReadAsStringAsync()));
+        Assert.Equal(HttpStatusCode.Unauthorized, (await _api.CreateClient().DeleteAsync("api/Drawing/" + id)).StatusCode);
         Assert.Equal(("North elevation", "Elevation"), (details.GetProperty("name").GetString(), details.GetProperty("drawingType1").GetString()));
         Assert.Contains((await ApiFactory.Json(await admin.GetAsync("api/Drawing"))).EnumerateArray(), d => d.GetProperty("drawingId").GetInt32() == id);
 
@@ -195,6 +229,7 @@ public class CatalogueTests
         var projectId = await _api.CreateProjectAsync("Built Dune");
         object AsBuilt(string name) => new { name, generatedDate = DateTime.Today, asBuiltDescription = "As built", asBuiltFile = "asbuilt.pdf", projectId };
         var id = int.Parse(await (await admin.PostAsJsonAsync("api/AsBuilt", AsBuilt("Dune as-built"))).Content.ReadAsStringAsync());
+        Assert.Equal(HttpStatusCode.Unauthorized, (await _api.CreateClient().DeleteAsync("api/AsBuilt/" + id)).StatusCode);
         Assert.Equal("Dune as-built", (await ApiFactory.Json(await admin.GetAsync("api/AsBuilt/" + id))).GetProperty("name").GetString());
         Assert.Contains((await ApiFactory.Json(await admin.GetAsync("api/AsBuilt"))).EnumerateArray(), a => a.GetProperty("asBuiltId").GetInt32() == id);
         Assert.Equal("Dune as-built v2", (await ApiFactory.Json(await admin.PutAsJsonAsync("api/AsBuilt/" + id, AsBuilt("Dune as-built v2")))).GetProperty("name").GetString());
@@ -228,14 +263,20 @@ public class CatalogueTests
         var document = Assert.Single((await ApiFactory.Json(await admin.GetAsync("api/ComplianceDocument/GetDocs/" + projectId))).EnumerateArray());
         Assert.Equal("Council approval", document.GetProperty("complianceDocumentDescription").GetString());
         var id = document.GetProperty("complianceDocumentId").GetInt32();
+        Assert.EndsWith($"/{projectId}_{id}.pdf", document.GetProperty("complianceDocument1").GetString());
         Assert.Equal("permit v1", await (await admin.GetAsync("api/ComplianceDocument/" + id)).Content.ReadAsStringAsync());
         await ApiFactory.Json(await admin.PostAsync("api/ComplianceDocument/ReUploadComplianceDocument", ApiFactory.FileForm(id.ToString(), "permit v2")));
         Assert.Equal("permit v2", await (await admin.GetAsync("api/ComplianceDocument/" + id)).Content.ReadAsStringAsync());
 
+        // An edit names and describes the document; its file stays where the upload put it.
         var edited = document.Deserialize<JsonObject>();
         edited["name"] = "Building permit 2";
+        edited.Remove("complianceDocument1");
+        Assert.Equal(HttpStatusCode.Unauthorized, (await _api.CreateClient().PutAsJsonAsync("api/ComplianceDocument/" + id, edited)).StatusCode);
         await ApiFactory.Json(await admin.PutAsJsonAsync("api/ComplianceDocument/" + id, edited));
         Assert.Equal("Building permit 2", (await ApiFactory.Json(await admin.GetAsync("api/ComplianceDocument/GetDocs/" + projectId)))[0].GetProperty("name").GetString());
+        Assert.Equal("permit v2", await (await admin.GetAsync("api/ComplianceDocument/" + id)).Content.ReadAsStringAsync());
+
         Assert.Equal(HttpStatusCode.InternalServerError, (await admin.PostAsync("api/ComplianceDocument/ReUploadComplianceDocument", ApiFactory.FileForm("999999", "x"))).StatusCode);
     }
 

@@ -6,6 +6,8 @@ using System.Net.Http;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
 using ClosedXML.Excel;
+using Microsoft.Extensions.DependencyInjection;
+using WelteLin.Models;
 using Xunit;
 
 [Collection("api")]
@@ -54,7 +56,47 @@ public class ExcelTests
     }
 
     [Fact]
+    public async Task CreateQuoteWithMoreDesignPackagesThanTheSheetHoldsIsRefused()
+    {
+        var projectId = await _api.CreateProjectAsync("Crowded Quote");
+        var item = new { lineItemId = 1, lineItemName = "Design", price = 1.0, quantity = 1, sapMaterialId = "SAP", unitName = "each" };
+        var response = await (await _api.AdminAsync()).PostAsJsonAsync("api/QuoteLineItem/CreateQuote", new
+        {
+            projectId, programManagent = new object[0], designPackages = new[] { item, item, item }, buildPackages = new object[0], packageTypeLineItems = new object[0]
+        });
+        Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
+        Assert.Empty((await ApiFactory.Json(await _api.CreateClient().GetAsync("api/Quotes/" + projectId))).EnumerateArray());
+    }
+
+    [Fact]
+    public async Task InvoicesForACompanyWithAShortName()
+    {
+        var admin = await _api.AdminAsync();
+        await _api.EnsureInvoiceTypesAsync();
+        var (projectId, quoteId, _) = await _api.CreateQuotedProjectAsync("Short Name");
+        await admin.PutAsync("api/Quotes/ConfirmQuote/" + quoteId, null);
+        using var scope = _api.Services.CreateScope();
+        var company = scope.ServiceProvider.GetRequiredService<AppDBContext>().CompanyInformation.First();
+        var name = company.CompanyName;
+        try
+        {
+            company.CompanyName = "Short Co";
+            await scope.ServiceProvider.GetRequiredService<AppDBContext>().SaveChangesAsync();
+            using var initial = await Workbook(await admin.PostAsJsonAsync("api/ClientInvoice/GenerateInitial", new { projectId, invoiceAmount = "30" }));
+            Assert.Equal("Short Co", initial.Worksheet("Invoice").Cell("C12").GetString());
+            using var final = await Workbook(await admin.PostAsJsonAsync("api/ClientInvoice/GenerateFinal", new { projectId }));
+            Assert.Equal("Short Co", final.Worksheet("Invoice").Cell("C12").GetString());
+        }
+        finally
+        {
+            company.CompanyName = name;
+            await scope.ServiceProvider.GetRequiredService<AppDBContext>().SaveChangesAsync();
+        }
+    }
+
+    [Fact]
     public async Task GenerateInitialThenFinalInvoice()
+
     {
         var admin = await _api.AdminAsync();
         await _api.EnsureInvoiceTypesAsync();

@@ -41,6 +41,13 @@ public class PeopleTests
 
         var user = await ApiFactory.Json(await admin.GetAsync("api/User/" + userId));
         Assert.Equal("account@staff.example", user.GetProperty("userEmail").GetString());
+        Assert.Equal(HttpStatusCode.Unauthorized, (await _api.CreateClient().GetAsync("api/User/" + userId)).StatusCode);
+
+        // Passwords are kept salted: not as the plain SHA-256 of the password, and the seeded one is moved at sign-in.
+        string Sha256(string text) => Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(text))).ToLowerInvariant();
+        Assert.NotEqual(Sha256("Acc@12345"), user.GetProperty("userPassword").GetString());
+        var adminUser = (await ApiFactory.Json(await admin.GetAsync("api/User"))).EnumerateArray().Single(u => u.GetProperty("username").GetString() == "admin");
+        Assert.NotEqual(Sha256("Admin@2026"), adminUser.GetProperty("userPassword").GetString());
         var edit = new { employeeId, userEmail = "renamed@staff.example", username = "account", userPassword = "", securityQuestion = "Pet?", securityAnswer = "Rex" };
         Assert.Equal(HttpStatusCode.OK, (await admin.PutAsJsonAsync("api/User/" + userId, edit)).StatusCode);
         Assert.Equal("renamed@staff.example", (await ApiFactory.Json(await admin.GetAsync("api/User/" + userId))).GetProperty("userEmail").GetString());
@@ -121,6 +128,8 @@ public class PeopleTests
         var member = new { employeeId = memberId, teamId, dateAssigned = DateTime.Today };
         Assert.Equal(201, (await ApiFactory.Json(await admin.PostAsJsonAsync("api/Team/EmployeeTeam", member))).GetProperty("statusCode").GetProperty("statusCode").GetInt32());
         Assert.Equal(405, (await ApiFactory.Json(await admin.PostAsJsonAsync("api/Team/EmployeeTeam", member))).GetProperty("statusCode").GetProperty("statusCode").GetInt32());
+        var unknown = await admin.PostAsJsonAsync("api/Team/EmployeeTeam", new { employeeId = 999999, teamId, dateAssigned = DateTime.Today });
+        Assert.Equal((HttpStatusCode.InternalServerError, "DataBase failure"), (unknown.StatusCode, await unknown.Content.ReadAsStringAsync()));
         var members = await ApiFactory.Json(await admin.GetAsync("api/EmployeeTeam/" + teamId));
         Assert.Equal("Mpho", Assert.Single(members.EnumerateArray()).GetProperty("employeeName").GetString());
 
@@ -153,7 +162,7 @@ public class PeopleTests
             new { employeeComplianceDocId = documentId, employeeId, employeeComplianceDocName = "Medical 2027", employeeComplianceDocDescription = "Renewed", employeeComplianceDocExpiryDate = DateTime.Today.AddYears(2) })).StatusCode);
         Assert.Equal("Medical 2027", (await ApiFactory.Json(await admin.GetAsync("api/EmployeeDocuments/GetDocument/" + documentId))).GetProperty("employeeComplianceDocName").GetString());
         var documents = await ApiFactory.Json(await admin.GetAsync("api/EmployeeDocuments/GetEmployeeDocuments/" + employeeId));
-        Assert.EndsWith("_Compliance_Document.pdf", Assert.Single(documents.EnumerateArray()).GetProperty("employeeComplianceDoc1").GetString());
+        Assert.EndsWith($"/{documentId}_{employeeId}_Compliance_Document.pdf", Assert.Single(documents.EnumerateArray()).GetProperty("employeeComplianceDoc1").GetString());
 
         Assert.Equal(HttpStatusCode.Accepted, (await admin.DeleteAsync("api/EmployeeDocuments/" + documentId)).StatusCode);
         Assert.Equal(HttpStatusCode.NotFound, (await admin.GetAsync("api/EmployeeDocuments/" + documentId)).StatusCode);
@@ -164,6 +173,7 @@ public class PeopleTests
     public async Task ManageHealthAndSafetyTypes()
     {
         await _api.CrudAsync("api/HealthAndSafetyType", "api/HealthAndSafetyType", "hstypeId", "hsType", n => new { hsType = n }, "Induction", "Site induction");
+        Assert.Equal(HttpStatusCode.Unauthorized, (await _api.CreateClient().PostAsJsonAsync("api/HealthAndSafetyType", new { hsType = "Anonymous" })).StatusCode);
     }
 
     // Uploads a health and safety document of a new type; returns its id.
@@ -181,10 +191,15 @@ public class PeopleTests
     {
         var admin = await _api.AdminAsync();
         var id = await UploadHealthAndSafetyAsync("Fall plan", "fall protection");
+        var anonymous = _api.CreateClient();
+        Assert.Equal(HttpStatusCode.Unauthorized, (await anonymous.PostAsync("api/HealthandSafety/UploadHS", ApiFactory.FileForm("1", "x"))).StatusCode);
+        Assert.Equal(HttpStatusCode.Unauthorized, (await anonymous.DeleteAsync("api/HealthandSafety/" + id)).StatusCode);
         Assert.Equal("fall protection", await (await admin.GetAsync("api/HealthandSafety/" + id)).Content.ReadAsStringAsync());
         Assert.Equal("fall protection", await (await admin.GetAsync("api/HealthandSafety/GetHSfile/" + id)).Content.ReadAsStringAsync());
         var details = await ApiFactory.Json(await admin.GetAsync("api/HealthandSafety/GetHS/" + id));
         Assert.Equal("Fall plan type", details.GetProperty("hstype").GetString());
+        Assert.EndsWith($"/{details.GetProperty("hstypeId").GetInt32()}_{id}.pdf", details.GetProperty("hsFile").GetString());
+
         Assert.Contains((await ApiFactory.Json(await admin.GetAsync("api/HealthandSafety"))).EnumerateArray(), h => h.GetProperty("name").GetString() == "Fall plan");
 
         var edited = await ApiFactory.Json(await admin.PutAsJsonAsync("api/HealthandSafety/" + id, new

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -35,6 +36,8 @@ public class QuoteTests
         var (projectId, quoteId, _) = await _api.CreateQuotedProjectAsync("Confirm Kop");
         Assert.Contains((await ApiFactory.Json(await client.GetAsync("api/Quotes"))).EnumerateArray(),
             q => q.GetProperty("clientQuoteId").GetInt32() == quoteId && q.GetProperty("projectName").GetString() == "Confirm Kop");
+        Assert.Equal(HttpStatusCode.MethodNotAllowed, (await client.GetAsync("api/Quotes/ConfirmQuote/" + quoteId)).StatusCode);
+        Assert.False((await ApiFactory.Json(await client.GetAsync("api/LineItemQuotes/GetQuoteDetails/" + quoteId))).GetProperty("quoteAccepted").GetBoolean());
         Assert.Equal(HttpStatusCode.OK, (await client.PutAsync("api/Quotes/ConfirmQuote/" + quoteId, null)).StatusCode);
         Assert.True((await ApiFactory.Json(await client.GetAsync("api/LineItemQuotes/GetQuoteDetails/" + quoteId))).GetProperty("quoteAccepted").GetBoolean());
         var lines = await ApiFactory.Json(await client.GetAsync("api/LineItemQuotes/" + quoteId));
@@ -54,17 +57,19 @@ public class QuoteTests
     [Fact]
     public async Task UploadClientPurchaseOrder()
     {
-        var (_, quoteId, _) = await _api.CreateQuotedProjectAsync("Order Drift");
+        var (projectId, quoteId, _) = await _api.CreateQuotedProjectAsync("Order/Drift");
         await _api.CreateUserAsync("Financial Officer", "finance", "Fin@12345");
         await _api.CreateUserAsync("Draftsperson", "podrafter", "Dr@12345");
         var drafter = _api.As(await _api.TokenAsync("podrafter", "Dr@12345"));
         Assert.Equal(HttpStatusCode.Forbidden, (await drafter.PostAsync("api/PurchaseOrder/uploadPurchaseOrder/" + quoteId, ApiFactory.FileForm("po", "order"))).StatusCode);
         var finance = _api.As(await _api.TokenAsync("finance", "Fin@12345"));
+        Assert.Equal(HttpStatusCode.BadRequest, (await finance.PostAsync("api/PurchaseOrder/uploadPurchaseOrder/" + quoteId, ApiFactory.FileForm("po", ""))).StatusCode);
         Assert.Equal(HttpStatusCode.Created, (await finance.PostAsync("api/PurchaseOrder/uploadPurchaseOrder/" + quoteId, ApiFactory.FileForm("po", "purchase order 77"))).StatusCode);
         Assert.Equal((HttpStatusCode)406, (await finance.PostAsync("api/PurchaseOrder/uploadPurchaseOrder/" + quoteId, ApiFactory.FileForm("po", "again"))).StatusCode);
         var order = await finance.GetAsync("api/PurchaseOrder/" + quoteId);
         Assert.Equal("application/pdf", order.Content.Headers.ContentType.MediaType);
         Assert.Equal("purchase order 77", await order.Content.ReadAsStringAsync());
+        Assert.True(File.Exists(Path.Combine(ApiFactory.SrcDir, "Resources", "PurchaseOrder", projectId + "_Order_Drift_Purchase_Order.pdf")));
     }
 
     [Fact]

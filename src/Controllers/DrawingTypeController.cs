@@ -100,14 +100,13 @@ namespace WelteLin.Controllers
 
                 foreach (var item in TestDataType)
                 {
-                    if (model.DrawingType1 == item.DrawingType1 && item.DrawingTypeId != DrawingTypeID)
+                    if (model.DrawingType1 == item.DrawingType1)
                     {
                         return StatusCode(StatusCodes.Status405MethodNotAllowed);
                     }
                 }
 
                 model.DrawingTypeId = DrawingTypeID;
-
 
                 _mapper.Map(model, existingDrwaingType);
 

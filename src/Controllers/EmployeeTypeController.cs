@@ -112,14 +112,13 @@ namespace WelteLin.Controllers
                 var emp = await _repository.GetAllEmployeeTypesAsync();
                 foreach (var item in emp)
                 {
-                    if (model.EmpTypeDescription == item.EmpTypeDescription && item.EmpTypeId != ID)
+                    if (model.EmpTypeDescription == item.EmpTypeDescription)
                     {
                         return StatusCode(StatusCodes.Status405MethodNotAllowed);
                     }
                 }
                 
                 model.EmpTypeId = ID;
-
 
                 _mapper.Map(model, existingEmpType);
 

@@ -99,7 +99,8 @@ namespace WelteLin.Controllers
                 var exist = await _repository.GetAllHealthAndSafetyTypesAsync();
                 foreach (HealthAndSafetyType item in exist)
                 {
-                    if (model.HsType == item.HsType && item.HstypeId != HSTypeID)
+                    if (model.HsType == item.HsType)
+
 
                     {
                         return StatusCode(StatusCodes.Status405MethodNotAllowed);

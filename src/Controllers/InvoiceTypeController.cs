@@ -95,14 +95,13 @@ namespace WelteLin.Controllers
                 var exist = await _repository.GetAllInvoiceTypesAsync();
                 foreach (InvoiceType item in exist)
                 {
-                    if (model.InvoiceTypeDescription == item.InvoiceTypeDescription && item.InvoiceTypeId != InvoiceTypeID)
+                    if (model.InvoiceTypeDescription == item.InvoiceTypeDescription)
                     {
                         return StatusCode(StatusCodes.Status405MethodNotAllowed);
                     }
                 }
 
                 model.InvoiceTypeId = InvoiceTypeID;
-
                 _mapper.Map(model, existingInvoiceType);
 
                 if (await _repository.SaveChangesAsync())

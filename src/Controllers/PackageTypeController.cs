@@ -98,14 +98,13 @@ namespace WelteLin.Controllers
 
                 foreach (PackageType item in exist)
                 {
-                    if(model.PackageTypeName == item.PackageTypeName && item.PackageTypeId != PackTypeID)
+                    if(model.PackageTypeName == item.PackageTypeName)
                     {
                         return StatusCode(StatusCodes.Status405MethodNotAllowed);
                     }
                 }
 
                 _mapper.Map(model, existingPackage);
-
 
                 if (await _repository.SaveChangesAsync())
                 {

@@ -95,14 +95,13 @@ namespace WelteLin.Controllers
                 Skill[] results = await _repository.GetAllSkillsAsync();
                 foreach (Skill skill in results)
                 {
-                    if (model.SkillDescription == skill.SkillDescription && skill.SkillId != id)
+                    if (model.SkillDescription == skill.SkillDescription)
                     {
                         return this.StatusCode(405);
                     }
 
                 }
                 model.SkillId = id;
-
                 _mapper.Map(model, existingSkill);
 
                 if (await _repository.SaveChangesAsync())

@@ -92,13 +92,12 @@ namespace WelteLin.Controllers
                 var unitTypes = await _repository.GetAllUnitTypes();
                 foreach (var t in unitTypes)
                 {
-                    if (model.UnitName == t.UnitName && t.UnitTypeId != UnitTypeID)
+                    if (model.UnitName == t.UnitName)
                     {
                         return StatusCode(StatusCodes.Status405MethodNotAllowed);
                     }
                 }
                 model.UnitTypeId = UnitTypeID;
-
                 _mapper.Map(model, existingUnit);
 
                 if (await _repository.SaveChangesAsync())

@@ -42,7 +42,6 @@ public class CatalogueTests
         var newEmail = JsonSerializer.SerializeToNode(Supplier("Steel Co"));
         newEmail["email"] = "orders@supplier.example";
         Assert.Equal(HttpStatusCode.OK, (await admin.PutAsJsonAsync("api/Suppliers/" + id, newEmail)).StatusCode);
-
         var otherId = await _api.CreateAsync("api/Suppliers", Supplier("Iron Co"), "api/Suppliers/getSuppliers", "supplierName", "Iron Co", "supplierId");
         var changedVat = JsonSerializer.SerializeToNode(Supplier("Steel Co"));
         changedVat["supplierVatNo"] = "VAT Iron Co";
@@ -68,7 +67,6 @@ public class CatalogueTests
         var inUse = await admin.DeleteAsync("api/SiteType/" + usedId);
         Assert.Equal(HttpStatusCode.InternalServerError, inUse.StatusCode);
         Assert.Equal("Database Failure", await inUse.Content.ReadAsStringAsync());
-
     }
 
     [Fact]
@@ -276,7 +274,6 @@ public class CatalogueTests
         await ApiFactory.Json(await admin.PutAsJsonAsync("api/ComplianceDocument/" + id, edited));
         Assert.Equal("Building permit 2", (await ApiFactory.Json(await admin.GetAsync("api/ComplianceDocument/GetDocs/" + projectId)))[0].GetProperty("name").GetString());
         Assert.Equal("permit v2", await (await admin.GetAsync("api/ComplianceDocument/" + id)).Content.ReadAsStringAsync());
-
         Assert.Equal(HttpStatusCode.InternalServerError, (await admin.PostAsync("api/ComplianceDocument/ReUploadComplianceDocument", ApiFactory.FileForm("999999", "x"))).StatusCode);
     }
 

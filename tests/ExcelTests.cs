@@ -96,7 +96,6 @@ public class ExcelTests
 
     [Fact]
     public async Task GenerateInitialThenFinalInvoice()
-
     {
         var admin = await _api.AdminAsync();
         await _api.EnsureInvoiceTypesAsync();

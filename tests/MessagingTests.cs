@@ -33,7 +33,6 @@ public class MessagingTests
         Assert.Equal(HttpStatusCode.Forbidden, (await verified.PutAsJsonAsync("api/ResetPassword/updatePassword", new { userID = 1, newPassword = "Bad@Pass3" })).StatusCode);
         await ApiFactory.Json(await verified.PutAsJsonAsync("api/ResetPassword/updatePassword", new { userID = userId, newPassword = "New@Pass2" }));
         Assert.NotEmpty(await _api.TokenAsync("forgetful", "New@Pass2"));
-
     }
 
     [Fact]
@@ -81,7 +80,6 @@ public class MessagingTests
         var reports = await ApiFactory.Json(await admin.GetAsync("api/RadioFrequency"));
         Assert.Contains(reports.EnumerateArray(), r => r.GetProperty("projectId").GetInt32() == projectId);
         Assert.Contains(reports.EnumerateArray(), r => r.GetProperty("name").GetString() == $"{otherId}_{r.GetProperty("radioFrequencyReportId").GetInt32()}.pdf");
-
         Assert.Matches(@"MESSAGE to=whatsapp:\+27864445555 .*The Radio Frequency Report for Radio Bay has been Uplaoded", ApiFactory.Log(ApiFactory.TwilioLog));
         Assert.Contains("To: Rita Tester <rita@staff.example>", ApiFactory.Log(ApiFactory.SmtpLog));
     }

@@ -199,7 +199,6 @@ public class PeopleTests
         var details = await ApiFactory.Json(await admin.GetAsync("api/HealthandSafety/GetHS/" + id));
         Assert.Equal("Fall plan type", details.GetProperty("hstype").GetString());
         Assert.EndsWith($"/{details.GetProperty("hstypeId").GetInt32()}_{id}.pdf", details.GetProperty("hsFile").GetString());
-
         Assert.Contains((await ApiFactory.Json(await admin.GetAsync("api/HealthandSafety"))).EnumerateArray(), h => h.GetProperty("name").GetString() == "Fall plan");
 
         var edited = await ApiFactory.Json(await admin.PutAsJsonAsync("api/HealthandSafety/" + id, new

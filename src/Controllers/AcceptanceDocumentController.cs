@@ -402,7 +402,6 @@ namespace WelteLin.Controllers
         private static bool IsInsideFolder(string path, string folder)
         {
             if (path == null) return false;
-
             var root = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
             return Path.GetFullPath(Path.Combine(folder, path)).StartsWith(root, StringComparison.Ordinal);
         }

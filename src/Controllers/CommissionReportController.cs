@@ -101,7 +101,6 @@ namespace WelteLin.Controllers
                     return BadRequest();
                 }
                 _repository.Add(filerf);
-
                 Project ProjectDetail = await _repository.GetProjectDetailsAsync((int)report.ProjectId);
 
                 if (await _repository.SaveChangesAsync())
@@ -138,7 +137,6 @@ namespace WelteLin.Controllers
             {
                 return StatusCode(StatusCodes.Status500InternalServerError,
                     "Internal server error");
-
             }
         }
 
@@ -204,7 +202,6 @@ namespace WelteLin.Controllers
             {
                 return StatusCode(StatusCodes.Status500InternalServerError,
                     "Internal server error");
-
             }
         }
     }

@@ -175,7 +175,6 @@ namespace WelteLin.Controllers
                     fileType = ".pdf";
                 }
                 var temp = lastPhotoRecord.ProjectId.ToString() + "_" + id.ToString() + fileType;
-
                 var compdoc = new ComplianceDocumentViewModel()
                 {
                     Name = lastPhotoRecord.Name,

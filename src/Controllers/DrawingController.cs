@@ -235,7 +235,6 @@ namespace WelteLin.Controllers
                 if (existingEmp == null) return this.NotFound("Could not find skill");
 
                 model.CreatedDate = existingEmp.CreatedDate;
-
                 model.DrawingId = drawingId;
 
                 _mapper.Map(model, existingEmp);

@@ -100,8 +100,6 @@ namespace WelteLin.Controllers
                 foreach (HealthAndSafetyType item in exist)
                 {
                     if (model.HsType == item.HsType)
-
-
                     {
                         return StatusCode(StatusCodes.Status405MethodNotAllowed);
                     }

@@ -224,8 +224,7 @@ namespace WelteLin.Controllers
 
         [HttpPut("{HealthAndSafetyId}")]
         [Authorize(Roles = "Administrator,Director, Health and Safety Officer")]
-        public async Task<ActionResult<HealthAndSafetyViewModel>> Put(
-int HealthAndSafetyId, HealthAndSafetyViewModel model)
+        public async Task<ActionResult<HealthAndSafetyViewModel>> Put(int HealthAndSafetyId, HealthAndSafetyViewModel model)
         {
             try
             {

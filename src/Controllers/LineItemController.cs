@@ -115,7 +115,6 @@ namespace WelteLin.Controllers
                             if (model.VendorMaterialNumber == oLineItem.VendorMaterialNumber)
                             {
                                 continue;
-
                             }
                             else
                             {
@@ -128,7 +127,6 @@ namespace WelteLin.Controllers
                             if(model.SapMaterialId == oLineItem.SapMaterialId)
                             {
                                 continue;
-
                             }
                             else
                             {
@@ -140,7 +138,6 @@ namespace WelteLin.Controllers
                             if (model.LineItemName == oLineItem.LineItemName)
                             {
                                 continue;
-
                             }
                             else
                             {

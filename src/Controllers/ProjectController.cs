@@ -337,7 +337,6 @@ namespace WelteLin.Controllers
                 }
                 _repository.Add(tssPhoto);
 
-
                 //Save the newly created record.
                 if (await _repository.SaveChangesAsync())
                 {
@@ -371,7 +370,6 @@ namespace WelteLin.Controllers
             catch (Exception)
             {
                 return StatusCode(StatusCodes.Status500InternalServerError, "Internal server error");
-
             }
         }
 

@@ -166,7 +166,6 @@ namespace WelteLin.Controllers
                 
 
                 return BadRequest();
-
             }
             catch (Exception e)
             {  

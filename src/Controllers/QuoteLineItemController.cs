@@ -56,7 +56,6 @@ namespace WelteLin.Controllers
                     return BadRequest("Too many program management or design package items for the quotation.");
                 }
                 var ProjectDetails = await _repository.GetProjectDetailsAsync(model.projectId);
-
                 DateTime localDate = DateTime.Now;
                 using (ExcelEngine excelEngine = new ExcelEngine())
                 {
@@ -508,8 +507,7 @@ namespace WelteLin.Controllers
                     /////////////
                     //Add Signature
                     ////////////
-                    using FileStream ContractorSignatureIMG = new FileStream(
-".//Resources/ContractorSignature.png", FileMode.Open, FileAccess.Read);
+                    using FileStream ContractorSignatureIMG = new FileStream(".//Resources/ContractorSignature.png", FileMode.Open, FileAccess.Read);
                     IPictureShape csShape = CivilWorksheet.Pictures.AddPicture(1, 1, ContractorSignatureIMG);
                     csShape.Height = 65;
                     csShape.Width = 100;

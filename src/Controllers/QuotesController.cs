@@ -100,8 +100,6 @@ namespace WelteLin.Controllers
                 updatedModel.ClientQuoteId = ClientQuoteId;
                 updatedModel.ProjectId = quoteResult.ProjectId;
                 updatedModel.ClientQuoteNumber = 0;
-
-
                 updatedModel.ClientQuoteDate = quoteResult.ClientQuoteDate;
                 updatedModel.QuoteAccepted = true;
                 updatedModel.ClientQuote1 = quoteResult.ClientQuote1;

@@ -87,7 +87,6 @@ namespace WelteLin.Controllers
                 return base.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
 
-
            
         }
 

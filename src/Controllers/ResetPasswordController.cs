@@ -152,7 +152,6 @@ namespace WelteLin.Controllers
                     UserEmail = result.UserEmail,
                     Username = result.Username,
                     UserPassword = UserController.HashPassword(model.newPassword),
-
                     SecurityQuestion = result.SecurityQuestion,
                     SecurityAnswer = result.SecurityAnswer
                 };

@@ -137,7 +137,6 @@ namespace WelteLin.Controllers
             catch (Exception)
             {
                 return StatusCode(StatusCodes.Status500InternalServerError, "Internal server error");
-
             }
         }
 
@@ -202,7 +201,6 @@ namespace WelteLin.Controllers
             catch (Exception)
             {
                 return StatusCode(StatusCodes.Status500InternalServerError, "Internal server error");
-
             }
         }
 

@@ -140,7 +140,6 @@ namespace WelteLin.Controllers
                 string temp = e.Message;
                 return StatusCode(500, "Database Failure");
             }
-
             return BadRequest();
         }
     }

@@ -190,7 +190,6 @@ namespace WelteLin.Controllers
             {
                 string message = e.Message;
                 return this.StatusCode(500, "DataBase failure");
-
             }
             return this.BadRequest();
         }

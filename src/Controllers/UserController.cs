@@ -258,7 +258,6 @@ namespace WelteLin.Controllers
         }
 
 
-
         [HttpDelete("{userID}")]
         [Authorize(Roles = "Administrator,Director,Human Resource Manager")]
         public async Task<IActionResult> Delete(int userID)

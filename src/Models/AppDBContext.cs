@@ -826,7 +826,6 @@ namespace WelteLin.Models
             {
                 entity.HasKey(e => new { e.SupplierQuoteId, e.LineItemId });
 
-
                 entity.HasOne(d => d.LineItem)
                     .WithMany()
                     .HasForeignKey(d => d.LineItemId)

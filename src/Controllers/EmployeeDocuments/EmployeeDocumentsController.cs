@@ -272,7 +272,6 @@ namespace WelteLin.Controllers.EmployeeDocuments
             catch(Exception)
             {
                 return StatusCode(StatusCodes.Status500InternalServerError, "Internal server error");
-
             }
            
         }

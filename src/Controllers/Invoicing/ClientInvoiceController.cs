@@ -115,8 +115,7 @@ namespace WelteLin.Controllers.Invoicing
 
                     //-----------Signature----------------
 
-                    using FileStream SignatureFile = new FileStream(
-@".//Resources/JohnSmithSignature.png", FileMode.Open, FileAccess.Read);
+                    using FileStream SignatureFile = new FileStream(@".//Resources/JohnSmithSignature.png", FileMode.Open, FileAccess.Read);
 
                     IPictureShape SignatureShape = InvoiceSheet.Pictures.AddPicture(1, 1, SignatureFile);
 
@@ -562,8 +561,7 @@ namespace WelteLin.Controllers.Invoicing
 
                     //-----------Signature----------------
 
-                    using FileStream SignatureFile = new FileStream(
-@".//Resources/JohnSmithSignature.png", FileMode.Open, FileAccess.Read);
+                    using FileStream SignatureFile = new FileStream(@".//Resources/JohnSmithSignature.png", FileMode.Open, FileAccess.Read);
 
                     IPictureShape SignatureShape = InvoiceSheet.Pictures.AddPicture(1, 1, SignatureFile);
 

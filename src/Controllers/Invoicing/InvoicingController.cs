@@ -154,7 +154,6 @@ namespace WelteLin.Controllers.Invoicing
                 }
                 _repository.Add(CreateProofOfPayment);
 
-
                 //Save the Proof of Payment change in the database
                 if (await _repository.SaveChangesAsync())
                 {

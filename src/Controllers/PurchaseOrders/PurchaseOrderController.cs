@@ -112,7 +112,6 @@ namespace WelteLin.Controllers.PurchaseOrders
 
 
 
-
             }
             catch (Exception e)
             {

@@ -57,7 +57,6 @@ namespace WelteLin.Controllers.Site_Go_Ahead
                 var location = result.CoolingSystemDocument;
                 var b = System.IO.File.ReadAllBytes(location);
                 return File(b, "application/pdf");
-
             }
             catch (Exception)
             {

@@ -174,7 +174,6 @@ namespace WelteLin.Controllers.SupplierControllers
                 return this.StatusCode(StatusCodes.Status500InternalServerError, "Database failure");
             }
 
-
             return BadRequest();
         }
     }

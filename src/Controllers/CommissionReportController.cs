@@ -85,7 +85,7 @@ namespace WelteLin.Controllers
                 Project existingProject = await _repository.GetProjectDetailsAsync(projectID);
                 string name = (projectID).ToString()
                                + "_"
-                               + string.Join("_", existingProject.ProjectName.Split(Path.GetInvalidFileNameChars()))
+                               + existingProject.NameForFiles()
                                + "_Commission_Report"
                                + fileType;
                 CommissionReportViewModel report = new CommissionReportViewModel()
@@ -160,7 +160,7 @@ namespace WelteLin.Controllers
                 Project existingProject = await _repository.GetProjectDetailsAsync(projectID);
                 string name = (projectID).ToString()
                                + "_"
-                               + string.Join("_", existingProject.ProjectName.Split(Path.GetInvalidFileNameChars()))
+                               + existingProject.NameForFiles()
                                + "_Commission_Report"
                                + fileType;
                 CommissionReportViewModel report = new CommissionReportViewModel()

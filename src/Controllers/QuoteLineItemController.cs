@@ -666,7 +666,7 @@ namespace WelteLin.Controllers
                     stream.Position = 0;
                     //Return excel file
                     FileStreamResult fileStreamResult = new FileStreamResult(stream, "application/excel");
-                    string FileName = ProjectDetails.ProjectId +"_"+string.Join("_", ProjectDetails.ProjectName.Split(Path.GetInvalidFileNameChars()))+"_"+quoteCounter;
+                    string FileName = ProjectDetails.ProjectId +"_"+ProjectDetails.NameForFiles()+"_"+quoteCounter;
                     fileStreamResult.FileDownloadName = FileName + ".xlsx";
 
                     string FileType = ".xlsx";

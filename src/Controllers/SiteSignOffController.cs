@@ -89,7 +89,7 @@ namespace WelteLin.Controllers
                     fileType = ".pdf";
                 }
                 Project existingProject = await _repository.GetProjectDetailsAsync(projectID);
-                string temp = projectID.ToString() + "_" + string.Join("_", existingProject.ProjectName.Split(Path.GetInvalidFileNameChars())) + "_Site_Sign_Off" + fileType;
+                string temp = projectID.ToString() + "_" + existingProject.NameForFiles() + "_Site_Sign_Off" + fileType;
                 SiteSignOffViewModel report = new SiteSignOffViewModel()
                 {
                     Name = temp,
@@ -160,7 +160,7 @@ namespace WelteLin.Controllers
                     fileType = ".pdf";
                 }
                 Project existingProject = await _repository.GetProjectDetailsAsync(projectID);
-                string temp = projectID.ToString() + "_" + string.Join("_", existingProject.ProjectName.Split(Path.GetInvalidFileNameChars())) + "_Site_Sign_Off" + fileType;
+                string temp = projectID.ToString() + "_" + existingProject.NameForFiles() + "_Site_Sign_Off" + fileType;
                 SiteSignOffViewModel report = new SiteSignOffViewModel()
                 {
                     Name = temp,

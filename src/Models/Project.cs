@@ -452,5 +452,9 @@ namespace WelteLin.Models
         public virtual ICollection<TssAttendee> TssAttendee { get; set; }
         [InverseProperty("Project")]
         public virtual ICollection<TssPhoto> TssPhoto { get; set; }
+
+        // The project name as it stands in the names of the project's files: what can't stand in a file name becomes _.
+        public string NameForFiles() => string.Join("_", ProjectName.Split(System.IO.Path.GetInvalidFileNameChars()));
     }
 }
+

@@ -398,7 +398,7 @@ namespace WelteLin.Controllers.Invoicing
                     stream.Position = 0;
                     FileStreamResult fileStreamResult = new FileStreamResult(stream, "application/excel");
 
-                    string FileName = ProjectInfo.ProjectId + "_" + string.Join("_", ProjectInfo.ProjectName.Split(Path.GetInvalidFileNameChars())) + "_" + invoiceCounter;
+                    string FileName = ProjectInfo.ProjectId + "_" + ProjectInfo.NameForFiles() + "_" + invoiceCounter;
 
                     fileStreamResult.FileDownloadName = FileName + ".xlsx";
 
@@ -835,7 +835,7 @@ namespace WelteLin.Controllers.Invoicing
                     stream.Position = 0;
                     FileStreamResult fileStreamResult = new FileStreamResult(stream, "application/excel");
 
-                    string FileName = ProjectInfo.ProjectId + "_" + string.Join("_", ProjectInfo.ProjectName.Split(Path.GetInvalidFileNameChars())) + "_Final_" + invoiceCounter;
+                    string FileName = ProjectInfo.ProjectId + "_" + ProjectInfo.NameForFiles() + "_Final_" + invoiceCounter;
 
                     fileStreamResult.FileDownloadName = FileName + ".xlsx";
 

@@ -70,7 +70,7 @@ namespace WelteLin.Controllers.PurchaseOrders
                     fileType = ".pdf";
                 }
                 var existingProject = await _repository.GetProjectDetailsAsync((int)projectID);
-                string temp = projectID.ToString() + "_" + string.Join("_", existingProject.ProjectName.Split(Path.GetInvalidFileNameChars())) + "_Purchase_Order" + fileType;
+                string temp = projectID.ToString() + "_" + existingProject.NameForFiles() + "_Purchase_Order" + fileType;
 
                 var existingPurcahseOrder = await _repository.GetConfirmedQuotePurcahaseOrderAsync(ClientQuoteId); // get the purchase order details based on the client quote Id being selected.
                 if (existingPurcahseOrder != null) //if a purchase order is already linked to that project

@@ -86,7 +86,7 @@ namespace WelteLin.Controllers.Site_Go_Ahead
 
 
 
-                string temp = existingProject.ProjectId.ToString() + "_" + string.Join("_", existingProject.ProjectName.Split(Path.GetInvalidFileNameChars())) + "_EquipmentHousing" + fileType;
+                string temp = existingProject.ProjectId.ToString() + "_" + existingProject.NameForFiles() + "_EquipmentHousing" + fileType;
                 string EquipmentHousingfile = Path.Combine(pathToSave, temp);
 
 
@@ -150,7 +150,7 @@ namespace WelteLin.Controllers.Site_Go_Ahead
 
 
 
-                string temp = existingProject.ProjectId.ToString() + "_" + string.Join("_", existingProject.ProjectName.Split(Path.GetInvalidFileNameChars())) + "_CoolingSystemDocuments" + fileType;
+                string temp = existingProject.ProjectId.ToString() + "_" + existingProject.NameForFiles() + "_CoolingSystemDocuments" + fileType;
                 string CoolingSystemDocumentfile = Path.Combine(pathToSave, temp);
 
 
@@ -210,12 +210,12 @@ namespace WelteLin.Controllers.Site_Go_Ahead
 
                 var folderName = Path.Combine("Resources", "CoolingSystemDocuments");
                 var pathToSave = Path.Combine(Directory.GetCurrentDirectory(), folderName);
-                string temp = existingProject.ProjectId.ToString() + "_" + string.Join("_", existingProject.ProjectName.Split(Path.GetInvalidFileNameChars())) + "_CoolingSystemDocuments.pdf";
+                string temp = existingProject.ProjectId.ToString() + "_" + existingProject.NameForFiles() + "_CoolingSystemDocuments.pdf";
                 model.CoolingSystemDocument = Path.Combine(pathToSave, temp);
                 existingProject.CoolingSystemDocument = Path.Combine(pathToSave, temp);
                 var EquipmentHousingFolderName = Path.Combine("Resources", "EquipmentHousing");
                 var EquipmentHousingPathToSave = Path.Combine(Directory.GetCurrentDirectory(), EquipmentHousingFolderName);
-                string EquipmentHousingTemp = existingProject.ProjectId.ToString() + "_" + string.Join("_", existingProject.ProjectName.Split(Path.GetInvalidFileNameChars())) + "_EquipmentHousing.pdf";
+                string EquipmentHousingTemp = existingProject.ProjectId.ToString() + "_" + existingProject.NameForFiles() + "_EquipmentHousing.pdf";
                 model.EquipmentHousing = Path.Combine(EquipmentHousingPathToSave, EquipmentHousingTemp);
                 existingProject.EquipmentHousing = Path.Combine(EquipmentHousingPathToSave, EquipmentHousingTemp);
                 _mapper.Map(model, existingProject);

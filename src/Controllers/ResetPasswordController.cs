@@ -114,22 +114,6 @@ namespace WelteLin.Controllers
 
         }
 
-        private string ComputeSha256Hash(string tPassword)
-        {
-            using (var sha256Hash = System.Security.Cryptography.SHA256.Create())
-            {
-                byte[] bytes = sha256Hash.ComputeHash(Encoding.UTF8.GetBytes(tPassword));
-
-                // Convert byte array to a string   
-                StringBuilder builder = new StringBuilder();
-                for (int i = 0; i < bytes.Length; i++)
-                {
-                    builder.Append(bytes[i].ToString("x2"));
-                }
-                return builder.ToString();
-            }
-        }
-
         [Route("updatePassword")]
         [HttpPut]
         [Authorize]

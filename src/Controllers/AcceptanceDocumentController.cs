@@ -306,7 +306,6 @@ namespace WelteLin.Controllers
                         fileStreamResult.FileDownloadName = FileName + ".xlsx";
 
                     }
-                    string FileType = ".xlsx";
 
 
                     string folderName = Path.Combine("Resources", "AcceptanceDocuments");
@@ -338,11 +337,11 @@ namespace WelteLin.Controllers
 
                     if (await _repository.SaveChangesAsync())
                     {
-                        string test = "Success";
+
                        AcceptanceID = AcceptanceDoc.AcceptanceDocumentId;
-                        var fileName = (AcceptanceDoc.AcceptanceDocument1);
+                        var fileName = AcceptanceDoc.AcceptanceDocument1;
                         var fullPath = Path.Combine(pathToSave, fileName);
-                        var dbPath = Path.Combine(folderName, fileName);
+
 
                         if (!IsInsideFolder(fullPath, pathToSave))
                         {
@@ -355,7 +354,6 @@ namespace WelteLin.Controllers
 
                         }
                     }
-                    int counter = 0;
                     foreach (var snag in model.snagInfo)
                     {
                         SnagViewModel cSnag = new SnagViewModel();
@@ -370,10 +368,8 @@ namespace WelteLin.Controllers
                         _repository.Add(nSnag);
 
 
-                        if (await _repository.SaveChangesAsync())
-                        {
-                            counter++;
-                        }
+                        await _repository.SaveChangesAsync();
+
 
 
 

@@ -34,9 +34,8 @@ namespace WelteLin.Controllers
 
                 return _mapper.Map<AsBuiltDetailsViewModel[]>(results);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                var error =  e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
 
             }
@@ -54,9 +53,8 @@ namespace WelteLin.Controllers
                 if (result == null) return NotFound();
                 return _mapper.Map<AsBuiltViewModel>(result);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                var error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
 
             }
@@ -87,10 +85,9 @@ namespace WelteLin.Controllers
 
             }
 
-            catch (Exception e)
+            catch (Exception)
 
             {
-                var error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
 
             }
@@ -129,9 +126,8 @@ namespace WelteLin.Controllers
 
             }
 
-            catch (Exception r)
+            catch (Exception)
             {
-                var error = r.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "DataBase Failure");
 
             }
@@ -162,9 +158,8 @@ namespace WelteLin.Controllers
                     return _mapper.Map<AsBuiltViewModel>(existingAsBuilt);
                 }
             }
-            catch (Exception r)
+            catch (Exception)
             {
-                var error = r.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database failure");
             }
             return BadRequest();

@@ -37,14 +37,11 @@ namespace WelteLin.Controllers
             try
             {
                 var results = await _repository.GetAllCommissionDocumentAsync();
-                CommissionReportDetailsViewModel[] test;
-                test = _mapper.Map<CommissionReportDetailsViewModel[]>(results);
-                return test;
+                return _mapper.Map<CommissionReportDetailsViewModel[]>(results);
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                var message = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
@@ -72,7 +69,6 @@ namespace WelteLin.Controllers
         {
             try
             {
-                int fileID = 0;
                 string fileType = "";
                 var file = Request.Form.Files[0];
                 string folderName = Path.Combine("Resources", "CommissionReport");
@@ -83,7 +79,7 @@ namespace WelteLin.Controllers
                     fileType = ".pdf";
                 }
                 Project existingProject = await _repository.GetProjectDetailsAsync(projectID);
-                string name = (projectID).ToString()
+                string name = projectID.ToString()
                                + "_"
                                + existingProject.NameForFiles()
                                + "_Commission_Report"
@@ -95,12 +91,12 @@ namespace WelteLin.Controllers
                     DateUploaded = DateTime.Today,
                     CommissionDocument1 = Path.Combine(pathToSave, name)
                 };
-                CommissionDocument filerf = _mapper.Map<CommissionDocument>(report);
+                CommissionDocument commissionDocument = _mapper.Map<CommissionDocument>(report);
                 if (file.Length == 0)
                 {
                     return BadRequest();
                 }
-                _repository.Add(filerf);
+                _repository.Add(commissionDocument);
                 Project ProjectDetail = await _repository.GetProjectDetailsAsync((int)report.ProjectId);
 
                 if (await _repository.SaveChangesAsync())
@@ -108,7 +104,6 @@ namespace WelteLin.Controllers
 
                     if (file.Length > 0)
                     {
-                        Random rng = new Random();
                         var forManagers = await _repository.GetAllEmployeeEmailDetails("Operations Manager");
                         foreach (Employee empEmail in forManagers)
                         {
@@ -147,7 +142,6 @@ namespace WelteLin.Controllers
         {
             try
             {
-                int fileID = 0;
                 string fileType = "";
                 var file = Request.Form.Files[0];
                 string folderName = Path.Combine("Resources", "CommissionReport");
@@ -158,7 +152,7 @@ namespace WelteLin.Controllers
                     fileType = ".pdf";
                 }
                 Project existingProject = await _repository.GetProjectDetailsAsync(projectID);
-                string name = (projectID).ToString()
+                string name = projectID.ToString()
                                + "_"
                                + existingProject.NameForFiles()
                                + "_Commission_Report"
@@ -174,7 +168,6 @@ namespace WelteLin.Controllers
                 CommissionDocument ToBeUpdated = await _repository.GetCommissionDocumentAsync((int)report.ProjectId);
                 if (file.Length > 0)
                 {
-                    Random rng = new Random();
                     var forManagers = await _repository.GetAllEmployeeEmailDetails("Operations Manager");
                     foreach (Employee empEmail in forManagers)
                     {
@@ -188,12 +181,12 @@ namespace WelteLin.Controllers
                     var fileName = report.Name;
 
                     var fullPath = Path.Combine(pathToSave, fileName);
-                    var dbPath = Path.Combine(folderName, fileName);
                     using (var stream = new FileStream(fullPath, FileMode.Create))
                     {
                         file.CopyTo(stream);
                     }
                     return StatusCode(200, "Success");
+
                 }
                 return BadRequest();
 

@@ -39,14 +39,11 @@ namespace WelteLin.Controllers
             try
             {
                 var results = await _repository.GetComplianceDocumentsAsync(projectID);
-                ComplianceDocumentViewModel[] test;
-                test = _mapper.Map<ComplianceDocumentViewModel[]>(results);
-                return test;
+                return _mapper.Map<ComplianceDocumentViewModel[]>(results);
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                var message = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
@@ -62,9 +59,8 @@ namespace WelteLin.Controllers
                 return File(b, "application/pdf");
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                String test = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
@@ -84,9 +80,8 @@ namespace WelteLin.Controllers
                     return Ok(new { Status = StatusCode(StatusCodes.Status201Created) });
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                String error = ex.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
             return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
@@ -108,37 +103,33 @@ namespace WelteLin.Controllers
                 string folderName = Path.Combine("Resources", "ComplianceDocuments");
                 string pathToSave = Path.Combine(Directory.GetCurrentDirectory(), folderName);
                 var projectID = int.Parse(file.FileName);
-                ComplianceDocument lastPhotoRecord = _appDbContext.ComplianceDocument.OrderByDescending(a => a.ComplianceDocumentId).FirstOrDefault();
-                if (lastPhotoRecord == null)
+                ComplianceDocument lastDocumentRecord = _appDbContext.ComplianceDocument.OrderByDescending(a => a.ComplianceDocumentId).FirstOrDefault();
+                if (lastDocumentRecord == null)
                 {
                     fileID = 1;
                 }
-                else fileID = (int.Parse(lastPhotoRecord.ComplianceDocumentId.ToString())) + 1;
+                else fileID = lastDocumentRecord.ComplianceDocumentId + 1;
                 if (file.ContentType == "application/pdf")
                 {
                     fileType = ".pdf";
                 }
-                var temp = projectID.ToString() + "_" + fileID.ToString() + fileType;
+                var fileName = projectID.ToString() + "_" + fileID.ToString() + fileType;
                 var compdoc = new ComplianceDocumentViewModel()
                 {
                     Name = Convert.ToString(DocName),
                     DateUploaded = DateTime.Today,
-                    ComplianceDocument1 = Path.Combine(pathToSave, temp),
+                    ComplianceDocument1 = Path.Combine(pathToSave, fileName),
                     ComplianceDocumentDescription = Convert.ToString(Description),
                     ProjectId = projectID
                 };
-                ComplianceDocument filerf = _mapper.Map<ComplianceDocument>(compdoc);
-                _repository.Add(filerf);
+                ComplianceDocument complianceDocument = _mapper.Map<ComplianceDocument>(compdoc);
+                _repository.Add(complianceDocument);
                 if (await _repository.SaveChangesAsync())
                 {
 
                     if (file.Length > 0)
                     {
-                        Random rng = new Random();
-
-                        var fileName = temp;
                         var fullPath = Path.Combine(pathToSave, fileName);
-                        var dbPath = Path.Combine(folderName, fileName);
                         using (var stream = new FileStream(fullPath, FileMode.Create))
                         {
                             file.CopyTo(stream);
@@ -169,27 +160,17 @@ namespace WelteLin.Controllers
                 string folderName = Path.Combine("Resources", "ComplianceDocuments");
                 int id = int.Parse(file.FileName);
                 string pathToSave = Path.Combine(Directory.GetCurrentDirectory(), folderName);
-                ComplianceDocument lastPhotoRecord = await _repository.GetComplianceDocumentAsync(int.Parse(file.FileName));
+                ComplianceDocument existingDocument = await _repository.GetComplianceDocumentAsync(id);
                 if (file.ContentType == "application/pdf")
                 {
                     fileType = ".pdf";
                 }
-                var temp = lastPhotoRecord.ProjectId.ToString() + "_" + id.ToString() + fileType;
-                var compdoc = new ComplianceDocumentViewModel()
-                {
-                    Name = lastPhotoRecord.Name,
-                    DateUploaded = DateTime.Today,
-                    ComplianceDocument1 = Path.Combine(pathToSave, temp),
-                    ComplianceDocumentDescription = lastPhotoRecord.ComplianceDocumentDescription,
-                    ProjectId = lastPhotoRecord.ProjectId
-                };
+                var fileName = existingDocument.ProjectId.ToString() + "_" + id.ToString() + fileType;
+
                 if (file.Length > 0)
                 {
-                    Random rng = new Random();
-
-                    var fileName = temp;
                     var fullPath = Path.Combine(pathToSave, fileName);
-                    var dbPath = Path.Combine(folderName, fileName);
+
                     using (var stream = new FileStream(fullPath, FileMode.Create))
                     {
                         file.CopyTo(stream);

@@ -46,9 +46,9 @@ namespace WelteLin.Controllers
             
                 //get drawing data
                 int drawingTypeID = int.Parse(file.FileName);
-                string testname = Request.Form["drawingName"].ToString();
+                string drawingName = Request.Form["drawingName"].ToString();
                 DateTime today = DateTime.Today;
-                string testdesc = Request.Form["drawingDesc"].ToString();
+                string drawingDesc = Request.Form["drawingDesc"].ToString();
 
                 //string to int            
                 string projectID = Request.Form["ProjectID"].ToString();
@@ -58,7 +58,7 @@ namespace WelteLin.Controllers
                 {
                     fileID = 1;
                 }
-                else fileID = int.Parse(lastFileRecord.DrawingId.ToString()) +1;
+                else fileID = lastFileRecord.DrawingId + 1;
 
                 //Order files under the given format (Drawing Type ID)_(File ID)
                 if(file.ContentType == "application/pdf")
@@ -73,25 +73,25 @@ namespace WelteLin.Controllers
                 {
                     fileType  = ".png";
                 }
-                string temp = drawingTypeID.ToString() + "_" + fileID.ToString() + fileType;
-                string drawingfile = Path.Combine(pathToSave, temp );
+                string fileName = drawingTypeID.ToString() + "_" + fileID.ToString() + fileType;
+                string drawingfile = Path.Combine(pathToSave, fileName);
 
-                DrawingViewModel D = new DrawingViewModel()
+                DrawingViewModel drawingModel = new DrawingViewModel()
                 {
-                    Name = testname,
+                    Name = drawingName,
                     CreatedDate = today,
-                    DrawingDescription = testdesc,
-                    DrawingFile = Path.Combine(pathToSave, temp ),
+                    DrawingDescription = drawingDesc,
+                    DrawingFile = drawingfile,
                     DrawingTypeId = drawingTypeID,
                     ProjectId = Convert.ToInt32(projectID),
                 };
 
-                Drawing DFile = _mapper.Map<Drawing>(D);
+                Drawing drawing = _mapper.Map<Drawing>(drawingModel);
                 if (file.Length == 0)
                 {
                     return BadRequest();
                 }
-                _repository.Add(DFile);
+                _repository.Add(drawing);
 
 
                 
@@ -99,11 +99,8 @@ namespace WelteLin.Controllers
                 {
                     if (file.Length > 0)
                     {
-                        string fileName = drawingfile;
-                     
                         //File path to be saved
                         string fullPath = Path.Combine(pathToSave, fileName);
-                        string dbPath = Path.Combine(folderName, fileName);
 
                         ////Save files in the directory                 
 
@@ -113,9 +110,7 @@ namespace WelteLin.Controllers
                             file.CopyTo(stream);
                         }
 
-                        string lastFileRecord1 = DFile.DrawingId.ToString();
-
-                        return lastFileRecord1;
+                        return drawing.DrawingId.ToString();
                     }
                     else
                     {
@@ -143,9 +138,8 @@ namespace WelteLin.Controllers
                 return _mapper.Map<DrawingDetailsViewModel[]>(results);
             }
 
-            catch (Exception e)
+            catch (Exception)
             {
-                String error = e.Message;
                 return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
@@ -194,9 +188,8 @@ namespace WelteLin.Controllers
                 }
             }
 
-            catch (Exception r)
+            catch (Exception)
             {
-                string error = r.Message;
                 this.StatusCode(StatusCodes.Status500InternalServerError, "DataBase Failure");
             }
 
@@ -216,9 +209,8 @@ namespace WelteLin.Controllers
                 return _mapper.Map<DrawingDetailsViewModel>(result);
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                String error = e.Message;
                 return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
@@ -230,24 +222,24 @@ namespace WelteLin.Controllers
         {
             try
             {
-                var existingEmp = await _repository.GetDrawingAsync(drawingId);
+                var existingDrawing = await _repository.GetDrawingAsync(drawingId);
 
-                if (existingEmp == null) return this.NotFound("Could not find skill");
+                if (existingDrawing == null) return this.NotFound("Could not find skill");
 
-                model.CreatedDate = existingEmp.CreatedDate;
+                model.CreatedDate = existingDrawing.CreatedDate;
                 model.DrawingId = drawingId;
 
-                _mapper.Map(model, existingEmp);
+                _mapper.Map(model, existingDrawing);
 
 
                 if (await _repository.SaveChangesAsync())
                 {
-                    return _mapper.Map<DrawingViewModel>(existingEmp);
+                    return _mapper.Map<DrawingViewModel>(existingDrawing);
+
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string temp = e.Message;
                 return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
             return this.BadRequest();

@@ -45,16 +45,16 @@ namespace WelteLin.Controllers
                 var folderName = Path.Combine("Resources", "HSFiles");
                 var pathToSave = Path.Combine(Directory.GetCurrentDirectory(), folderName);
                 var hsTypeID = int.Parse(file.FileName);
-                var testname = Request.Form["hsName"].ToString();
+                var hsName = Request.Form["hsName"].ToString();
                 DateTime today = DateTime.Today;
-                var testdesc = Request.Form["hsDesc"].ToString();
+                var hsDesc = Request.Form["hsDesc"].ToString();
                 var lastFileRecord = _appDbContext.HealthAndSafety.OrderByDescending(a => a.HealthAndSafetyId).FirstOrDefault();
 
                 if (lastFileRecord == null)
                 {
                     fileID = 1;
                 }
-                else fileID = int.Parse(lastFileRecord.HealthAndSafetyId.ToString()) + 1;
+                else fileID = lastFileRecord.HealthAndSafetyId + 1;
 
                 if (file.ContentType == "application/pdf")
                     {
@@ -71,40 +71,35 @@ namespace WelteLin.Controllers
                 }
 
 
-                string temp = hsTypeID + "_" + fileID.ToString() + fileType;
+                string fileName = hsTypeID + "_" + fileID.ToString() + fileType;
 
-                var hsfile =  Path.Combine(pathToSave, temp);
+                var hsfile = Path.Combine(pathToSave, fileName);
 
-                HealthAndSafetyViewModel HS = new HealthAndSafetyViewModel()
+                HealthAndSafetyViewModel hsModel = new HealthAndSafetyViewModel()
                 {
-                    Name = testname,
+                    Name = hsName,
                     CreatedDate = today,
-                    HealthAndSafetyDescription = testdesc,
-                    HsFile = Path.Combine(pathToSave, temp),
+                    HealthAndSafetyDescription = hsDesc,
+                    HsFile = hsfile,
                     HstypeId = hsTypeID
                 };
 
-                var HsFile = _mapper.Map<HealthAndSafety>(HS);
+                var healthAndSafety = _mapper.Map<HealthAndSafety>(hsModel);
 
-                _repository.Add(HsFile);
+                _repository.Add(healthAndSafety);
 
                 if (await _repository.SaveChangesAsync())
                 {
                     if (file.Length > 0)
                     {
-                        string fileName = hsfile;
-
                         var fullPath = Path.Combine(pathToSave, fileName);
-                        var dbPath = Path.Combine(folderName, fileName);
 
                         using (var stream = new FileStream(fullPath, FileMode.Create))
                         {
                             file.CopyTo(stream);
                         }
 
-                        var returnFile = HsFile.HealthAndSafetyId.ToString();
-
-                        return returnFile;
+                        return healthAndSafety.HealthAndSafetyId.ToString();
                     }
                     else
                     {
@@ -134,22 +129,21 @@ namespace WelteLin.Controllers
                 return _mapper.Map<HealthandSafetyDetailsViewModel[]>(results);
                 
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
 
         }
 
 
-        [HttpGet("{HealthandSafteyId}")]
+        [HttpGet("{HealthAndSafetyId}")]
         [Authorize(Roles = "Administrator,Director, Health and Safety Officer")]
-        public async Task<ActionResult<string>> Get(int HealthandSafteyId)
+        public async Task<ActionResult<string>> Get(int HealthAndSafetyId)
         {
             try
             {
-                var result = await _repository.GetlHealthAndSafetyFilesAsync(HealthandSafteyId);
+                var result = await _repository.GetlHealthAndSafetyFilesAsync(HealthAndSafetyId);
                 if (result == null) return NotFound();
                 string location = result.HsFile;
                 byte[] b = System.IO.File.ReadAllBytes(location);
@@ -162,7 +156,8 @@ namespace WelteLin.Controllers
         }
 
         [HttpGet("GetHS/{HealthAndSafetyId}")]
-        public async Task<ActionResult<HealthandSafetyDetailsViewModel>> Getb(int HealthAndSafetyId)
+        public async Task<ActionResult<HealthandSafetyDetailsViewModel>> GetDetails(int HealthAndSafetyId)
+
         {
             try
             {
@@ -171,9 +166,8 @@ namespace WelteLin.Controllers
                 return _mapper.Map<HealthandSafetyDetailsViewModel>(result);
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
 
@@ -195,9 +189,8 @@ namespace WelteLin.Controllers
                     return Ok();
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "DataBase Failure");
             }
             return BadRequest();
@@ -229,24 +222,23 @@ namespace WelteLin.Controllers
             try
             {
 
-                var existingEmp = await _repository.GetlHealthAndSafetyFilesAsync(HealthAndSafetyId);
-                if (existingEmp == null) return NotFound("Could not find skill");
+                var existingHS = await _repository.GetlHealthAndSafetyFilesAsync(HealthAndSafetyId);
+                if (existingHS == null) return NotFound("Could not find skill");
 
 
 
                 model.HealthAndSafetyId = HealthAndSafetyId;
-                model.HsFile = existingEmp.HsFile;
+                model.HsFile = existingHS.HsFile;
 
-                _mapper.Map(model, existingEmp);
+                _mapper.Map(model, existingHS);
                 if (await _repository.SaveChangesAsync())
 
                 {
-                    return _mapper.Map<HealthAndSafetyViewModel>(existingEmp);
+                    return _mapper.Map<HealthAndSafetyViewModel>(existingHS);
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string temp = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
             return BadRequest();

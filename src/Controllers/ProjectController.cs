@@ -90,13 +90,11 @@ namespace WelteLin.Controllers
             try
             {
                 var results = await _repository.GetAllProjctsAsync();
-                var projects = _mapper.Map<ProjectViewModel[]>(results);
-                return projects;
+                return _mapper.Map<ProjectViewModel[]>(results);
             }
             catch (Exception e)
             {
-                var error = e.Message;
-                return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure" + error);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure" + e.Message);
             }
         }
         
@@ -279,9 +277,9 @@ namespace WelteLin.Controllers
 
                 //Executing the stored procedure
 
-                List<Project> projectno = await _appDbContext.Project.FromSqlInterpolated(SQLString).ToListAsync();
+                List<Project> projects = await _appDbContext.Project.FromSqlInterpolated(SQLString).ToListAsync();
 
-                return new ActionResult<IEnumerable<Project>>(projectno);
+                return new ActionResult<IEnumerable<Project>>(projects);
 
             }
             catch (Exception e)
@@ -311,7 +309,7 @@ namespace WelteLin.Controllers
 
                 //Create the photo ID used in save.
                 if (lastPhotoRecord == null) { photoID = 1; }
-                else photoID = (int.Parse(lastPhotoRecord.TssPhotoId.ToString()) + 1);
+                else photoID = lastPhotoRecord.TssPhotoId + 1;
 
                 //Set the file type.
                 if (file.ContentType == "application/pdf")
@@ -321,13 +319,13 @@ namespace WelteLin.Controllers
                 else { fileType = ".png"; }
 
 
-                string temp = projectID.ToString() + "_" + photoID.ToString() + fileType;
+                string photoName = projectID.ToString() + "_" + photoID.ToString() + fileType;
 
                 //Create a record of the new photo.
                 TSSphotoViewModel tss = new TSSphotoViewModel()
                 {
                     ProjectId = projectID,
-                    TssPhoto1 = Path.Combine(pathToSave, temp),
+                    TssPhoto1 = Path.Combine(pathToSave, photoName),
 
                 };
                 var tssPhoto = _mapper.Map<TssPhoto>(tss);
@@ -413,10 +411,8 @@ namespace WelteLin.Controllers
                     return _mapper.Map<ProjectViewModel>(existingProject);
                 }
             }
-            catch (Exception r)
+            catch (Exception)
             {
-                var error =
-                    r.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database failure");
             }
 
@@ -429,14 +425,14 @@ namespace WelteLin.Controllers
         {
             try
             {
-                var existingPeroject = await _repository.GetProjectDetailsAsync(ProjectID);
+                var existingProject = await _repository.GetProjectDetailsAsync(ProjectID);
 
-                if (existingPeroject == null)
+                if (existingProject == null)
                 {
                     return NotFound();
                 }
 
-                _repository.Delete(existingPeroject);
+                _repository.Delete(existingProject);
 
                 if (await _repository.SaveChangesAsync())
                 {
@@ -446,8 +442,8 @@ namespace WelteLin.Controllers
             }
             catch (Exception e)
             {
-                var error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure" + e?.ToString());
+
             }
 
             return BadRequest();

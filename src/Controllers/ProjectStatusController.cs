@@ -61,9 +61,9 @@ namespace WelteLin.Controllers
             try
             {
 
-                ProjectStatus ProjectStatus = _mapper.Map<ProjectStatus>(model);
+                ProjectStatus projectStatus = _mapper.Map<ProjectStatus>(model);
 
-                _repository.Add(ProjectStatus);
+                _repository.Add(projectStatus);
 
                 if (await _repository.SaveChangesAsync())
                 {
@@ -99,9 +99,8 @@ namespace WelteLin.Controllers
 
                 
             }
-            catch (Exception e)
+            catch (Exception)
             {  
-                string temp = e.Message;
                return StatusCode(StatusCodes.Status500InternalServerError, 
                    "Database Failure"); 
             }
@@ -141,7 +140,7 @@ namespace WelteLin.Controllers
 // UPDATE STATUS BY PROJECTID
 
         [HttpPut("{ProjectId}")]
-        public async Task<ActionResult<ProjectViewModel>> Put(int ProjectId, ProjectStatusViewModel UpdatedStatusID)
+        public async Task<ActionResult<ProjectViewModel>> Put(int ProjectId, ProjectStatusViewModel updatedStatus)
         {
             try
             {
@@ -152,25 +151,23 @@ namespace WelteLin.Controllers
 
 
                 Project updatedProject = await _repository.GetProjectDetailsAsync(ProjectId);
-                updatedProject.ProjectStatusId = UpdatedStatusID.ProjectStatusId;
+                updatedProject.ProjectStatusId = updatedStatus.ProjectStatusId;
                 updatedProject.DateUpdated = localDate;
                 
                 _mapper.Map(updatedProject, currentProject);
 
                 if (await _repository.SaveChangesAsync())
                 {
-                    _mapper.Map<ProjectViewModel>(currentProject);
                     return StatusCode(200);
+
                 }
                 
                 
 
                 return BadRequest();
             }
-            catch (Exception e)
+            catch (Exception)
             {  
-                 string temp = e.Message;
-
                return StatusCode(StatusCodes.Status500InternalServerError,
                     "Database Failure"); 
             }

@@ -14,7 +14,6 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Configuration.UserSecrets;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
-using System.IO;
 using Microsoft.AspNetCore.Cors;
 using AutoMapper;
 using System.IdentityModel.Tokens.Jwt;
@@ -56,14 +55,11 @@ namespace WelteLin.Controllers
             try
             {
                 var results = await _repository.GetAllRadioFrequencyReportsAsync();
-                var test = _mapper.Map<RadioFrequencyReportViewModel[]>(results);
-
-
-                return test;
+                return _mapper.Map<RadioFrequencyReportViewModel[]>(results);
             }
             catch (Exception)
             {
-                return base.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
+                return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
 
@@ -74,17 +70,17 @@ namespace WelteLin.Controllers
             {
                 var result = await _repository.GetRadioFrequencyReportAsync(RadioFrequencyID);
 
-                if (result == null) return base.NotFound();
+                if (result == null) return NotFound();
 
                 string location = result.RadioFrequencyReport1;
                 byte[] b = System.IO.File.ReadAllBytes(location);
 
 
-                return base.File(b, "application/pdf");
+                return File(b, "application/pdf");
             }
             catch (Exception)
             {
-                return base.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
+                return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
 
            
@@ -107,16 +103,16 @@ namespace WelteLin.Controllers
 
                 var projectID = int.Parse(file.FileName);
 
-                var lastPhotoRecord = _appDbContext.RadioFrequencyReport
+                var lastReportRecord = _appDbContext.RadioFrequencyReport
                     .OrderByDescending(a => a.RadioFrequencyReportId)
                     .FirstOrDefault();
 
-                if (lastPhotoRecord == null)
+                if (lastReportRecord == null)
                 {
                     fileID = 1;
                 }
                 else
-                    fileID = int.Parse(lastPhotoRecord.RadioFrequencyReportId.ToString()) + 1; // gets file nr for new file as reference in db (e.i. RF Report 1..)
+                    fileID = lastReportRecord.RadioFrequencyReportId + 1; // gets file nr for new file as reference in db (e.i. RF Report 1..)
 
 
 
@@ -127,18 +123,18 @@ namespace WelteLin.Controllers
                     fileType = ".pdf"; // sets file extention string as new file type (e.i. .jpg, .png)
                 }
 
-                var temp = projectID.ToString() + "_" + fileID.ToString() + fileType; // sets new file name
+                var reportName = projectID.ToString() + "_" + fileID.ToString() + fileType; // sets new file name
 
                 var report = new RadioFrequencyReportViewModel()
                 {
-                    Name = temp, 
+                    Name = reportName, 
                     DateUploaded = DateTime.Today,
-                    RadioFrequencyReport1 = Path.Combine(pathToSave, temp),
+                    RadioFrequencyReport1 = Path.Combine(pathToSave, reportName),
                     ProjectId = projectID
                 };
 
-                var filerf = _mapper.Map<RadioFrequencyReport>(report);
-                _repository.Add(filerf);
+                var rfReport = _mapper.Map<RadioFrequencyReport>(report);
+                _repository.Add(rfReport);
 
               
 
@@ -160,7 +156,7 @@ namespace WelteLin.Controllers
 
                             var result = await _repository.GetProjectDetailsAsync(projectID);
 
-                            if (result == null) return base.NotFound();
+                            if (result == null) return NotFound();
 
                             // Find your Account Sid and Token at twilio.com/console
                             string accountSid = "YOUR_TWILIO_ACCOUNT_SID";
@@ -207,19 +203,19 @@ namespace WelteLin.Controllers
 
 
 
-                            return base.Ok(new {Ok = base.StatusCode(StatusCodes.Status201Created)});
+                            return Ok(new {Ok = StatusCode(StatusCodes.Status201Created)});
                         }
 
 
-                        return base.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
+                        return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
                 }
 
 
-                return base.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
+                return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
             catch (Exception)
             {
-                return base.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
+                return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
 
@@ -240,16 +236,16 @@ namespace WelteLin.Controllers
 
                 var projectID = int.Parse(file.FileName);
 
-                var lastPhotoRecord = _appDbContext.RadioFrequencyReport
+                var lastReportRecord = _appDbContext.RadioFrequencyReport
                     .OrderByDescending(a => a.RadioFrequencyReportId)
                     .FirstOrDefault();
 
-                if (lastPhotoRecord == null)
+                if (lastReportRecord == null)
                 {
                     fileID = 1;
                 }
                 else
-                    fileID = int.Parse(lastPhotoRecord.RadioFrequencyReportId.ToString()); // reuses the file nr of the latest report in db
+                    fileID = lastReportRecord.RadioFrequencyReportId; // reuses the file nr of the latest report in db
                 
                 if (file.ContentType == "application/pdf")
                 {
@@ -259,18 +255,18 @@ namespace WelteLin.Controllers
 
 
 
-                var temp = projectID.ToString() + "_" + fileID.ToString() + fileType; // sets new file name
+                var reportName = projectID.ToString() + "_" + fileID.ToString() + fileType; // sets new file name
 
                 var report = new RadioFrequencyReportViewModel()
                 {
-                    Name = temp,
+                    Name = reportName,
                     DateUploaded = DateTime.Today,
-                    RadioFrequencyReport1 = Path.Combine(pathToSave, temp),
+                    RadioFrequencyReport1 = Path.Combine(pathToSave, reportName),
                     ProjectId = projectID
                 };
 
-                var filerf = _mapper.Map<RadioFrequencyReport>(report);
-                _repository.Add(filerf);
+                var rfReport = _mapper.Map<RadioFrequencyReport>(report);
+                _repository.Add(rfReport);
 
 
 
@@ -292,7 +288,7 @@ namespace WelteLin.Controllers
 
                         var result = await _repository.GetProjectDetailsAsync(projectID);
 
-                        if (result == null) return base.NotFound();
+                        if (result == null) return NotFound();
 
                         // Find your Account Sid and Token at twilio.com/console
                         string accountSid = "YOUR_TWILIO_ACCOUNT_SID";
@@ -339,18 +335,18 @@ namespace WelteLin.Controllers
 
 
 
-                        return base.Ok(new { Ok = base.StatusCode(StatusCodes.Status201Created) });
+                        return Ok(new { Ok = StatusCode(StatusCodes.Status201Created) });
                     }
 
 
-                    return base.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
+                    return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
                 }
 
-                return base.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
+                return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
             catch (Exception)
             {
-                return base.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
+                return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
     }

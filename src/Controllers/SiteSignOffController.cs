@@ -36,9 +36,7 @@ namespace WelteLin.Controllers
             try
             {
                 SiteSignOff[] results = await _repository.GetAllSiteSignOffsAsync();
-                SiteSignOffDetailsViewModel[] test = _mapper.Map<SiteSignOffDetailsViewModel[]>(results);
-
-                return test;
+                return _mapper.Map<SiteSignOffDetailsViewModel[]>(results);
             }
             catch (Exception)
             {
@@ -89,18 +87,18 @@ namespace WelteLin.Controllers
                     fileType = ".pdf";
                 }
                 Project existingProject = await _repository.GetProjectDetailsAsync(projectID);
-                string temp = projectID.ToString() + "_" + existingProject.NameForFiles() + "_Site_Sign_Off" + fileType;
+                string signOffName = projectID.ToString() + "_" + existingProject.NameForFiles() + "_Site_Sign_Off" + fileType;
                 SiteSignOffViewModel report = new SiteSignOffViewModel()
                 {
-                    Name = temp,
+                    Name = signOffName,
                     ProjectId = projectID,
                     DateUploaded = DateTime.Today,
-                    SiteSignOff1 = Path.Combine(pathToSave, temp)
+                    SiteSignOff1 = Path.Combine(pathToSave, signOffName)
                 };
 
-                SiteSignOff filerf = _mapper.Map<SiteSignOff>(report);
-                _repository.Add(filerf);
-                var results = await _repository.GetProjectDetailsAsync(report.ProjectId.Value);
+                SiteSignOff siteSignOff = _mapper.Map<SiteSignOff>(report);
+                _repository.Add(siteSignOff);
+                var project = await _repository.GetProjectDetailsAsync(report.ProjectId.Value);
 
                 if (await _repository.SaveChangesAsync())
                 {
@@ -109,9 +107,9 @@ namespace WelteLin.Controllers
                         var employees = await _repository.GetAllEmployeeEmailDetails("Operations Manager");
                         foreach (var empEmail in employees)
                         {
-                            var Emailmessage = new Message(new string[] { empEmail.EmpEmailAddress }, "Site Sign Off Uploaded for " + results.ProjectName, "This is the content from our email.", "Alex Example");
-                            Emailmessage.Content = "The Site Sign Off for " + results.ProjectName + " has been Uplaoded. The Project for " + results.Client.ClientName + " has now been fully completed and all claims have been processed. Please confirm on the site that the Project has been fully completed.";
-                            Emailmessage.Name = (empEmail.EmpName + " " + empEmail.EmpSurname);
+                            var Emailmessage = new Message(new string[] { empEmail.EmpEmailAddress }, "Site Sign Off Uploaded for " + project.ProjectName, "This is the content from our email.", "Alex Example");
+                            Emailmessage.Content = "The Site Sign Off for " + project.ProjectName + " has been Uplaoded. The Project for " + project.Client.ClientName + " has now been fully completed and all claims have been processed. Please confirm on the site that the Project has been fully completed.";
+                            Emailmessage.Name = empEmail.EmpName + " " + empEmail.EmpSurname;
                             _emailSender.SendEmail(Emailmessage);
                         }
 
@@ -160,31 +158,30 @@ namespace WelteLin.Controllers
                     fileType = ".pdf";
                 }
                 Project existingProject = await _repository.GetProjectDetailsAsync(projectID);
-                string temp = projectID.ToString() + "_" + existingProject.NameForFiles() + "_Site_Sign_Off" + fileType;
+                string signOffName = projectID.ToString() + "_" + existingProject.NameForFiles() + "_Site_Sign_Off" + fileType;
                 SiteSignOffViewModel report = new SiteSignOffViewModel()
                 {
-                    Name = temp,
+                    Name = signOffName,
                     ProjectId = projectID,
                     DateUploaded = DateTime.Today,
-                    SiteSignOff1 = Path.Combine(pathToSave, temp)
+                    SiteSignOff1 = Path.Combine(pathToSave, signOffName)
                 };
-                var results = await _repository.GetProjectDetailsAsync(report.ProjectId.Value);
+                var project = await _repository.GetProjectDetailsAsync(report.ProjectId.Value);
                 SiteSignOff ToBeUpdated = await _repository.GetSiteSignOffAsync(report.ProjectId.Value);
                 if (file.Length > 0)
                 {
                     var employees = await _repository.GetAllEmployeeEmailDetails("Operations Manager");
                     foreach (var empEmail in employees)
                     {
-                        var Emailmessage = new Message(new string[] { empEmail.EmpEmailAddress }, "Site Sign Off Uploaded for " + results.ProjectName, "This is the content from our email.", "Alex Example");
-                        Emailmessage.Content = "A new Site Sign Off for " + results.ProjectName + " has been Uplaoded. The Project for " + results.Client.ClientName + " has now been fully completed and all claims have been processed. Please confirm on the site that the Project has been fully completed.";
-                        Emailmessage.Name = (empEmail.EmpName + " " + empEmail.EmpSurname);
+                        var Emailmessage = new Message(new string[] { empEmail.EmpEmailAddress }, "Site Sign Off Uploaded for " + project.ProjectName, "This is the content from our email.", "Alex Example");
+                        Emailmessage.Content = "A new Site Sign Off for " + project.ProjectName + " has been Uplaoded. The Project for " + project.Client.ClientName + " has now been fully completed and all claims have been processed. Please confirm on the site that the Project has been fully completed.";
+                        Emailmessage.Name = empEmail.EmpName + " " + empEmail.EmpSurname;
                         _emailSender.SendEmail(Emailmessage);
                     }
 
                     string fileName = report.Name;
 
                     string fullPath = Path.Combine(pathToSave, fileName);
-                    string dbPath = Path.Combine(folderName, fileName);
 
                     using (var stream = new FileStream(fullPath, FileMode.Create))
                     {

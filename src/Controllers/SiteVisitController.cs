@@ -44,9 +44,9 @@ namespace WelteLin.Controllers
                 TwilioClient.Init(accountSid, authToken);
 
 
-                Employee[] results = await _repository.GetAllEmployeeEmailDetails("Quality Control Officer");
+                Employee[] employees = await _repository.GetAllEmployeeEmailDetails("Quality Control Officer");
 
-                foreach (var employee in results)
+                foreach (var employee in employees)
                 {
 
                     string number = employee.PhoneNumber;

@@ -30,9 +30,8 @@ namespace WelteLin.Controllers
                 Snag[] results = await _repository.GetAllSnagsInAcceptanceDocAsync(AcceptanceDocID);
                 return _mapper.Map<SnagViewModel[]>(results);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                 return StatusCode(500, "Database Failure");
             }
         }

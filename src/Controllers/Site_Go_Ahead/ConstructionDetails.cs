@@ -86,25 +86,19 @@ namespace WelteLin.Controllers.Site_Go_Ahead
 
 
 
-                string temp = existingProject.ProjectId.ToString() + "_" + existingProject.NameForFiles() + "_EquipmentHousing" + fileType;
-                string EquipmentHousingfile = Path.Combine(pathToSave, temp);
+                string fileName = existingProject.ProjectId.ToString() + "_" + existingProject.NameForFiles() + "_EquipmentHousing" + fileType;
+                string EquipmentHousingfile = Path.Combine(pathToSave, fileName);
 
 
 
                 existingProject.EquipmentHousing = EquipmentHousingfile;
 
 
-                var model = _mapper.Map<ProjectViewModel>(existingProject);
-                model.EquipmentHousing = Path.Combine(pathToSave, temp);
-                model.ProjectId = projectID;
                 if (file.Length > 0)
                 {
 
 
-                    string fileName = EquipmentHousingfile;
-
                     var fullPath = Path.Combine(pathToSave, fileName);
-                    var dbPath = Path.Combine(folderName, fileName);
 
                     using (var stream = new FileStream(fullPath, FileMode.Create))
                     {
@@ -119,9 +113,8 @@ namespace WelteLin.Controllers.Site_Go_Ahead
                 }
 
             }
-            catch (Exception r)
+            catch (Exception)
             {
-                string error = r.Message;
                 return StatusCode(500, "Database failure");
 
             }
@@ -150,24 +143,19 @@ namespace WelteLin.Controllers.Site_Go_Ahead
 
 
 
-                string temp = existingProject.ProjectId.ToString() + "_" + existingProject.NameForFiles() + "_CoolingSystemDocuments" + fileType;
-                string CoolingSystemDocumentfile = Path.Combine(pathToSave, temp);
+                string fileName = existingProject.ProjectId.ToString() + "_" + existingProject.NameForFiles() + "_CoolingSystemDocuments" + fileType;
+                string CoolingSystemDocumentfile = Path.Combine(pathToSave, fileName);
 
 
 
                 existingProject.CoolingSystemDocument = CoolingSystemDocumentfile;
 
 
-                var model = _mapper.Map<ProjectViewModel>(existingProject);
-                model.CoolingSystemDocument = Path.Combine(pathToSave, temp);
                 if (file.Length > 0)
                 {
 
 
-                    string fileName = CoolingSystemDocumentfile;
-
                     var fullPath = Path.Combine(pathToSave, fileName);
-                    var dbPath = Path.Combine(folderName, fileName);
 
                     using (var stream = new FileStream(fullPath, FileMode.Create))
                     {
@@ -187,9 +175,8 @@ namespace WelteLin.Controllers.Site_Go_Ahead
 
 
             }
-            catch (Exception r)
+            catch (Exception)
             {
-                string error = r.Message;
                 return StatusCode(500, "Database failure");
 
             }
@@ -210,24 +197,22 @@ namespace WelteLin.Controllers.Site_Go_Ahead
 
                 var folderName = Path.Combine("Resources", "CoolingSystemDocuments");
                 var pathToSave = Path.Combine(Directory.GetCurrentDirectory(), folderName);
-                string temp = existingProject.ProjectId.ToString() + "_" + existingProject.NameForFiles() + "_CoolingSystemDocuments.pdf";
-                model.CoolingSystemDocument = Path.Combine(pathToSave, temp);
-                existingProject.CoolingSystemDocument = Path.Combine(pathToSave, temp);
+                string CoolingSystemDocumentName = existingProject.ProjectId.ToString() + "_" + existingProject.NameForFiles() + "_CoolingSystemDocuments.pdf";
+                model.CoolingSystemDocument = Path.Combine(pathToSave, CoolingSystemDocumentName);
+                existingProject.CoolingSystemDocument = Path.Combine(pathToSave, CoolingSystemDocumentName);
                 var EquipmentHousingFolderName = Path.Combine("Resources", "EquipmentHousing");
                 var EquipmentHousingPathToSave = Path.Combine(Directory.GetCurrentDirectory(), EquipmentHousingFolderName);
-                string EquipmentHousingTemp = existingProject.ProjectId.ToString() + "_" + existingProject.NameForFiles() + "_EquipmentHousing.pdf";
-                model.EquipmentHousing = Path.Combine(EquipmentHousingPathToSave, EquipmentHousingTemp);
-                existingProject.EquipmentHousing = Path.Combine(EquipmentHousingPathToSave, EquipmentHousingTemp);
+                string EquipmentHousingName = existingProject.ProjectId.ToString() + "_" + existingProject.NameForFiles() + "_EquipmentHousing.pdf";
+                model.EquipmentHousing = Path.Combine(EquipmentHousingPathToSave, EquipmentHousingName);
+                existingProject.EquipmentHousing = Path.Combine(EquipmentHousingPathToSave, EquipmentHousingName);
                 _mapper.Map(model, existingProject);
                 if (await _repository.SaveChangesAsync())
                 {
-                    _mapper.Map<ProjectViewModel>(existingProject);
                     return StatusCode(200, "Success");
                 }
             }
-            catch (Exception r)
+            catch (Exception)
             {
-                string error = r.Message;
                 return StatusCode(500, "Database failure");
 
             }

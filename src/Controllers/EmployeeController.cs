@@ -34,9 +34,8 @@ namespace WelteLin.Controllers
                 return _mapper.Map<EmployeeDetailsViewModel[]>(results);
             }
 
-            catch (Exception e)
+            catch (Exception)
             {
-                String error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
@@ -53,9 +52,8 @@ namespace WelteLin.Controllers
                 return _mapper.Map<EmployeeViewModel>(result);
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                String error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
@@ -66,12 +64,12 @@ namespace WelteLin.Controllers
         {
             try
             {
-                var TestData = await _repository.GetAllEmployeesAsync();
+                var employees = await _repository.GetAllEmployeesAsync();
                 
-                foreach (var testEmployee in TestData)
+                foreach (var existingEmployee in employees)
                 {
                     //Test Passport & D.L Number
-                    if (model.EmpIdnumber == testEmployee.EmpIdnumber)
+                    if (model.EmpIdnumber == existingEmployee.EmpIdnumber)
                     {
                         return StatusCode(StatusCodes.Status409Conflict);
                     }
@@ -85,9 +83,8 @@ namespace WelteLin.Controllers
                     return employee.EmployeeId.ToString();                        
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                String error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
             return BadRequest();
@@ -113,9 +110,8 @@ namespace WelteLin.Controllers
                 }
             }
 
-            catch (Exception r)
+            catch (Exception)
             {
-                String error = r.Message;
                 this.StatusCode(StatusCodes.Status500InternalServerError, "DataBase Failure");
             }
 
@@ -142,9 +138,8 @@ namespace WelteLin.Controllers
                     return _mapper.Map<EmployeeViewModel>(existingEmp);
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string temp = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
             return BadRequest();

@@ -34,9 +34,8 @@ namespace WelteLin.Controllers
             
                 return _mapper.Map<EmployeeHealthAndSafetyViewModel[]>(results);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");     //Failed to get data
             }
 
@@ -59,7 +58,6 @@ namespace WelteLin.Controllers
             }
             catch (Exception e)
             {
-                string error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, e.Message);     //Failed to add new data
             }
 
@@ -80,8 +78,7 @@ namespace WelteLin.Controllers
             }
             catch (Exception e)
             {
-                string error = e.Message;
-                return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure " + error);
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure " + e.Message);
             }
         }
 
@@ -90,15 +87,13 @@ namespace WelteLin.Controllers
         {
             try
             {
-                var empSKills = await _repository.GetEmployeeHS(ID);
+                var employeeHS = await _repository.GetEmployeeHS(ID);
 
-                if (empSKills == null) return NotFound();
+                if (employeeHS == null) return NotFound();
 
-                var count = empSKills;
-
-                foreach (var empSKill in empSKills)
+                foreach (var employeeHSRecord in employeeHS)
                 {
-                    _repository.Delete(empSKill);
+                    _repository.Delete(employeeHSRecord);
                 }
 
                 if (await _repository.SaveChangesAsync())
@@ -107,9 +102,8 @@ namespace WelteLin.Controllers
                 }
             }
 
-            catch (Exception r)
+            catch (Exception)
             {
-                String error = r.Message;
                 this.StatusCode(StatusCodes.Status500InternalServerError, "DataBase Failure");
             }
 

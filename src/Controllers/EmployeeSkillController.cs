@@ -33,9 +33,8 @@ namespace WelteLin.Controllers
                 return _mapper.Map<EmployeeSkillViewModel[]>(results);
                 
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                  return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");   
             }
         }
@@ -51,8 +50,7 @@ namespace WelteLin.Controllers
             }
             catch (Exception e)
             {
-                string error = e.Message;
-                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure " + error);   
+                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure " + e.Message);   
             }
         }
 
@@ -61,9 +59,9 @@ namespace WelteLin.Controllers
         {
              try
             {
-                var EmployeeSkill = _mapper.Map<EmployeeSkill>(model);
+                var employeeSkill = _mapper.Map<EmployeeSkill>(model);
 
-                _repository.Add(EmployeeSkill);
+                _repository.Add(employeeSkill);
 
                 if (await _repository.SaveChangesAsync())
                 {
@@ -73,7 +71,6 @@ namespace WelteLin.Controllers
             }
             catch (Exception e)
             {
-                string error = e.Message;
                  return StatusCode(StatusCodes.Status500InternalServerError, e.Message);   
             }
             return BadRequest();
@@ -85,10 +82,10 @@ namespace WelteLin.Controllers
         {
              try
             {
-                var empSKills = await _repository.GetEmployeeSkills(ID);
-                if (empSKills == null) { return NotFound(); }
+                var empSkills = await _repository.GetEmployeeSkills(ID);
+                if (empSkills == null) { return NotFound(); }
 
-                foreach (var empSkill in empSKills)
+                foreach (var empSkill in empSkills)
                 {
                     _repository.Delete(empSkill);
                 }
@@ -98,9 +95,8 @@ namespace WelteLin.Controllers
                     return Ok();
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                  return StatusCode(StatusCodes.Status500InternalServerError,"DataBase Failure");   
             }
             return BadRequest();

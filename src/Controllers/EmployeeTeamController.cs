@@ -25,9 +25,9 @@ namespace WelteLin.Controllers
         private readonly IMapper _mapper;
         private readonly AppDBContext _appDbContext;
 
-        public EmployeeTeamController(AppDBContext appDbContext,IRepository skillRepository, IMapper mapper)
+        public EmployeeTeamController(AppDBContext appDbContext,IRepository repository, IMapper mapper)
         {
-            _repository = skillRepository;
+            _repository = repository;
             _mapper = mapper;
             _appDbContext = appDbContext;
         }
@@ -41,9 +41,8 @@ namespace WelteLin.Controllers
                 var results = await _repository.GetAllEmployeeTeamsAsync(teamId);
                 return _mapper.Map<EmployeeTeamDetailsViewModel[]>(results);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "DataBase failure");
             }
         }

@@ -42,9 +42,8 @@ namespace WelteLin.Controllers
                 return _mapper.Map<EmployeeTypeViewModel[]>(results);
                 
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "DataBase failure");
             }
         }
@@ -59,9 +58,8 @@ namespace WelteLin.Controllers
                 if (result == null) return NotFound();
                 return _mapper.Map<EmployeeTypeViewModel>(result);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
@@ -74,17 +72,17 @@ namespace WelteLin.Controllers
         {
             try
             {
-                var EmpType = _mapper.Map<EmployeeType>(model);
-                var emp = await _repository.GetAllEmployeeTypesAsync();
-                foreach (var item in emp)
+                var empType = _mapper.Map<EmployeeType>(model);
+                var empTypes = await _repository.GetAllEmployeeTypesAsync();
+                foreach (var item in empTypes)
                 {
-                    if (EmpType.EmpTypeDescription == item.EmpTypeDescription) {
+                    if (empType.EmpTypeDescription == item.EmpTypeDescription) {
 
                         return StatusCode(StatusCodes.Status405MethodNotAllowed);
                     }
                 }
 
-                _repository.Add(EmpType);
+                _repository.Add(empType);
 
                 if (await _repository.SaveChangesAsync())
                 {
@@ -92,9 +90,8 @@ namespace WelteLin.Controllers
                 }
                 
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "DataBase Failure");
             }
             return BadRequest();
@@ -109,8 +106,8 @@ namespace WelteLin.Controllers
             {
                 var existingEmpType = await _repository.GetEmployeeTypeAsync(ID);
                 if (existingEmpType == null) return NotFound("Could Not find Employee Type");
-                var emp = await _repository.GetAllEmployeeTypesAsync();
-                foreach (var item in emp)
+                var empTypes = await _repository.GetAllEmployeeTypesAsync();
+                foreach (var item in empTypes)
                 {
                     if (model.EmpTypeDescription == item.EmpTypeDescription)
                     {
@@ -124,14 +121,12 @@ namespace WelteLin.Controllers
 
                 if (await _repository.SaveChangesAsync())
                 {
-                    _mapper.Map<EmployeeTypeViewModel>(existingEmpType);
                     return StatusCode(StatusCodes.Status200OK, "Success");
 
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "DataBase Failure");
             }
             return BadRequest();
@@ -154,9 +149,8 @@ namespace WelteLin.Controllers
                     return StatusCode(StatusCodes.Status202Accepted, "Success");
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                  return StatusCode(StatusCodes.Status500InternalServerError,"DataBase Failure");
             }
             return BadRequest();

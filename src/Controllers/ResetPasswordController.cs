@@ -34,16 +34,16 @@ namespace WelteLin.Controllers
 
         [Route("sendCode/{email}")]
         [HttpPost("{email}")]
-        public async Task<IActionResult> verifymyEmailAsync(string email)
+        public async Task<IActionResult> verifyEmailAsync(string email)
         {
             try
             {
-                UserLogin results = await _repository.GetUserDetails(email);
-                loginEmployeeViewModel employee = _mapper.Map<loginEmployeeViewModel>(results);
+                UserLogin userLogin = await _repository.GetUserDetails(email);
+                loginEmployeeViewModel employee = _mapper.Map<loginEmployeeViewModel>(userLogin);
 
-                if (results != null)
+                if (userLogin != null)
                 {
-                    sendmyCode(employee);
+                    sendCode(employee);
                     return this.Ok(new { UserId = employee.UserId, StatusCode = this.StatusCode(201) });
                 }
             }
@@ -56,7 +56,7 @@ namespace WelteLin.Controllers
             return this.StatusCode(StatusCodes.Status500InternalServerError, $"Database Failure ");
         }
 
-        private static void sendmyCode(loginEmployeeViewModel user)
+        private static void sendCode(loginEmployeeViewModel user)
         {
 
             string accountSid = "YOUR_TWILIO_ACCOUNT_SID";
@@ -68,7 +68,7 @@ namespace WelteLin.Controllers
             string cell = "+27" + user.PhoneNumber.Remove(0, 1);
 
             // Get the Verification via serviceSid and sid
-            var verification = VerificationResource.Create(
+            VerificationResource.Create(
                 pathServiceSid: "YOUR_TWILIO_VERIFY_SERVICE_SID",
                 to: cell,
                 channel: "sms"
@@ -83,8 +83,8 @@ namespace WelteLin.Controllers
             string accountSid = "YOUR_TWILIO_ACCOUNT_SID";
             string authToken = "YOUR_TWILIO_AUTH_TOKEN";
 
-            UserLogin results = await _repository.GetUserDetailsVerify(verifyCode.ID);
-            loginEmployeeViewModel user = _mapper.Map<loginEmployeeViewModel>(results);
+            UserLogin userLogin = await _repository.GetUserDetailsVerify(verifyCode.ID);
+            loginEmployeeViewModel user = _mapper.Map<loginEmployeeViewModel>(userLogin);
 
             string newNumber = "+27" + user.PhoneNumber.Remove(0, 1);
 

@@ -14,9 +14,9 @@ namespace WelteLin.Controllers
         private readonly IRepository _repository;
         private readonly IMapper _mapper;
 
-        public SkillController(IRepository skillRepository, IMapper mapper)
+        public SkillController(IRepository repository, IMapper mapper)
         {
-            _repository = skillRepository;
+            _repository = repository;
             _mapper = mapper;
         }
 
@@ -62,9 +62,9 @@ namespace WelteLin.Controllers
                 var skill = _mapper.Map<Skill>(model);
 
                 Skill[] results = await _repository.GetAllSkillsAsync();
-                foreach (Skill skills in results)
+                foreach (Skill existingSkill in results)
                 {
-                    if (skill.SkillDescription == skills.SkillDescription)
+                    if (skill.SkillDescription == existingSkill.SkillDescription)
                     {
                         return this.StatusCode(405);
                     }
@@ -106,13 +106,11 @@ namespace WelteLin.Controllers
 
                 if (await _repository.SaveChangesAsync())
                 {
-                    _mapper.Map<SkillViewModel>(existingSkill);
                     return this.StatusCode(200, "Success");
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string temp = e.Message;
                 return this.StatusCode(500, "Database Failure");
             }
             return this.BadRequest();

@@ -16,9 +16,9 @@ namespace WelteLin.Controllers
         private readonly IMapper _mapper;
         private readonly AppDBContext _appDbContext;
 
-        public TeamController(AppDBContext appDbContext, IRepository skillRepository, IMapper mapper)
+        public TeamController(AppDBContext appDbContext, IRepository repository, IMapper mapper)
         {
-            _repository = skillRepository;
+            _repository = repository;
             _mapper = mapper;
             _appDbContext = appDbContext;
         }
@@ -88,9 +88,8 @@ namespace WelteLin.Controllers
                 Team[] results = await _repository.GetAllTeamsAsync();
                 return _mapper.Map<TeamDetailsViewModel[]>(results);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                 return this.StatusCode(500, "DataBase failure");
             }
         }
@@ -104,9 +103,8 @@ namespace WelteLin.Controllers
                 TeamConstructionSite[] results = await _repository.GetAllocatedTeamsAsync(projectID);
                 return _mapper.Map<AllocatedTeamsDetailsViewModel[]>(results);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                 return this.StatusCode(500, "DataBase failure");
             }
         }
@@ -116,12 +114,11 @@ namespace WelteLin.Controllers
         {
             try
             {
-                Team results = await _repository.GetTeamAsync(teamID);
-                return _mapper.Map<TeamDetailsViewModel>(results);
+                Team team = await _repository.GetTeamAsync(teamID);
+                return _mapper.Map<TeamDetailsViewModel>(team);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                 return this.StatusCode(500, "DataBase failure");
             }
         }
@@ -137,19 +134,7 @@ namespace WelteLin.Controllers
 
                 if (await _repository.SaveChangesAsync())
                 {
-                   
-                  
-
-                    int TeamID = team.TeamId;
-                    TeamViewModel newTeam = new TeamViewModel { 
-                    TeamId = TeamID,
-                    TeamName = team.TeamName,
-                    TeamStatus = team.TeamStatus,
-                    SiteManagerEmployeeId = team.SiteManagerEmployeeId
-                    };
-
-                   
-                    return Ok(new { newTeam.TeamId, StatusCode = StatusCode(201) });
+                    return Ok(new { team.TeamId, StatusCode = StatusCode(201) });
                 }
                 
             }
@@ -175,9 +160,9 @@ namespace WelteLin.Controllers
                     }
 
                 }
-                EmployeeTeam emploTeam = _mapper.Map<EmployeeTeam>(model);
+                EmployeeTeam employeeTeam = _mapper.Map<EmployeeTeam>(model);
 
-                _repository.Add(emploTeam);
+                _repository.Add(employeeTeam);
 
                 if (await _repository.SaveChangesAsync())
                 {
@@ -186,9 +171,8 @@ namespace WelteLin.Controllers
 
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string message = e.Message;
                 return this.StatusCode(500, "DataBase failure");
             }
             return this.BadRequest();
@@ -209,16 +193,14 @@ namespace WelteLin.Controllers
                 };
 
 
-                model.TeamId = teamID;
                 _mapper.Map(model, existingTeam);
                 if (await _repository.SaveChangesAsync())
                 {
                     return _mapper.Map<TeamDetailsViewModel>(existingTeam);
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                 return this.StatusCode(500, "Database failure");
             }
             return this.BadRequest();

@@ -81,20 +81,20 @@ namespace WelteLin.Controllers
             }
             try
             {
-                AppDBContext UserLogin = new AppDBContext(_dbOptions);
+                AppDBContext db = new AppDBContext(_dbOptions);
                 string hashedPassword = ComputeSha256Hash(user.UserPassword);
 
-                var tempUser = UserLogin.UserLogin.Where(zz => zz.Username == user.Username || zz.UserEmail == user.UserEmail).AsEnumerable()
-                    .FirstOrDefault(zz => zz.UserPassword == hashedPassword || PasswordMatches(zz.UserPassword, user.UserPassword));
-                if (tempUser != null)
+                var existingUser = db.UserLogin.Where(login => login.Username == user.Username || login.UserEmail == user.UserEmail).AsEnumerable()
+                    .FirstOrDefault(login => login.UserPassword == hashedPassword || PasswordMatches(login.UserPassword, user.UserPassword));
+                if (existingUser != null)
                 {
                     // An account still kept under the old unsalted hash is moved to the salted one.
-                    if (tempUser.UserPassword == hashedPassword)
+                    if (existingUser.UserPassword == hashedPassword)
                     {
-                        tempUser.UserPassword = HashPassword(user.UserPassword);
-                        UserLogin.SaveChanges();
+                        existingUser.UserPassword = HashPassword(user.UserPassword);
+                        db.SaveChanges();
                     }
-                    var EmployeeDetails = await _repository.GetAllEmployeeDetails((int)tempUser.EmployeeId);
+                    var EmployeeDetails = await _repository.GetAllEmployeeDetails((int)existingUser.EmployeeId);
                     string UserType = EmployeeDetails.EmpType.EmpTypeDescription;
 
 
@@ -103,9 +103,9 @@ namespace WelteLin.Controllers
                         new Claim(JwtRegisteredClaimNames.Sub, "ServiceAccessToken"),
                         new Claim(JwtRegisteredClaimNames.Jti, Guid.NewGuid().ToString()),
                         new Claim(JwtRegisteredClaimNames.Iat, DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString(), ClaimValueTypes.Integer64),
-                        new Claim("Id", tempUser.UserId.ToString()),
-                        new Claim("Username", tempUser.Username),
-                        new Claim("UserEmail", tempUser.UserEmail),
+                        new Claim("Id", existingUser.UserId.ToString()),
+                        new Claim("Username", existingUser.Username),
+                        new Claim("UserEmail", existingUser.UserEmail),
                         new Claim(ClaimTypes.Role,UserType)
                         
                     };
@@ -124,7 +124,7 @@ namespace WelteLin.Controllers
                        signingCredentials: signIn);
                     string ValidToken = new JwtSecurityTokenHandler().WriteToken(token);
 
-                    return Ok(new { UsrToken = ValidToken, employeeID = tempUser.EmployeeId }); 
+                    return Ok(new { UsrToken = ValidToken, employeeID = existingUser.EmployeeId }); 
                     
                 }
                 return StatusCode(StatusCodes.Status401Unauthorized);
@@ -159,8 +159,6 @@ namespace WelteLin.Controllers
 
                 if (await _repository.SaveChangesAsync())
                 {
-                    _mapper.Map<CreateUserViewModel>(existingUser);
-
                     return StatusCode(StatusCodes.Status200OK);
                 }
 
@@ -214,21 +212,21 @@ namespace WelteLin.Controllers
         {
             using (AppDBContext db = new AppDBContext(_dbOptions))
             {
-                var r = db.UserLogin.Where(zz => zz.EmployeeId == employeeID).FirstOrDefault();
+                var existingLogin = db.UserLogin.Where(login => login.EmployeeId == employeeID).FirstOrDefault();
 
-                return r != null;
+                return existingLogin != null;
 
             }
 
         }
 
 
-        string ComputeSha256Hash(string tPassword)
+        string ComputeSha256Hash(string password)
         {
             using (var sha256Hash = SHA256.Create())
             {
                 // Computes the has of input bytes
-                byte[] bytes = sha256Hash.ComputeHash(Encoding.UTF8.GetBytes(tPassword));
+                byte[] bytes = sha256Hash.ComputeHash(Encoding.UTF8.GetBytes(password));
 
                 // String builder to sotre the hexadecimal characters
                 StringBuilder builder = new StringBuilder();
@@ -243,18 +241,18 @@ namespace WelteLin.Controllers
         }
 
         // A password is stored as a random 16-byte salt followed by its 32-byte PBKDF2-SHA256 key, in Base64.
-        internal static string HashPassword(string tPassword)
+        internal static string HashPassword(string password)
         {
             byte[] salt = RandomNumberGenerator.GetBytes(16);
-            byte[] key = Rfc2898DeriveBytes.Pbkdf2(tPassword, salt, 100000, HashAlgorithmName.SHA256, 32);
+            byte[] key = Rfc2898DeriveBytes.Pbkdf2(password, salt, 100000, HashAlgorithmName.SHA256, 32);
             return Convert.ToBase64String(salt.Concat(key).ToArray());
         }
 
-        static bool PasswordMatches(string storedPassword, string tPassword)
+        static bool PasswordMatches(string storedPassword, string password)
         {
             byte[] stored = Convert.FromBase64String(storedPassword);
             return stored.Length == 48 && CryptographicOperations.FixedTimeEquals(stored.AsSpan(16),
-                Rfc2898DeriveBytes.Pbkdf2(tPassword, stored[..16], 100000, HashAlgorithmName.SHA256, 32));
+                Rfc2898DeriveBytes.Pbkdf2(password, stored[..16], 100000, HashAlgorithmName.SHA256, 32));
         }
 
 

@@ -41,13 +41,10 @@ namespace WelteLin.Controllers.EmployeeDocuments
             try
             {
                 var results = await _repository.GetAllEmployeesCompDocs(EmployeeId);
-                EmployeeComplianceDocViewModel[] test = _mapper.Map<EmployeeComplianceDocViewModel[]>(results);
-
-                return test;
+                return _mapper.Map<EmployeeComplianceDocViewModel[]>(results);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string message = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
@@ -59,19 +56,16 @@ namespace WelteLin.Controllers.EmployeeDocuments
             try
             {
                 var results = await _repository.GetEmployeesCompDoc(DocumentId);
-                EmployeeComplianceDocViewModel test = _mapper.Map<EmployeeComplianceDocViewModel>(results);
-
-                return test;
+                return _mapper.Map<EmployeeComplianceDocViewModel>(results);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string message = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
 
         [HttpGet("{DocumentId}")]
-        public async Task<ActionResult<string>> GetDocumebt(int DocumentId)
+        public async Task<ActionResult<string>> GetDocument(int DocumentId)
         {
             try
             {
@@ -95,22 +89,21 @@ namespace WelteLin.Controllers.EmployeeDocuments
         {
             try
             {
-                var existingEmp = await _repository.GetEmployeesCompDoc(DocumentId);
-                if (existingEmp == null)
+                var existingDoc = await _repository.GetEmployeesCompDoc(DocumentId);
+                if (existingDoc == null)
                 {
                     return NotFound();
                 }
 
-                _repository.Delete(existingEmp);
+                _repository.Delete(existingDoc);
 
                 if (await _repository.SaveChangesAsync())
                 {
                     return StatusCode(StatusCodes.Status202Accepted);
                 }
             }
-            catch (Exception r)
+            catch (Exception)
             {
-                string error = r.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "DataBase Failure");
             }
             return BadRequest();
@@ -122,20 +115,19 @@ namespace WelteLin.Controllers.EmployeeDocuments
         {
             try
             {
-                var ComplaiceDoc = _mapper.Map<EmployeeComplianceDoc>(model);
-                _repository.Add(ComplaiceDoc);
+                var complianceDoc = _mapper.Map<EmployeeComplianceDoc>(model);
+                _repository.Add(complianceDoc);
 
                 if (await _repository.SaveChangesAsync())
                 {
                     
 
-                    return ComplaiceDoc.EmployeeComplianceDocId;
+                    return complianceDoc.EmployeeComplianceDocId;
                 }
                 return BadRequest();
             }
-            catch (Exception r)
+            catch (Exception)
             {
-                string error = r.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
@@ -149,42 +141,37 @@ namespace WelteLin.Controllers.EmployeeDocuments
             try
             {
                 string fileType = "";
-                var files = Request.Form.Files[0];
+                var file = Request.Form.Files[0];
                 var folderName = Path.Combine("Resources", "EmployeeDocs");
                 var pathToSave = Path.Combine(Directory.GetCurrentDirectory(), folderName);
 
-                if (files.ContentType == "application/pdf")
+                if (file.ContentType == "application/pdf")
                 {
                     fileType = ".pdf";
                 }
 
-                int EmployeeId = int.Parse(files.FileName);
+                int EmployeeId = int.Parse(file.FileName);
 
 
                 var existingCompDoc = await _repository.GetEmployeesCompDoc(ComplianceDocId);
                 if (existingCompDoc == null)
                     return NotFound("Could not find skill");
 
-               string temp = (existingCompDoc.EmployeeComplianceDocId + "_" + existingCompDoc.EmployeeId).ToString() + "_Compliance_Document" + fileType;
+               string fileName = existingCompDoc.EmployeeComplianceDocId + "_" + existingCompDoc.EmployeeId + "_Compliance_Document" + fileType;
 
-                string ComplianceDocumentFile = Path.Combine(pathToSave, temp);
+                string ComplianceDocumentFile = Path.Combine(pathToSave, fileName);
                 existingCompDoc.EmployeeComplianceDoc1 = ComplianceDocumentFile;
-
-                EmployeeComplianceDocViewModel model = _mapper.Map<EmployeeComplianceDocViewModel>(existingCompDoc);
-                model.EmployeeComplianceDoc1 = Path.Combine(pathToSave, temp);
 
 
                 if (await _repository.SaveChangesAsync())
                 {
-                    if (files.Length > 0)
+                    if (file.Length > 0)
                     {
 
-                        var fileName = ComplianceDocumentFile;
                         var fullPath = Path.Combine(pathToSave, fileName);
-                        var dbPath = Path.Combine(folderName, fileName);
                         using (var stream = new FileStream(fullPath, FileMode.Create))
                         {
-                            files.CopyTo(stream);
+                            file.CopyTo(stream);
 
                         }
                         return StatusCode(StatusCodes.Status201Created);
@@ -193,8 +180,7 @@ namespace WelteLin.Controllers.EmployeeDocuments
                 }
                 return BadRequest();
             }
-            catch (Exception e) {
-                string error = e.Message;
+            catch (Exception) {
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
 
@@ -222,9 +208,8 @@ namespace WelteLin.Controllers.EmployeeDocuments
 
                 return BadRequest();
             }
-            catch (Exception r)
+            catch (Exception)
             {
-                string error = r.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
@@ -237,32 +222,30 @@ namespace WelteLin.Controllers.EmployeeDocuments
             try
             {
                 string fileType = "";
-                var files = Request.Form.Files[0];
+                var file = Request.Form.Files[0];
                 var folderName = Path.Combine("Resources", "EmployeeDocs");
                 var pathToSave = Path.Combine(Directory.GetCurrentDirectory(), folderName);
 
-                if (files.ContentType == "application/pdf")
+                if (file.ContentType == "application/pdf")
                 {
                     fileType = ".pdf";
                 }
 
-                int EmployeeId = int.Parse(files.FileName);
+                int EmployeeId = int.Parse(file.FileName);
 
 
                 var existingCompDoc = await _repository.GetEmployeesCompDoc(ComplianceDocId);
                 if (existingCompDoc == null)
                     return NotFound("Could not find skill");
 
-                string temp = (existingCompDoc.EmployeeComplianceDocId + "_" + existingCompDoc.EmployeeId).ToString() + "_Compliance_Document" + fileType;
-                if (files.Length > 0)
+                string fileName = existingCompDoc.EmployeeComplianceDocId + "_" + existingCompDoc.EmployeeId + "_Compliance_Document" + fileType;
+                if (file.Length > 0)
                 {
 
-                    var fileName = temp;
                     var fullPath = Path.Combine(pathToSave, fileName);
-                    var dbPath = Path.Combine(folderName, fileName);
                     using (var stream = new FileStream(fullPath, FileMode.Create))
                     {
-                        files.CopyTo(stream);
+                        file.CopyTo(stream);
 
                     }
                     return StatusCode(StatusCodes.Status200OK, "Success");

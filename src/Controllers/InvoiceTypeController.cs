@@ -58,18 +58,18 @@ namespace WelteLin.Controllers
         {
             try
             {
-                var InvoiceType = _mapper.Map<InvoiceType>(model);
+                var invoiceType = _mapper.Map<InvoiceType>(model);
 
-                var exist = await _repository.GetAllInvoiceTypesAsync();
-                foreach (InvoiceType item in exist)
+                var invoiceTypes = await _repository.GetAllInvoiceTypesAsync();
+                foreach (InvoiceType item in invoiceTypes)
                 {
-                    if (InvoiceType.InvoiceTypeDescription == item.InvoiceTypeDescription)
+                    if (invoiceType.InvoiceTypeDescription == item.InvoiceTypeDescription)
                     {
                         return StatusCode(StatusCodes.Status405MethodNotAllowed);
                     }
                 }
 
-                _repository.Add(InvoiceType);
+                _repository.Add(invoiceType);
 
                 if (await _repository.SaveChangesAsync())
                 {
@@ -92,8 +92,8 @@ namespace WelteLin.Controllers
                 var existingInvoiceType = await _repository.GetInvoiceType(InvoiceTypeID);
                 if (existingInvoiceType == null) return NotFound("Could not find skill");
 
-                var exist = await _repository.GetAllInvoiceTypesAsync();
-                foreach (InvoiceType item in exist)
+                var invoiceTypes = await _repository.GetAllInvoiceTypesAsync();
+                foreach (InvoiceType item in invoiceTypes)
                 {
                     if (model.InvoiceTypeDescription == item.InvoiceTypeDescription)
                     {
@@ -106,7 +106,6 @@ namespace WelteLin.Controllers
 
                 if (await _repository.SaveChangesAsync())
                 {
-                    _mapper.Map<InvoiceTypeViewModel>(existingInvoiceType);
                     return StatusCode(StatusCodes.Status200OK, "Success");
                 }
             }

@@ -38,7 +38,6 @@ namespace WelteLin.Controllers
             }
             catch (Exception e)
             {
-                string error = e.Message;
                 return this.StatusCode(500, $"{e.Message}");
             }
         }
@@ -669,8 +668,6 @@ namespace WelteLin.Controllers
                     string FileName = ProjectDetails.ProjectId +"_"+ProjectDetails.NameForFiles()+"_"+quoteCounter;
                     fileStreamResult.FileDownloadName = FileName + ".xlsx";
 
-                    string FileType = ".xlsx";
-
                     // store to Resources/Quotes Folder
                     string folderName = Path.Combine("Resources", "Quotes");
                     string pathToSave = Path.Combine(Directory.GetCurrentDirectory(),folderName);
@@ -684,17 +681,15 @@ namespace WelteLin.Controllers
                     cModel.ClientQuote1 = Path.Combine(pathToSave, fileStreamResult.FileDownloadName);
 
                     int QuoteID = 0;
-                    var ClientQuote = _mapper.Map<ClientQuote>(cModel);
+                    var clientQuote = _mapper.Map<ClientQuote>(cModel);
 
-                    _repository.Add(ClientQuote);
+                    _repository.Add(clientQuote);
                     if (await _repository.SaveChangesAsync())
                     {
-                        string test = "Success";
-                        QuoteID = ClientQuote.ClientQuoteId;
+                        QuoteID = clientQuote.ClientQuoteId;
                         //Save File to File location
                         string fileName = cModel.ClientQuote1;
                         string fullPath = Path.Combine(pathToSave, fileName);
-                        string dbPath = Path.Combine(folderName, fileName);
 
                         using (var Fstream = new FileStream(fullPath, FileMode.Create))
                         {
@@ -704,7 +699,6 @@ namespace WelteLin.Controllers
                     /////////////////////////////////////////////////
                     ///SAVE LINE ITEMS FOR THE QUOTE
                     ////////////////////////////////////////////////
-                    int counter = 0;
                     PackagePricingSheet.Range["G5"].Formula = "SUM(G6:G12)";
                     //Program Management Sum
                     foreach (var programManagement in model.ProgramManagent)
@@ -712,16 +706,13 @@ namespace WelteLin.Controllers
                         try
                         {
                             //Save Line item record to DB
-                            ClientQuoteLineItemViewModel cQuoteLinetItem = new ClientQuoteLineItemViewModel();
-                            cQuoteLinetItem.ClientQuoteId = QuoteID;
-                            cQuoteLinetItem.LineItemId = programManagement.LineItemId;
-                            cQuoteLinetItem.LineItemQuantity = programManagement.quantity;
-                            var nQuoteLineItem = _mapper.Map<ClientQuoteLineItem>(cQuoteLinetItem);
+                            ClientQuoteLineItemViewModel cQuoteLineItem = new ClientQuoteLineItemViewModel();
+                            cQuoteLineItem.ClientQuoteId = QuoteID;
+                            cQuoteLineItem.LineItemId = programManagement.LineItemId;
+                            cQuoteLineItem.LineItemQuantity = programManagement.quantity;
+                            var nQuoteLineItem = _mapper.Map<ClientQuoteLineItem>(cQuoteLineItem);
                             _repository.Add(nQuoteLineItem);
-                            if (await _repository.SaveChangesAsync())
-                            {
-                                counter++;
-                            }   
+                            await _repository.SaveChangesAsync();
                         }
                         catch (System.Exception e)
                         {
@@ -735,16 +726,13 @@ namespace WelteLin.Controllers
                         try
                         {
                             //Save Line item record to DB
-                            ClientQuoteLineItemViewModel cQuoteLinetItem = new ClientQuoteLineItemViewModel();
-                            cQuoteLinetItem.ClientQuoteId = QuoteID;
-                            cQuoteLinetItem.LineItemId = DesignPackage.LineItemId;
-                            cQuoteLinetItem.LineItemQuantity = DesignPackage.quantity;
-                            var nQuoteLineItem = _mapper.Map<ClientQuoteLineItem>(cQuoteLinetItem);
+                            ClientQuoteLineItemViewModel cQuoteLineItem = new ClientQuoteLineItemViewModel();
+                            cQuoteLineItem.ClientQuoteId = QuoteID;
+                            cQuoteLineItem.LineItemId = DesignPackage.LineItemId;
+                            cQuoteLineItem.LineItemQuantity = DesignPackage.quantity;
+                            var nQuoteLineItem = _mapper.Map<ClientQuoteLineItem>(cQuoteLineItem);
                             _repository.Add(nQuoteLineItem);
-                            if (await _repository.SaveChangesAsync())
-                            {
-                                counter++;
-                            }   
+                            await _repository.SaveChangesAsync();
                         }
                         catch (System.Exception e)
                         {
@@ -758,16 +746,13 @@ namespace WelteLin.Controllers
                         try
                         {
                             //Save Line item record to DB
-                            ClientQuoteLineItemViewModel cQuoteLinetItem = new ClientQuoteLineItemViewModel();
-                            cQuoteLinetItem.ClientQuoteId = QuoteID;
-                            cQuoteLinetItem.LineItemId = packageTypeLineItem.LineItemId;
-                            cQuoteLinetItem.LineItemQuantity = packageTypeLineItem.quantity;
-                            var nQuoteLineItem = _mapper.Map<ClientQuoteLineItem>(cQuoteLinetItem);
+                            ClientQuoteLineItemViewModel cQuoteLineItem = new ClientQuoteLineItemViewModel();
+                            cQuoteLineItem.ClientQuoteId = QuoteID;
+                            cQuoteLineItem.LineItemId = packageTypeLineItem.LineItemId;
+                            cQuoteLineItem.LineItemQuantity = packageTypeLineItem.quantity;
+                            var nQuoteLineItem = _mapper.Map<ClientQuoteLineItem>(cQuoteLineItem);
                             _repository.Add(nQuoteLineItem);
-                            if (await _repository.SaveChangesAsync())
-                            {
-                                counter++;
-                            }   
+                            await _repository.SaveChangesAsync();
                         }
                         catch (System.Exception e)
                         {
@@ -780,16 +765,13 @@ namespace WelteLin.Controllers
                          try
                         {
                             //Save Line item record to DB
-                            ClientQuoteLineItemViewModel cQuoteLinetItem = new ClientQuoteLineItemViewModel();
-                            cQuoteLinetItem.ClientQuoteId = QuoteID;
-                            cQuoteLinetItem.LineItemId = BuildPackages.LineItemId;
-                            cQuoteLinetItem.LineItemQuantity = BuildPackages.quantity;
-                            var nQuoteLineItem = _mapper.Map<ClientQuoteLineItem>(cQuoteLinetItem);
+                            ClientQuoteLineItemViewModel cQuoteLineItem = new ClientQuoteLineItemViewModel();
+                            cQuoteLineItem.ClientQuoteId = QuoteID;
+                            cQuoteLineItem.LineItemId = BuildPackages.LineItemId;
+                            cQuoteLineItem.LineItemQuantity = BuildPackages.quantity;
+                            var nQuoteLineItem = _mapper.Map<ClientQuoteLineItem>(cQuoteLineItem);
                             _repository.Add(nQuoteLineItem);
-                            if (await _repository.SaveChangesAsync())
-                            {
-                                counter++;
-                            }   
+                            await _repository.SaveChangesAsync();
                         }
                         catch (System.Exception e)
                         {
@@ -799,7 +781,7 @@ namespace WelteLin.Controllers
                 return fileStreamResult;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return this.StatusCode(500);
             }            

@@ -121,8 +121,6 @@ namespace WelteLin.Controllers
 
                 if (await _repository.SaveChangesAsync())
                 {
-                    var result = _mapper.Map<ClientQuoteViewModel>(quoteResult);
-
                     return StatusCode(StatusCodes.Status200OK, "Success"); 
                 }
                    

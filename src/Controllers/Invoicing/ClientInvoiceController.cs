@@ -36,7 +36,7 @@ namespace WelteLin.Controllers.Invoicing
             {
                 DateTime localDate = DateTime.Now;
 
-                double TotalAmount = 0, InitialClaimAmount=0, VATAmount=0, NettPrice=0, FinalInvoiceAmount=0;
+                double TotalAmount = 0, InitialClaimAmount=0;
 
                 var ProjectInfo = await _repository.GetProjectDetailsAsync(InvoicePackage.projectId);
 
@@ -61,21 +61,21 @@ namespace WelteLin.Controllers.Invoicing
 
                 var QuoteLineItems = await _repository.GetQuotesLinesItems(ProjectQuote.ClientQuoteId);
 
-                double tempAmount = 0;
+                double quoteTotal = 0;
 
 
                 foreach (var item in QuoteLineItems)
                 {
-                    tempAmount += item.LineItemQuantity * item.Price;
+                    quoteTotal += item.LineItemQuantity * item.Price;
                 }
 
                 double InitialTempClaimAmount = 0;
 
                 InitialTempClaimAmount = Double.Parse(InvoiceTypeAmount.InvoiceTypeDescription);
                 InitialTempClaimAmount = InitialTempClaimAmount / 100;
-                InitialTempClaimAmount = tempAmount * InitialTempClaimAmount;
+                InitialTempClaimAmount = quoteTotal * InitialTempClaimAmount;
 
-                TotalAmount = Math.Round(tempAmount, 2);
+                TotalAmount = Math.Round(quoteTotal, 2);
                 InitialClaimAmount = Math.Round(InitialTempClaimAmount, 2);
 
                 //-------------------------invoice no------------------------
@@ -418,15 +418,14 @@ namespace WelteLin.Controllers.Invoicing
                     cModel.InvoiceTypeId = InvoiceTypeAmount.InvoiceTypeId;
                     cModel.InvoiceFile = Path.Combine(pathToSave, fileStreamResult.FileDownloadName);
 
-                    var ClientInvoice = _mapper.Map<Invoice>(cModel);
+                    var clientInvoice = _mapper.Map<Invoice>(cModel);
 
-                    _repository.Add(ClientInvoice);
+                    _repository.Add(clientInvoice);
 
                     if (await _repository.SaveChangesAsync())
                     {
                         var fileName = cModel.InvoiceFile;
                         var fullPath = Path.Combine(pathToSave, fileName);
-                        var dbPath = Path.Combine(folderName, fileName);
 
                         using (var Fstream = new FileStream(fullPath, FileMode.Create))
                         {
@@ -440,8 +439,6 @@ namespace WelteLin.Controllers.Invoicing
             }
             catch (Exception r)
             {
-                string error = r.Message;
-
                 return StatusCode(500, r.Message);
             }
         }
@@ -480,11 +477,11 @@ namespace WelteLin.Controllers.Invoicing
                 var InitialInvType = await _repository.GetInvoiceType(initialInvoice.InvoiceTypeId);
 
                 //What invoice to generate next
-                var rInvoiceRemainingAmount = await _repository.GetRemainingInvoiceTypeAmount(initialInvoice.InvoiceType);                
+                var remainingInvoiceType = await _repository.GetRemainingInvoiceTypeAmount(initialInvoice.InvoiceType);                
 
-                if (rInvoiceRemainingAmount.InvoiceTypeId == InitialInvType.InvoiceTypeId)
+                if (remainingInvoiceType.InvoiceTypeId == InitialInvType.InvoiceTypeId)
                 {
-                    return StatusCode(Int32.Parse(rInvoiceRemainingAmount.InvoiceTypeDescription));
+                    return StatusCode(Int32.Parse(remainingInvoiceType.InvoiceTypeDescription));
                 }
 
                 var isFinalInvoiceThere = await _repository.TestForFinalInvoice(initialInvoice);
@@ -497,12 +494,12 @@ namespace WelteLin.Controllers.Invoicing
 
                 var QuoteLineItems = await _repository.GetQuotesLinesItems(ProjectQuote.ClientQuoteId);
 
-                double tempAmount = 0;
+                double quoteTotal = 0;
 
 
                 foreach (var item in QuoteLineItems)
                 {
-                    tempAmount += item.LineItemQuantity * item.Price;
+                    quoteTotal += item.LineItemQuantity * item.Price;
                 }
 
                 //What was billed before
@@ -510,17 +507,17 @@ namespace WelteLin.Controllers.Invoicing
 
                 InitialTempClaimAmount = Double.Parse(InitialInvType.InvoiceTypeDescription);
                 InitialTempClaimAmount = InitialTempClaimAmount / 100;
-                InitialTempClaimAmount = tempAmount * InitialTempClaimAmount;
+                InitialTempClaimAmount = quoteTotal * InitialTempClaimAmount;
                 InitialClaimAmount = Math.Round(InitialTempClaimAmount, 2);
 
                 //Remaining invoice
                 double FinalTempClaimAmount = 0;
 
-                FinalTempClaimAmount = Double.Parse(rInvoiceRemainingAmount.InvoiceTypeDescription);
+                FinalTempClaimAmount = Double.Parse(remainingInvoiceType.InvoiceTypeDescription);
                 FinalTempClaimAmount = FinalTempClaimAmount / 100;
-                FinalTempClaimAmount = tempAmount * FinalTempClaimAmount;
+                FinalTempClaimAmount = quoteTotal * FinalTempClaimAmount;
 
-                TotalAmount = Math.Round(tempAmount, 2);
+                TotalAmount = Math.Round(quoteTotal, 2);
                 FinalClaimAmount = Math.Round(FinalTempClaimAmount, 2);
 
                 //-------------------------invoice no------------------------
@@ -794,7 +791,7 @@ namespace WelteLin.Controllers.Invoicing
                     InvoiceSheet.Range["A27"].Text = InitialInvType.InvoiceTypeDescription + "% Claim";
                     InvoiceSheet.Range["E27"].Number = InitialClaimAmount; 
 
-                    InvoiceSheet.Range["A28"].Text = "Final "+rInvoiceRemainingAmount.InvoiceTypeDescription + "% Claim";
+                    InvoiceSheet.Range["A28"].Text = "Final "+remainingInvoiceType.InvoiceTypeDescription + "% Claim";
                     InvoiceSheet.Range["E28"].Number = FinalClaimAmount;
 
 
@@ -852,18 +849,17 @@ namespace WelteLin.Controllers.Invoicing
                     cModel.DatePaid = null;
                     cModel.InvoiceReceiptNumber = null; //because we cant pay yet
                     cModel.ProofOfPaymentId = null;
-                    cModel.InvoiceTypeId = rInvoiceRemainingAmount.InvoiceTypeId;
+                    cModel.InvoiceTypeId = remainingInvoiceType.InvoiceTypeId;
                     cModel.InvoiceFile = Path.Combine(pathToSave, fileStreamResult.FileDownloadName);
 
-                    var ClientInvoice = _mapper.Map<Invoice>(cModel);
+                    var clientInvoice = _mapper.Map<Invoice>(cModel);
 
-                    _repository.Add(ClientInvoice);
+                    _repository.Add(clientInvoice);
 
                     if (await _repository.SaveChangesAsync())
                     {
                         var fileName = cModel.InvoiceFile;
                         var fullPath = Path.Combine(pathToSave, fileName);
-                        var dbPath = Path.Combine(folderName, fileName);
 
                         using (var Fstream = new FileStream(fullPath, FileMode.Create))
                         {
@@ -877,8 +873,6 @@ namespace WelteLin.Controllers.Invoicing
             }
             catch (Exception r)
             {
-                string error = r.Message;
-
                 return StatusCode(500, r.Message);
             }
         }

@@ -26,7 +26,7 @@ namespace WelteLin.Controllers.Invoicing
         //Get Invoice based on Id
         [HttpGet]
         [Route("GetInitialInvoice/{QuoteId}")]
-        public async Task<ActionResult<ProjectInvoiceViewModel>> GetIntialInvoice(int QuoteId)
+        public async Task<ActionResult<ProjectInvoiceViewModel>> GetInitialInvoice(int QuoteId)
         {
             try
             {
@@ -49,9 +49,8 @@ namespace WelteLin.Controllers.Invoicing
                 var results = await _repository.GetFinalInvoice(QuoteId);
                 return _mapper.Map<ProjectInvoiceViewModel>(results);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
@@ -83,7 +82,6 @@ namespace WelteLin.Controllers.Invoicing
                 model.ClientQuoteId = existingInvoice.ClientQuoteId;
                 model.DateSent = existingInvoice.DateSent;
                 model.DatePaid = DateTime.Today;
-                model.InvoiceReceiptNumber = model.InvoiceReceiptNumber;
                 model.ProofOfPaymentId = null;
                 model.InvoiceTypeId = existingInvoice.InvoiceTypeId;
                 model.InvoiceFile = existingInvoice.InvoiceFile;
@@ -93,14 +91,12 @@ namespace WelteLin.Controllers.Invoicing
 
                 if (await _repository.SaveChangesAsync())
                 {
-                    _mapper.Map<InvoicingViewModel>(existingInvoice);
                     return StatusCode(StatusCodes.Status200OK, "Success");
                 }
                 return BadRequest();
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
@@ -117,54 +113,52 @@ namespace WelteLin.Controllers.Invoicing
             try
             {
                 string fileType = "";
-                var files = Request.Form.Files[0];
+                var file = Request.Form.Files[0];
                 var folderName = Path.Combine("Resources", "ProofOfPayments");
                 var pathToSave = Path.Combine(Directory.GetCurrentDirectory(), folderName);
 
-                if (files.ContentType == "application/pdf")
+                if (file.ContentType == "application/pdf")
                 {
                     fileType = ".pdf";
                 }
 
-                var ProofCounter = await _repository.GetAllProofOfPayments();
+                var proofOfPayments = await _repository.GetAllProofOfPayments();
                 int Counter = 0;
-                foreach (ProofOfPayment pop in ProofCounter)
+                foreach (ProofOfPayment pop in proofOfPayments)
                 {
                     Counter++;
                 }
 
                 var InvoiceForProof = await _repository.GetInvoiceForUpdate(invoiceId);
-                string temp = InvoiceForProof.InvoiceReceiptNumber.ToString() + "_Proof_Of_Payment_" + Counter.ToString() + fileType;
-                string proofOfPaymentPath = Path.Combine(pathToSave, temp);
+                string fileName = InvoiceForProof.InvoiceReceiptNumber.ToString() + "_Proof_Of_Payment_" + Counter.ToString() + fileType;
+                string proofOfPaymentPath = Path.Combine(pathToSave, fileName);
 
                 //Add the proof Of Payment file path
 
-                ProofOfPaymentViewModel nModel = new ProofOfPaymentViewModel()
+                ProofOfPaymentViewModel proofModel = new ProofOfPaymentViewModel()
                 {
                     ProofOfPaymentId = 0,
-                    ProofOfPayment1 = Path.Combine(pathToSave, temp),
+                    ProofOfPayment1 = proofOfPaymentPath,
                     DateReceived = DateTime.Today
                 };
 
 
-                var CreateProofOfPayment = _mapper.Map<ProofOfPayment>(nModel);
-                if (files.Length == 0)
+                var proofOfPayment = _mapper.Map<ProofOfPayment>(proofModel);
+                if (file.Length == 0)
                 {
                     return BadRequest();
                 }
-                _repository.Add(CreateProofOfPayment);
+                _repository.Add(proofOfPayment);
 
                 //Save the Proof of Payment change in the database
                 if (await _repository.SaveChangesAsync())
                 {
-                    if (files.Length > 0)
+                    if (file.Length > 0)
                     {
-                        var fileName = proofOfPaymentPath;
                         var fullPath = Path.Combine(pathToSave, fileName);
-                        var dbPath = Path.Combine(folderName, fileName);
                         using (var stream = new FileStream(fullPath, FileMode.Create))
                         {
-                            files.CopyTo(stream);
+                            file.CopyTo(stream);
                         }
                     }
                     else
@@ -173,11 +167,10 @@ namespace WelteLin.Controllers.Invoicing
                     }
 
                 }
-                return CreateProofOfPayment.ProofOfPaymentId;
+                return proofOfPayment.ProofOfPaymentId;
             }
-            catch (Exception r)
+            catch (Exception)
             {
-                string error = r.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database failure");
             }
         }
@@ -196,8 +189,6 @@ namespace WelteLin.Controllers.Invoicing
                 model.ClientQuoteId = existingInvoice.ClientQuoteId;
                 model.DateSent = existingInvoice.DateSent;
                 model.DatePaid = DateTime.Today;
-                model.InvoiceReceiptNumber = model.InvoiceReceiptNumber;
-                model.ProofOfPaymentId = model.ProofOfPaymentId;
                 model.InvoiceTypeId = existingInvoice.InvoiceTypeId;
                 model.InvoiceFile = existingInvoice.InvoiceFile;
 
@@ -206,14 +197,12 @@ namespace WelteLin.Controllers.Invoicing
 
                 if (await _repository.SaveChangesAsync())
                 {
-                    _mapper.Map<InvoicingViewModel>(existingInvoice);
                     return StatusCode(StatusCodes.Status200OK, "Success");
                 }
                 return BadRequest();
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string error = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }

@@ -40,7 +40,6 @@ namespace WelteLin.Controllers.LineItemQuoting
             catch (Exception e) //return any errors that could have occured.
             {
 
-                string error = e.Message;
                 return StatusCode(500, e.Message);
             }
 
@@ -63,7 +62,6 @@ namespace WelteLin.Controllers.LineItemQuoting
             catch (Exception e) //return any errors that could have occured.
             {
 
-                string error = e.Message;
                 return StatusCode(500, e.Message);
             }
 

@@ -54,7 +54,6 @@ namespace WelteLin.Controllers.PurchaseOrders
 
             try
             {
-                int fileID = 0;
                 string fileType = "";
                 var file = Request.Form.Files[0];
                 var folderName = Path.Combine("Resources", "PurchaseOrder");
@@ -70,19 +69,19 @@ namespace WelteLin.Controllers.PurchaseOrders
                     fileType = ".pdf";
                 }
                 var existingProject = await _repository.GetProjectDetailsAsync((int)projectID);
-                string temp = projectID.ToString() + "_" + existingProject.NameForFiles() + "_Purchase_Order" + fileType;
+                string fileName = projectID.ToString() + "_" + existingProject.NameForFiles() + "_Purchase_Order" + fileType;
 
-                var existingPurcahseOrder = await _repository.GetConfirmedQuotePurcahaseOrderAsync(ClientQuoteId); // get the purchase order details based on the client quote Id being selected.
-                if (existingPurcahseOrder != null) //if a purchase order is already linked to that project
+                var existingPurchaseOrder = await _repository.GetConfirmedQuotePurcahaseOrderAsync(ClientQuoteId); // get the purchase order details based on the client quote Id being selected.
+                if (existingPurchaseOrder != null) //if a purchase order is already linked to that project
                 {
                     return StatusCode(406); // return a duplicate purchase order status
                 }
 
 
                
-                var nPurchaseOrder = new PurchaseOrderViewModel() { ClientPoId = 0 , ClientPoDoc = Path.Combine(pathToSave, temp), ClientPoDateReceived = DateTime.Today, ClientQuoteId = ClientQuoteId };
+                var purchaseOrderModel = new PurchaseOrderViewModel() { ClientPoId = 0 , ClientPoDoc = Path.Combine(pathToSave, fileName), ClientPoDateReceived = DateTime.Today, ClientQuoteId = ClientQuoteId };
                 
-                var newPurchaseOrder = _mapper.Map<ClientPurchaseOrder>(nPurchaseOrder); // map the new entry to the client purchase order model
+                var newPurchaseOrder = _mapper.Map<ClientPurchaseOrder>(purchaseOrderModel); // map the new entry to the client purchase order model
                 _repository.Add<ClientPurchaseOrder>(newPurchaseOrder); // add the new purchase order to the database
                 var results = await _repository.GetProjectDetailsAsync(projectID.Value);
 
@@ -90,10 +89,7 @@ namespace WelteLin.Controllers.PurchaseOrders
                 {
 
 
-                    string fileName = temp; // the file name being saved to the database.
-
                     var fullPath = Path.Combine(pathToSave, fileName);
-                    var dbPath = Path.Combine(folderName, fileName);
 
                     using (var stream = new FileStream(fullPath, FileMode.Create))
                     {
@@ -113,10 +109,9 @@ namespace WelteLin.Controllers.PurchaseOrders
 
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
 
-                string erropr = e.Message;
                 return StatusCode(500, "Database Failure");
             }
 

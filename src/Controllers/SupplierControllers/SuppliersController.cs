@@ -91,8 +91,7 @@ namespace WelteLin.Controllers.SupplierControllers
                 var existingSupplier = await _supplierRepository.GetSupplierAsync(SupplierId);
                 model.SupplierId = SupplierId;
                 if (existingSupplier == null) return this.NotFound("Could not find skill");
-                Supplier oSupplier = await _supplierRepository.GetSupplierAsync(SupplierId);
-                if (model.SupplierName == oSupplier.SupplierName & model.SupplierVatNo == oSupplier.SupplierVatNo)
+                if (model.SupplierName == existingSupplier.SupplierName && model.SupplierVatNo == existingSupplier.SupplierVatNo)
                 {
                     foreach (var item in await _supplierRepository.GetAllSuppliersAsync())
                     {
@@ -108,7 +107,7 @@ namespace WelteLin.Controllers.SupplierControllers
                     {
                         if (model.SupplierName == item.SupplierName)
                         {
-                            if (model.SupplierName == oSupplier.SupplierName)
+                            if (model.SupplierName == existingSupplier.SupplierName)
                             {
                                 continue;
                             }
@@ -119,7 +118,7 @@ namespace WelteLin.Controllers.SupplierControllers
                         }
                         if (model.SupplierVatNo == item.SupplierVatNo)
                         {
-                            if (model.SupplierVatNo == oSupplier.SupplierVatNo)
+                            if (model.SupplierVatNo == existingSupplier.SupplierVatNo)
                             {
                                 continue;
                             }
@@ -135,14 +134,12 @@ namespace WelteLin.Controllers.SupplierControllers
 
                 if (await _supplierRepository.SaveChangesAsync())
                 {
-                    _mapper.Map<SupplierViewModel>(existingSupplier);
                     return StatusCode(StatusCodes.Status200OK, "Success");
                 }
 
             }
-            catch (Exception r)
+            catch (Exception)
             {
-                string error = r.Message;
                 return this.StatusCode(StatusCodes.Status500InternalServerError, "Database failure");
             }
             return BadRequest();
@@ -168,9 +165,8 @@ namespace WelteLin.Controllers.SupplierControllers
                     return this.StatusCode(StatusCodes.Status202Accepted, "Success");
                 }
             }
-            catch (Exception r)
+            catch (Exception)
             {
-                string error = r.Message;
                 return this.StatusCode(StatusCodes.Status500InternalServerError, "Database failure");
             }
 

@@ -50,7 +50,7 @@ namespace WelteLin.Controllers
             try
             {
 
-                var results = await _repository.GetAcceptanceDocumentInfoAsyc(AcceptanceDocID);
+                var results = await _repository.GetAcceptanceDocumentInfoAsync(AcceptanceDocID);
                 return _mapper.Map<AcceptanceDocumentViewModel>(results);
             }
             catch (Exception)

@@ -87,9 +87,8 @@ namespace WelteLin.Controllers
                     return Ok(new { Status = StatusCode(StatusCodes.Status201Created) });
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                String error = ex.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
             return BadRequest();

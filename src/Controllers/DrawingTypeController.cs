@@ -64,9 +64,9 @@ namespace WelteLin.Controllers
             {
                 var drawingType = _mapper.Map<DrawingType>(model);
 
-                DrawingType[] TestDataType = await _repository.GetAllDrawingTypesAsync();
+                DrawingType[] drawingTypes = await _repository.GetAllDrawingTypesAsync();
 
-                foreach (var item in TestDataType)
+                foreach (var item in drawingTypes)
                 {
                     if (drawingType.DrawingType1 == item.DrawingType1)
                     {
@@ -92,13 +92,13 @@ namespace WelteLin.Controllers
         {
             try
             {
-                var existingDrwaingType = await _repository.GetDrawingTypeAsync(DrawingTypeID);
+                var existingDrawingType = await _repository.GetDrawingTypeAsync(DrawingTypeID);
 
-                if (existingDrwaingType == null) return this.NotFound("Could not find skill");
+                if (existingDrawingType == null) return this.NotFound("Could not find skill");
 
-                DrawingType[] TestDataType = await _repository.GetAllDrawingTypesAsync();
+                DrawingType[] drawingTypes = await _repository.GetAllDrawingTypesAsync();
 
-                foreach (var item in TestDataType)
+                foreach (var item in drawingTypes)
                 {
                     if (model.DrawingType1 == item.DrawingType1)
                     {
@@ -108,18 +108,16 @@ namespace WelteLin.Controllers
 
                 model.DrawingTypeId = DrawingTypeID;
 
-                _mapper.Map(model, existingDrwaingType);
+                _mapper.Map(model, existingDrawingType);
 
 
                 if (await _repository.SaveChangesAsync())
                 {
-                    _mapper.Map<DrawingTypeViewModel>(existingDrwaingType);
                     return StatusCode(StatusCodes.Status200OK, "Success");
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string temp = e.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
             return BadRequest();

@@ -29,7 +29,7 @@ namespace WelteLin.Controllers
         {
             try
             {
-                var result = await _repository.GetAcceptanceDocumentAsyc(AcceptanceDocID);
+                var result = await _repository.GetAcceptanceDocumentAsync(AcceptanceDocID);
                 if (result == null) return NotFound();
                 string location = result.AcceptanceDocument1;
                 byte[] b = System.IO.File.ReadAllBytes(location);

@@ -63,8 +63,8 @@ namespace WelteLin.Controllers
             {
                 var HSType = _mapper.Map<HealthAndSafetyType>(model);
 
-                var exist = await _repository.GetAllHealthAndSafetyTypesAsync();
-                foreach (HealthAndSafetyType item in exist)
+                var hsTypes = await _repository.GetAllHealthAndSafetyTypesAsync();
+                foreach (HealthAndSafetyType item in hsTypes)
                 {
                     if (HSType.HsType == item.HsType)
                     {
@@ -96,8 +96,8 @@ namespace WelteLin.Controllers
                 var existingHSType = await _repository.GetHealthAndSafetyTypeAsync(HSTypeID);
                 if (existingHSType == null) return NotFound("Could not find skill");
 
-                var exist = await _repository.GetAllHealthAndSafetyTypesAsync();
-                foreach (HealthAndSafetyType item in exist)
+                var hsTypes = await _repository.GetAllHealthAndSafetyTypesAsync();
+                foreach (HealthAndSafetyType item in hsTypes)
                 {
                     if (model.HsType == item.HsType)
                     {
@@ -110,7 +110,6 @@ namespace WelteLin.Controllers
 
                 if (await _repository.SaveChangesAsync())
                 {
-                    _mapper.Map<HealthAndSafetyTypeViewModel>(existingHSType);
                     return StatusCode(StatusCodes.Status200OK, "Success");
                 }
             }catch(Exception)

@@ -143,7 +143,7 @@ namespace WelteLin.Controllers
         {
             try
             {
-                var result = await _repository.GetlHealthAndSafetyFilesAsync(HealthAndSafetyId);
+                var result = await _repository.GetHealthAndSafetyFilesAsync(HealthAndSafetyId);
                 if (result == null) return NotFound();
                 string location = result.HsFile;
                 byte[] b = System.IO.File.ReadAllBytes(location);
@@ -179,7 +179,7 @@ namespace WelteLin.Controllers
         {
             try
             {
-                var existingHS = await _repository.GetlHealthAndSafetyFilesAsync(ID);
+                var existingHS = await _repository.GetHealthAndSafetyFilesAsync(ID);
                 if (existingHS == null) { return NotFound(); }
 
                 _repository.Delete(existingHS);
@@ -222,7 +222,7 @@ namespace WelteLin.Controllers
             try
             {
 
-                var existingHS = await _repository.GetlHealthAndSafetyFilesAsync(HealthAndSafetyId);
+                var existingHS = await _repository.GetHealthAndSafetyFilesAsync(HealthAndSafetyId);
                 if (existingHS == null) return NotFound("Could not find skill");
 
 

@@ -48,7 +48,7 @@ namespace WelteLin.Controllers
                 //This is used when the repo isnt able to run the call
                 if (result == null) return NotFound();
 
-                return _mapper.Map<LineItemViewModel>(result); ;
+                return _mapper.Map<LineItemViewModel>(result);
             }
             catch (Exception)
             {
@@ -62,9 +62,9 @@ namespace WelteLin.Controllers
             try
             {
                 var lineItem = _mapper.Map<LineItem>(model);
-                var exist = await _repository.GetAllLineItemsAsync();
+                var lineItems = await _repository.GetAllLineItemsAsync();
                 
-                foreach(LineItem item in exist)
+                foreach(LineItem item in lineItems)
                 {
                     if(lineItem.VendorMaterialNumber == item.VendorMaterialNumber
                         || lineItem.SapMaterialId == item.SapMaterialId
@@ -95,24 +95,23 @@ namespace WelteLin.Controllers
             {
                 var existingLineItem = await _repository.GetLineItemAsync(LineItemID);
                 if (existingLineItem == null) return NotFound("Could not find skill");
-                var oLineItem = await _repository.GetLineItemAsync(LineItemID);
 
                 ///This rules out that the user has kept the values the same
-                if (model.SapMaterialId == oLineItem.SapMaterialId
-                    & model.VendorMaterialNumber == oLineItem.VendorMaterialNumber
-                    & model.LineItemName == oLineItem.LineItemName)
+                if (model.SapMaterialId == existingLineItem.SapMaterialId
+                    && model.VendorMaterialNumber == existingLineItem.VendorMaterialNumber
+                    && model.LineItemName == existingLineItem.LineItemName)
                 { }
                 else
                 {
                     //This fixes the fact of the users wanting to give a new name taken by another user.
-                    var exist = await _repository.GetAllLineItemsAsync();
+                    var lineItems = await _repository.GetAllLineItemsAsync();
                     
-                    foreach(LineItem item in exist)
+                    foreach(LineItem item in lineItems)
                     {
                         ///This checks that the user is not changing the number to a number that already exist in our database
                         if(model.VendorMaterialNumber == item.VendorMaterialNumber)
                         {
-                            if (model.VendorMaterialNumber == oLineItem.VendorMaterialNumber)
+                            if (model.VendorMaterialNumber == existingLineItem.VendorMaterialNumber)
                             {
                                 continue;
                             }
@@ -124,7 +123,7 @@ namespace WelteLin.Controllers
                         }
                         else if (model.SapMaterialId == item.SapMaterialId)///This checks that the user is not changing the number to a number that already exist in our database
                         {
-                            if(model.SapMaterialId == oLineItem.SapMaterialId)
+                            if(model.SapMaterialId == existingLineItem.SapMaterialId)
                             {
                                 continue;
                             }
@@ -135,7 +134,7 @@ namespace WelteLin.Controllers
                         }
                         else if (model.LineItemName == item.LineItemName)
                         {
-                            if (model.LineItemName == oLineItem.LineItemName)
+                            if (model.LineItemName == existingLineItem.LineItemName)
                             {
                                 continue;
                             }
@@ -152,7 +151,6 @@ namespace WelteLin.Controllers
 
                 if (await _repository.SaveChangesAsync())
                 {
-                    _mapper.Map<LineItemViewModel>(existingLineItem);
                     return StatusCode(StatusCodes.Status200OK, "Success");
                 }
             }

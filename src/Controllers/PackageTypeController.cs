@@ -60,9 +60,9 @@ namespace WelteLin.Controllers
             {
                 var packageType = _mapper.Map<PackageType>(model);
 
-                var exist = await _repository.GetAllPackageTypes();
+                var packageTypes = await _repository.GetAllPackageTypes();
 
-                foreach (PackageType item in exist)
+                foreach (PackageType item in packageTypes)
                 {
                     if(packageType.PackageTypeName == item.PackageTypeName)
                     {
@@ -94,9 +94,9 @@ namespace WelteLin.Controllers
                 model.PackageTypeId = PackTypeID;
                 if (existingPackage == null) return NotFound("Could not find skill");
 
-                var exist = await _repository.GetAllPackageTypes();
+                var packageTypes = await _repository.GetAllPackageTypes();
 
-                foreach (PackageType item in exist)
+                foreach (PackageType item in packageTypes)
                 {
                     if(model.PackageTypeName == item.PackageTypeName)
                     {
@@ -108,7 +108,6 @@ namespace WelteLin.Controllers
 
                 if (await _repository.SaveChangesAsync())
                 {
-                    _mapper.Map<PackageTypeViewModel>(existingPackage);
                     return StatusCode(StatusCodes.Status200OK, "Success");
                 }
             }

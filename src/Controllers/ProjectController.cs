@@ -89,7 +89,7 @@ namespace WelteLin.Controllers
         {
             try
             {
-                var results = await _repository.GetAllProjctsAsync();
+                var results = await _repository.GetAllProjectsAsync();
                 return _mapper.Map<ProjectViewModel[]>(results);
             }
             catch (Exception e)

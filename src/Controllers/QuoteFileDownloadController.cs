@@ -29,7 +29,7 @@ namespace WelteLin.Controllers
         {
             try
             {
-                var result = await _repository.GetQUoteDocumentAsync(QuoteID);
+                var result = await _repository.GetQuoteDocumentAsync(QuoteID);
                 if (result == null) return NotFound();
                 string location = result.ClientQuote1;
                 byte[] b = System.IO.File.ReadAllBytes(location);

@@ -60,7 +60,7 @@ namespace WelteLin.Controllers
         {
             try
             {       
-                var results = await _repository.GetAlllPreviousProjectQuotes(projectId);
+                var results = await _repository.GetAllPreviousProjectQuotes(projectId);
 
                 return _mapper.Map<ReadClientQuotesViewModel[]>(results);
             }
@@ -92,7 +92,7 @@ namespace WelteLin.Controllers
         {
             try
             {  
-                var quoteResult = await _repository.GetQUoteDocumentAsync(ClientQuoteId);                                        
+                var quoteResult = await _repository.GetQuoteDocumentAsync(ClientQuoteId);                                        
                 if (quoteResult == null) return NotFound();
 
                 var updatedModel = new ClientQuoteViewModel() ;
@@ -105,7 +105,7 @@ namespace WelteLin.Controllers
                 updatedModel.ClientQuote1 = quoteResult.ClientQuote1;
 
 
-                var allQuoteResult = await _repository.GetAlllPreviousProjectQuotes(updatedModel.ProjectId.Value);
+                var allQuoteResult = await _repository.GetAllPreviousProjectQuotes(updatedModel.ProjectId.Value);
 
                 foreach (ClientQuote quote in allQuoteResult)
                 {

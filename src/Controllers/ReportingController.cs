@@ -17,9 +17,9 @@ namespace WelteLin.Controllers
         private readonly IRepository _repository;
         private readonly IMapper _mapper;
         private readonly AppDBContext _appDbContext;
-        public ReportingController(AppDBContext appDbContext, IRepository skillRepository, IMapper mapper)
+        public ReportingController(AppDBContext appDbContext, IRepository repository, IMapper mapper)
         {
-            _repository = skillRepository;
+            _repository = repository;
             _mapper = mapper;
             _appDbContext = appDbContext;           
         }
@@ -29,13 +29,11 @@ namespace WelteLin.Controllers
         {
             try
             {
-                int results = await _repository.GetProjectTotals();
-
-                return results;
+                return await _repository.GetProjectTotals();
             }
             catch (System.Exception)
             {
-                return this.StatusCode((int)StatusCodes.Status500InternalServerError, "Database Failure");
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
         [HttpGet]
@@ -44,13 +42,11 @@ namespace WelteLin.Controllers
         {
             try
             {
-                int results = await _repository.GetProjectTotalsInProgress();
-
-                return results;
+                return await _repository.GetProjectTotalsInProgress();
             }
             catch (System.Exception)
             {
-                return this.StatusCode((int)StatusCodes.Status500InternalServerError, "Database Failure");
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
         [HttpGet]
@@ -59,13 +55,11 @@ namespace WelteLin.Controllers
         {
             try
             {
-                int results = await _repository.GetTotalsSiteVisitsRequested();
-
-                return results;
+                return await _repository.GetTotalsSiteVisitsRequested();
             }
             catch (System.Exception)
             {
-                return this.StatusCode((int)StatusCodes.Status500InternalServerError, "Database Failure");
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
 
@@ -96,7 +90,7 @@ namespace WelteLin.Controllers
             }
             catch (System.Exception)
             {
-                return this.StatusCode((int)StatusCodes.Status500InternalServerError, "Database Failure");
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
 
@@ -107,7 +101,7 @@ namespace WelteLin.Controllers
             try
             {
                 SiteType[] siteTypes = await _repository.GetAllSiteTypesAsync();
-                ProjectStatus[] statusses = await _repository.GetAllProjectStatuses();
+                ProjectStatus[] statuses = await _repository.GetAllProjectStatuses();
                 List<SiteTypeStatus> SiteTypeTotalsArr = new List<SiteTypeStatus>();
 
 
@@ -115,17 +109,17 @@ namespace WelteLin.Controllers
                 {
                     List<StatusesPerSiteType> statusesPerSite = new List<StatusesPerSiteType>();
 
-                    foreach (ProjectStatus item in statusses)
+                    foreach (ProjectStatus item in statuses)
                     {
 
-                        int total = await _repository.GetTotalStatusessiteType(stype.SiteTypeId, item.ProjectStatusId);
-                        StatusesPerSiteType statusess = new StatusesPerSiteType();
+                        int total = await _repository.GetTotalStatusesSiteType(stype.SiteTypeId, item.ProjectStatusId);
+                        StatusesPerSiteType statusTotal = new StatusesPerSiteType
                         {
-                            statusess.statusDescription = item.StatusName;
-                            statusess.Total = total;
+                            statusDescription = item.StatusName,
+                            Total = total
                         };
-                        statusesPerSite.Add(statusess);                      
-                    };
+                        statusesPerSite.Add(statusTotal);                      
+                    }
 
                     SiteTypeStatus sitetype = new SiteTypeStatus
                     {
@@ -142,7 +136,7 @@ namespace WelteLin.Controllers
             }
             catch (System.Exception)
             {
-                return this.StatusCode((int)StatusCodes.Status500InternalServerError, "Database Failure");
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
 
         }
@@ -153,12 +147,12 @@ namespace WelteLin.Controllers
         {
             try
             {
-                EmployeeComplianceDoc[] results = await _repository.GetEmplopyeeDocsExp();
+                EmployeeComplianceDoc[] results = await _repository.GetEmployeeDocsExp();
                 return _mapper.Map<EmployeeComplianceExpClass[]>(results);
             }
             catch (System.Exception)
             {
-                return this.StatusCode((int)StatusCodes.Status500InternalServerError, "Database Failure");
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
         [HttpGet]
@@ -167,12 +161,12 @@ namespace WelteLin.Controllers
         {
             try
             {
-                EmployeeComplianceDoc[] results = await _repository.GetEmplopyeeDocsExpinMonth();
+                EmployeeComplianceDoc[] results = await _repository.GetEmployeeDocsExpinMonth();
                 return _mapper.Map<EmployeeComplianceExpClass[]>(results);
             }
             catch (System.Exception)
             {
-                return this.StatusCode((int)StatusCodes.Status500InternalServerError, "Database Failure");
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
 
@@ -182,12 +176,12 @@ namespace WelteLin.Controllers
         {
             try
             {
-                EmployeeComplianceDoc[] results = await _repository.GetEmplopyeeDocsNotExp();
+                EmployeeComplianceDoc[] results = await _repository.GetEmployeeDocsNotExp();
                 return _mapper.Map<EmployeeComplianceExpClass[]>(results);
             }
             catch (System.Exception)
             {
-                return this.StatusCode((int)StatusCodes.Status500InternalServerError, "Database Failure");
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Database Failure");
             }
         }
     }

@@ -58,9 +58,9 @@ namespace WelteLin.Controllers
 
                 var siteType = _mapper.Map<SiteType>(model);
                 SiteType[] results = await _repository.GetAllSiteTypesAsync();
-                foreach (SiteType siteTypes in results)
+                foreach (SiteType existingSiteType in results)
                 {
-                    if (siteType.SiteTypeName == siteTypes.SiteTypeName)
+                    if (siteType.SiteTypeName == existingSiteType.SiteTypeName)
                     {
                         return StatusCode(405);
                     }
@@ -107,13 +107,11 @@ namespace WelteLin.Controllers
          
                 if (await _repository.SaveChangesAsync())
                 {
-                    _mapper.Map<SiteTypeViewModel>(existingSiteType);
                     return StatusCode(200,"Success");
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string temp = e.Message;
                 return StatusCode(500, "Database Failure");
             }
             return BadRequest();
@@ -135,9 +133,8 @@ namespace WelteLin.Controllers
                     return StatusCode(202,"Success");
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string temp = e.Message;
                 return StatusCode(500, "Database Failure");
             }
             return BadRequest();

@@ -102,14 +102,12 @@ namespace WelteLin.Controllers
 
                 if (await _repository.SaveChangesAsync())
                 {
-                    var result = _mapper.Map<UnitTypeViewModel>(existingUnit);
                     return StatusCode(StatusCodes.Status200OK, "Success");
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string error = ex.Message;
                 return StatusCode(StatusCodes.Status500InternalServerError, "Database failure");
             }
 

@@ -39,7 +39,7 @@ namespace WelteLin.Models
             return await query.FirstOrDefaultAsync();
         }
 
-        public async Task<ConstructionPhoto[]> GetConsrtructionPhotos(int DescriptionID)
+        public async Task<ConstructionPhoto[]> GetConstructionPhotos(int DescriptionID)
         {
             IQueryable<ConstructionPhoto> query = _appDbContext.ConstructionPhoto;
             query = query.Where(x => x.SiteProgressDescriptionId == DescriptionID);
@@ -47,39 +47,39 @@ namespace WelteLin.Models
         }
 
 
-        public async Task<EmployeeComplianceDoc[]> GetEmplopyeeDocsExpinMonth()
+        public async Task<EmployeeComplianceDoc[]> GetEmployeeDocsExpinMonth()
         {
             IQueryable<EmployeeComplianceDoc> query = _appDbContext.EmployeeComplianceDoc.Include(c => c.Employee);
             query = query.Where(x => x.EmployeeComplianceDocExpiryDate < DateTime.Now.AddDays(30));
             return await query.ToArrayAsync();
         }
 
-        public async Task<EmployeeComplianceDoc[]> GetEmplopyeeDocsNotExp()
+        public async Task<EmployeeComplianceDoc[]> GetEmployeeDocsNotExp()
         {
             IQueryable<EmployeeComplianceDoc> query = _appDbContext.EmployeeComplianceDoc.Include(c => c.Employee);
             query = query.Where(x => x.EmployeeComplianceDocExpiryDate > DateTime.Now);
             return await query.ToArrayAsync();
         }
 
-        public async Task<EmployeeComplianceDoc[]> GetEmplopyeeDocsExp()
+        public async Task<EmployeeComplianceDoc[]> GetEmployeeDocsExp()
         {
             IQueryable<EmployeeComplianceDoc> query = _appDbContext.EmployeeComplianceDoc.Include(c => c.Employee);
             query = query.Where(x => x.EmployeeComplianceDocExpiryDate < DateTime.Now);
             return await query.ToArrayAsync();
         }
 
-        public async Task<int> GetTotalStatusessiteType(int siteTypeID , int ProjectID)
+        public async Task<int> GetTotalStatusesSiteType(int siteTypeID , int projectStatusID)
         {
             IQueryable<Project> query =  _appDbContext.Project;
-            query = query.Where(x => x.SiteTypeId == siteTypeID && x.ProjectStatusId == ProjectID);
+            query = query.Where(x => x.SiteTypeId == siteTypeID && x.ProjectStatusId == projectStatusID);
             var total = query.Count();
             return total;
         }
 
         public async Task<int> GetProjectTotals()
         {
-            var query =  _appDbContext.Project.Count();
-            return query;
+            var total =  _appDbContext.Project.Count();
+            return total;
         }
 
         public async Task<int> GetProjectTotalsInProgress()
@@ -385,25 +385,24 @@ namespace WelteLin.Models
             return await query.FirstOrDefaultAsync();
         }
 
-        public async Task<InvoiceType> GetRemainingInvoiceTypeAmount(InvoiceType InitialAmount)
+        public async Task<InvoiceType> GetRemainingInvoiceTypeAmount(InvoiceType initialType)
         {
             IQueryable<InvoiceType> query = _appDbContext.InvoiceType;
-            IQueryable<InvoiceType> TempQuery = _appDbContext.InvoiceType;
+            IQueryable<InvoiceType> allInvoiceTypes = _appDbContext.InvoiceType;
             int remainderAmount = 0;
-            int tempInitialAmount = int.Parse(InitialAmount.InvoiceTypeDescription);
-            int tempAmount = 0;
+            int initialAmount = int.Parse(initialType.InvoiceTypeDescription);
 
-            foreach (InvoiceType invType in TempQuery)
+            foreach (InvoiceType invType in allInvoiceTypes)
             {
                 remainderAmount = int.Parse(invType.InvoiceTypeDescription);
-                if ((tempInitialAmount + remainderAmount) == 100)
+                if ((initialAmount + remainderAmount) == 100)
                 {
-                    query = TempQuery.Where(x => x.InvoiceTypeId == invType.InvoiceTypeId);
+                    query = allInvoiceTypes.Where(x => x.InvoiceTypeId == invType.InvoiceTypeId);
                     break;
                 }
                 else
                 {
-                    query = TempQuery.Where(x => x.InvoiceTypeId == InitialAmount.InvoiceTypeId);
+                    query = allInvoiceTypes.Where(x => x.InvoiceTypeId == initialType.InvoiceTypeId);
                 }
             }
             return await query.FirstOrDefaultAsync();
@@ -419,10 +418,10 @@ namespace WelteLin.Models
         public async Task<Invoice> TestForFinalInvoice(Invoice InitialInvoice)
         {
             IQueryable<Invoice> query = _appDbContext.Invoice;
-            IQueryable<Invoice> TempQuery = _appDbContext.Invoice;
+            IQueryable<Invoice> allInvoices = _appDbContext.Invoice;
             int counter = 0;
 
-            foreach (Invoice inv in TempQuery)
+            foreach (Invoice inv in allInvoices)
             {
                 if (inv.ClientQuoteId == InitialInvoice.ClientQuoteId)
                 {
@@ -482,7 +481,7 @@ namespace WelteLin.Models
             return await query.FirstOrDefaultAsync();
         }
 
-        public async Task<ClientPurchaseOrder> GetConfirmedQuotePurcahaseOrderAsync(int QuoteId)
+        public async Task<ClientPurchaseOrder> GetConfirmedQuotePurchaseOrderAsync(int QuoteId)
         {
             IQueryable<ClientPurchaseOrder> query = _appDbContext.ClientPurchaseOrder;
             query = query.Where(x => x.ClientQuoteId == QuoteId);
@@ -539,7 +538,7 @@ namespace WelteLin.Models
             return await query.FirstOrDefaultAsync();
         }
 
-        public async Task<Project[]> GetAllProjctsAsync()
+        public async Task<Project[]> GetAllProjectsAsync()
         {
             IQueryable<Project> query = _appDbContext.Project;
             query = query.Include(x => x.SiteType);
@@ -594,14 +593,14 @@ namespace WelteLin.Models
             return await query.ToArrayAsync();        
         }
 
-        public async Task<AcceptanceDocument> GetAcceptanceDocumentInfoAsyc(int AcceptanceDocID)
+        public async Task<AcceptanceDocument> GetAcceptanceDocumentInfoAsync(int AcceptanceDocID)
         {
             IQueryable<AcceptanceDocument> query = _appDbContext.AcceptanceDocument.Include(c => c.Project);
             query = query.Where(x => x.AcceptanceDocumentId == AcceptanceDocID);
             return await query.FirstOrDefaultAsync();        
         }
 
-        public async Task<AcceptanceDocument> GetAcceptanceDocumentAsyc(int AcceptanceDocID)
+        public async Task<AcceptanceDocument> GetAcceptanceDocumentAsync(int AcceptanceDocID)
         {   
             IQueryable<AcceptanceDocument> query = _appDbContext.AcceptanceDocument;
             query = query.Where(x => x.AcceptanceDocumentId == AcceptanceDocID);
@@ -643,7 +642,7 @@ namespace WelteLin.Models
             return await query.ToArrayAsync();
         }
 
-        public async Task<ClientQuote[]> GetAlllPreviousProjectQuotes(int ProjectId)
+        public async Task<ClientQuote[]> GetAllPreviousProjectQuotes(int ProjectId)
         {
             IQueryable<ClientQuote> query = _appDbContext.ClientQuote;
             query = query.Where(x => x.ProjectId == ProjectId);
@@ -659,7 +658,7 @@ namespace WelteLin.Models
             return await query.FirstOrDefaultAsync();
         }
 
-        public async Task<ClientQuote> GetQUoteDocumentAsync(int QuoteID)
+        public async Task<ClientQuote> GetQuoteDocumentAsync(int QuoteID)
         {
             IQueryable<ClientQuote> query = _appDbContext.ClientQuote;
             query = query.Where(x => x.ClientQuoteId == QuoteID);
@@ -686,7 +685,7 @@ namespace WelteLin.Models
             return await query.ToArrayAsync();
         }
 
-        public async Task<HealthAndSafety> GetlHealthAndSafetyFilesAsync(int HealthAndSafetyID)
+        public async Task<HealthAndSafety> GetHealthAndSafetyFilesAsync(int HealthAndSafetyID)
         {
             IQueryable<HealthAndSafety> query = _appDbContext.HealthAndSafety;
             query = query.Where(x => x.HealthAndSafetyId == HealthAndSafetyID);

@@ -54,7 +54,7 @@ namespace WelteLin.Controllers.LineItemQuoting
             try
             {
 
-                var results = await _repository.GetQUoteDocumentAsync(ClientQuoteId);
+                var results = await _repository.GetQuoteDocumentAsync(ClientQuoteId);
 
                 return _mapper.Map<ClientQuoteViewModel>(results);
 

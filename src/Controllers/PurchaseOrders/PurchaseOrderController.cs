@@ -30,7 +30,7 @@ namespace WelteLin.Controllers.PurchaseOrders
         {
             try
             {
-                var result = await _repository.GetConfirmedQuotePurcahaseOrderAsync(ClientQuoteId);
+                var result = await _repository.GetConfirmedQuotePurchaseOrderAsync(ClientQuoteId);
                 if (result == null) return NotFound();
                 var location = result.ClientPoDoc;
                 var b = System.IO.File.ReadAllBytes(location);
@@ -58,7 +58,7 @@ namespace WelteLin.Controllers.PurchaseOrders
                 var file = Request.Form.Files[0];
                 var folderName = Path.Combine("Resources", "PurchaseOrder");
                 var pathToSave = Path.Combine(Directory.GetCurrentDirectory(), folderName);
-                var quote = await _repository.GetQUoteDocumentAsync(ClientQuoteId);
+                var quote = await _repository.GetQuoteDocumentAsync(ClientQuoteId);
                 var projectID = quote!.ProjectId;
                 if (projectID == null) // if there is no projectid linked to the selected client quote
                 {
@@ -71,7 +71,7 @@ namespace WelteLin.Controllers.PurchaseOrders
                 var existingProject = await _repository.GetProjectDetailsAsync((int)projectID);
                 string fileName = projectID.ToString() + "_" + existingProject.NameForFiles() + "_Purchase_Order" + fileType;
 
-                var existingPurchaseOrder = await _repository.GetConfirmedQuotePurcahaseOrderAsync(ClientQuoteId); // get the purchase order details based on the client quote Id being selected.
+                var existingPurchaseOrder = await _repository.GetConfirmedQuotePurchaseOrderAsync(ClientQuoteId); // get the purchase order details based on the client quote Id being selected.
                 if (existingPurchaseOrder != null) //if a purchase order is already linked to that project
                 {
                     return StatusCode(406); // return a duplicate purchase order status

@@ -118,7 +118,7 @@ namespace WelteLin.Models
                 c => c.MapFrom(v => v.Employee.EmpSurname)).ReverseMap();
 
             CreateMap<EmployeeComplianceDoc, EmployeeComplianceExpClass>().ForMember(x => x.employeeName,
-                c => c.MapFrom(v => v.Employee.EmpName + " " + v.Employee.EmpSurname)).ReverseMap(); ;
+                c => c.MapFrom(v => v.Employee.EmpName + " " + v.Employee.EmpSurname)).ReverseMap();
         }
     }
 }
